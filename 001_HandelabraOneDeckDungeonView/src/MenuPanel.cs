@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Handelabra.OneDeckDungeon.View
+{
+	public class MenuPanel : MonoBehaviour
+	{
+		/// <summary>
+		/// Must be assigned in the scene; help reads the current game state through it.
+		/// </summary>
+		public GameViewController GameViewController;
+
+		public void QuitClicked()
+		{
+			AnalyticsHelper.LogEvent("Quit", true, true);
+
+			MenuController.PopToRootViewController();
+		}
+
+		public void HelpClicked()
+		{
+			// Opens help for whatever state type the game is in at the moment of the click.
+			HelpViewController.ShowForGameState(GameViewController.GameController.Game.CurrentState.StateType);
+		}
+	}
+}
