@@ -1,0 +1,28 @@
+using Handelabra.OneDeckDungeon.Engine.Model;
+
+namespace Handelabra.OneDeckDungeon.Engine.Controller
+{
+    /// <summary>
+    /// A foe or peril card of the dungeon deck, with the controller of its challenge.
+    /// </summary>
+    public class EncounterCardController : CardController
+    {
+        public EncounterCardController(GameController gameController, EncounterCard encounterCard) : base(gameController, encounterCard)
+        {
+            this.ChallengeController = this.GameController.Add<ChallengeController>(encounterCard.EncounterType == EncounterType.Foe ? new FoeController(gameController, encounterCard.Challenge) : new PerilController(gameController, encounterCard.Challenge));
+        }
+
+        private EncounterCard EncounterCard => (EncounterCard)this.Card;
+
+        public EncounterType EncounterType => this.EncounterCard.EncounterType;
+        public bool IsFoe => this.EncounterType == EncounterType.Foe;
+        public bool IsPeril => this.EncounterType == EncounterType.Peril;
+        public int ExperiencePoints => this.EncounterCard.ExperiencePoints;
+        public bool IsDoorOpen => this.EncounterCard.IsDoorOpen;
+        public string ExpansionIdentifier => this.EncounterCard.ExpansionIdentifier;
+
+        public ChallengeController ChallengeController { get; private set; }
+        public FoeController FoeController => this.ChallengeController as FoeController;
+        public PerilController PerilController => this.ChallengeController as PerilController;
+    }
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using Handelabra.OneDeckDungeon.Engine.Model;
+
+namespace Handelabra.OneDeckDungeon.Engine.Controller
+{
+    /// <summary>
+    /// Adds doors from the top of the dungeon deck until the door area is full or the deck is
+    /// empty.
+    /// </summary>
+    public class ExploreAction : GameAction
+    {
+        public ExploreAction(GameController gameController, Game game, BaseController source) : base(gameController, game, source)
+        {
+        }
+
+        public IEnumerable<EncounterCardController>? DoorsExplored { get; private set; }
+
+        public override void DoAction()
+        {
+            var doors = new List<EncounterCardController>();
+            while (this.DoorArea.NumberOfCards < GetMaximumNumberOfDoors() && this.Deck.NumberOfCards > 0)
+            {
+                EncounterCardController door = this.Deck.TopCard.ToEncounter();
+                MoveCard(door, this.DoorArea);
+                doors.Add(door);
+            }
+            this.DoorsExplored = doors;
+        }
+
+        public override string ToFriendlyString() => $"The party explores and finds {((List<EncounterCardController>)this.DoorsExplored).Count} doors.";
+    }
+}

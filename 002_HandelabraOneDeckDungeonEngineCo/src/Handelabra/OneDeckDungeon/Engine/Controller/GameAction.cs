@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Handelabra.OneDeckDungeon.Engine.Model;
+
+namespace Handelabra.OneDeckDungeon.Engine.Controller
+{
+    /// <summary>
+    /// Something that happens in the game, performed through GameController.DoAction.
+    /// </summary>
+    public abstract class GameAction : BaseController
+    {
+        private List<Action<GameAction>>? _responses;
+
+        public GameAction(GameController gameController, Game game, BaseController source) : base(gameController)
+        {
+            this.Game = game;
+            this.Source = source;
+        }
+
+        public Game Game { get; private set; }
+
+        /// <summary>
+        /// Who caused the action.
+        /// </summary>
+        public BaseController Source { get; private set; }
+
+        public abstract void DoAction();
+
+        protected virtual void AfterAction()
+        {
+        }
+
+        public virtual string ToFriendlyString() => ToString();
+
+        public void Perform()
+        {
+            DoAction();
+            AfterAction();
+        }
+
+        public void AddResponse(Action<GameAction> response)
+        {
+            (this._responses ??= new List<Action<GameAction>>()).Add(response);
+        }
+
+        public IEnumerable<Action<GameAction>>? RemoveAllResponses()
+        {
+            var responses = this._responses;
+            this._responses = null;
+            return responses;
+        }
+
+        public void RunResponses()
+        {
+            RemoveAllResponses()?.ToList().ForEach(r => r(this));
+        }
+
+        public IEnumerable<BaseController> GetSourcesRecursive()
+        {
+            for (BaseController source = this.Source; source != null; source = (source as GameAction)?.Source)
+            {
+                yield return source;
+            }
+        }
+    }
+}

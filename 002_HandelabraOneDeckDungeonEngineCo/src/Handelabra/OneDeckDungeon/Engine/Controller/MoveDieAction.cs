@@ -1,0 +1,27 @@
+using Handelabra.OneDeckDungeon.Engine.Model;
+
+namespace Handelabra.OneDeckDungeon.Engine.Controller
+{
+    public class MoveDieAction : GameAction
+    {
+        public MoveDieAction(GameController gameController, Game game, BaseController source, Die die, LocationController toLocationController, MoveDieReason reason) : base(gameController, game, source)
+        {
+            this.DieBeingMoved = die;
+            this.FromLocationController = FindLocationController(die.OwnerLocation);
+            this.ToLocationController = toLocationController;
+            this.MoveDieReason = reason;
+        }
+
+        public Die DieBeingMoved { get; private set; }
+        public LocationController FromLocationController { get; private set; }
+        public LocationController ToLocationController { get; private set; }
+        public MoveDieReason MoveDieReason { get; private set; }
+
+        public override void DoAction()
+        {
+            ((Location)this.ToLocationController.BaseModel).AddDie(this.DieBeingMoved);
+        }
+
+        public override string ToFriendlyString() => $"{this.DieBeingMoved.DieType} die moved from {this.FromLocationController?.Name} to {this.ToLocationController.Name}.";
+    }
+}

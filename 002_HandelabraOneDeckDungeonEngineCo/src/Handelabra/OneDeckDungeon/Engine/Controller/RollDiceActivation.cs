@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Handelabra.OneDeckDungeon.Engine.Model;
+
+namespace Handelabra.OneDeckDungeon.Engine.Controller
+{
+    public class RollDiceActivation : Activation
+    {
+        public RollDiceActivation(GameController gameController, BaseController source, IEnumerable<Die> dice, RollDiceReason reason, IEnumerable<HeroCardController> decisionMakers, Action<Activation>? response) : base(gameController, source, decisionMakers, response)
+        {
+            this.DiceToRoll = dice.ToList();
+            this.RollDiceReason = reason;
+        }
+
+        public IEnumerable<Die> DiceToRoll { get; private set; }
+        public RollDiceReason RollDiceReason { get; private set; }
+
+        public override void Complete()
+        {
+            this.GameController.RollDice(new FlowInfo(this.Source.BaseModel, this.DiceToRoll));
+            base.Complete();
+        }
+    }
+}

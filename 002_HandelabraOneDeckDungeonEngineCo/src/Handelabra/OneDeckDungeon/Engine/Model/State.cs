@@ -1,0 +1,13 @@
+namespace Handelabra.OneDeckDungeon.Engine.Model
+{
+    [System.Serializable]
+    public class State : BaseModel
+    {
+        public State(StateType stateType)
+        {
+            this.StateType = stateType;
+        }
+
+        public StateType StateType { get; private set; }
+    }
+}
