@@ -13,10 +13,17 @@ public class EngineCoreTests
         return new GameController(game);
     }
 
-    internal static List<StateType> RunFrom(GameController gc, StateType stateType)
+    internal static List<StateType> Track(GameController gc)
     {
         var states = new List<StateType>();
         gc.ActionPerformed += a => { if (a is ChangeStateAction c) states.Add(c.ToStateController.StateType); };
+        return states;
+    }
+
+    internal static List<StateType> RunFrom(GameController gc, StateType stateType)
+    {
+        var states = Track(gc);
+        gc.DeactivateAll(true);
         gc.SetNextState(stateType);
         gc.Continue();
         return states;
@@ -66,18 +73,18 @@ public class EngineCoreTests
     public void ExploringFillsTheDoorsThenEndsTheTurnOrChecksPoison()
     {
         var gc = NewGame();
-        Assert.Equal(new[] { StateType.Explore, StateType.EndOfTurn }, RunFrom(gc, StateType.Explore));
+        Assert.Equal(new[] { StateType.Explore, StateType.EndOfTurn, StateType.ChooseDungeonOption }, RunFrom(gc, StateType.Explore));
         Assert.Equal(4, gc.DoorArea.NumberOfCards);
         Assert.Equal(gc.Game.EncounterCards.Count - 4, gc.Deck.NumberOfCards);
 
         var forest = NewGame("PhoenixsDen");
-        Assert.Equal(new[] { StateType.Explore, StateType.ResistPoison, StateType.EndOfTurn }, RunFrom(forest, StateType.Explore));
+        Assert.Equal(new[] { StateType.Explore, StateType.ResistPoison, StateType.EndOfTurn, StateType.ChooseDungeonOption }, RunFrom(forest, StateType.Explore));
     }
 
     [Fact]
     public void ResistingPoisonRollsThePoisonDieInThePoolAndReturnsIt()
     {
-        var gc = NewGame("PhoenixsDen");
+        var gc = NewGame("CinderPlains");
         var hero = gc.OnePlayerHero;
         gc.MovePoisonTokens(null, hero.Tokens, 6, MovePoisonTokensReason.Poison);
         RunFrom(gc, StateType.ResistPoison);
@@ -88,13 +95,13 @@ public class EngineCoreTests
         Assert.True(gc.OutOfGame.HasDie(gc.PoisonDie));
         Assert.Equal(1, hero.Wounds);
         Assert.Equal(5, hero.NumberOfPoisonTokens);
-        Assert.True(gc.IsCurrentState(StateType.EndOfTurn));
+        Assert.True(gc.IsCurrentState(StateType.ChooseDungeonOption));
     }
 
     [Fact]
     public void BeforeEncounterPassesToTheStartOfTheEncounter()
     {
-        Assert.Equal(new[] { StateType.BeforeEncounter, StateType.StartOfEncounter }, RunFrom(NewGame(), StateType.BeforeEncounter));
+        Assert.Equal(new[] { StateType.BeforeEncounter, StateType.StartOfEncounter, StateType.GatherDice }, RunFrom(NewGame(), StateType.BeforeEncounter));
     }
 
     [Fact]

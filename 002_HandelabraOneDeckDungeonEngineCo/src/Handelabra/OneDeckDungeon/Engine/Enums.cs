@@ -1,6 +1,6 @@
 namespace Handelabra.OneDeckDungeon.Engine
 {
-    public enum StateType { Default, ChooseDungeonOption, Explore, ResistPoison, EndOfTurn, BeforeEncounter, StartOfEncounter, GatherDice, UseSkillsPlaceDice, EndOfEncounter, EndOfRound, TriggerNaturalProwess, ConfirmNextThreat, PerformBoss1, PerformBoss2, InStageEffect }
+    public enum StateType { Default, ChooseDungeonOption, Explore, ResistPoison, EndOfTurn, BeforeEncounter, StartOfEncounter, GatherDice, UseSkillsPlaceDice, SufferConsequences, Loot, EndOfEncounter, EndOfRound, TriggerNaturalProwess, ConfirmNextThreat, PerformBoss1, PerformBoss2, InStageEffect }
 
     /// <summary>
     /// Strength, Agility and Magic share their values with Item.
@@ -19,13 +19,13 @@ namespace Handelabra.OneDeckDungeon.Engine
 
     public enum Difficulty { Easy, Normal, PointZero, PointOne, PointTwo, PointFearless }
 
-    public enum MoveDieReason { Effect, ResistPoison, ReturningToOutOfGame, AddToCurrentSupply, HeroicFeatStorage, HeroInventoryEquipItem, HeroInventory, EquipItemDieToHero, EquipSidekickDie, ReturnBossDieFromChallengeBox, ShowFateDie, Generate, PlaceOnChallenge, RemoveFromAllPoolsAndSupply, ReturnDieToHero }
+    public enum MoveDieReason { Effect, ResistPoison, ReturningToOutOfGame, AddToCurrentSupply, HeroicFeatStorage, HeroInventoryEquipItem, HeroInventory, EquipItemDieToHero, EquipSidekickDie, ReturnBossDieFromChallengeBox, ShowFateDie, Generate, PlaceOnChallenge, RemoveFromAllPoolsAndSupply, ReturnDieToHero, Discard }
 
-    public enum RollDiceReason { Effect, ResistPoison }
+    public enum RollDiceReason { Effect, ResistPoison, Encounter }
 
-    public enum SelectCardsReason { DiscardingDoor, HeroToHeal, HeroToRollDice }
+    public enum SelectCardsReason { DiscardingDoor, HeroToHeal, HeroToRollDice, DoorToOpen, HeroToTakeDamage, HeroToTakeLoot, ItemToReplace, SkillToReplace }
 
-    public enum TakeDamageReason { StairsTokens, Poison }
+    public enum TakeDamageReason { StairsTokens, Poison, Consequences }
 
     public enum EndingResult { LoseHeroesDefeated, LostGame, WonGame }
 
@@ -47,7 +47,7 @@ namespace Handelabra.OneDeckDungeon.Engine
 
     public enum SelectSkillReason { UseSkillWithoutPaying }
 
-    public enum SelectChallengeBoxReason { ChangeDiceCapacity }
+    public enum SelectChallengeBoxReason { ChangeDiceCapacity, PlaceDie }
 
     public enum LocationType { GeneralSupply, OutOfGame, Deck, Discard, DoorArea, ExperiencePoints, DicePool, HeroInventory, Skills, Tokens, HeroicFeatStorage, ChallengeBox, BossDie }
 

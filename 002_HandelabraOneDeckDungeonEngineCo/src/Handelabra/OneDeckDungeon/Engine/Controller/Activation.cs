@@ -28,6 +28,18 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// </summary>
         public virtual bool IsPersistent => false;
 
+        /// <summary>
+        /// Whether the activation can be answered now; the game updates IsEnabled from it.
+        /// </summary>
+        public virtual bool CanBeEnabledNow() => true;
+
+        public void SetEnabled(bool enabled)
+        {
+            this.IsEnabled = enabled;
+        }
+
+        public IEnumerable<BaseController> GetSourcesRecursive() => GameAction.GetSourcesRecursive(this.Source);
+
         public void Proceed()
         {
             this.GameController.Proceed(this);

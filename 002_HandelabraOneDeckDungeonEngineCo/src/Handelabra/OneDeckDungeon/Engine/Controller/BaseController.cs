@@ -24,6 +24,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public int NumberOfHeroes => this.GameController.Game.HeroCards.Count();
         public bool IsForestOfShadowsMode => this.GameController.Game.IsForestOfShadowsMode;
         public IEnumerable<HeroCardController> HeroCardControllers => this.GameController.Game.HeroCards.Select(FindHeroCardController);
+        public IEnumerable<CardController> HeroCardControllersAsCardControllers => this.HeroCardControllers;
 
         /// <summary>
         /// The hero in solo play, and the first hero in a two-hero game.
@@ -50,6 +51,21 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public StateController? CurrentStateController => this.GameController.Game.CurrentState == null ? null : FindStateController(this.GameController.Game.CurrentState.StateType);
         public ChallengeController? CurrentChallengeController => this.GameController.Game.CurrentChallenge == null ? null : (ChallengeController)this.GameController.FindController(this.GameController.Game.CurrentChallenge);
         public bool IsCurrentChallengeBoss() => this.CurrentChallengeController?.IsBoss == true;
+        public bool IsCurrentChallengePeril() => this.CurrentChallengeController is PerilController;
+        public bool IsCurrentChallengeCombat() => this.CurrentChallengeController != null && !IsCurrentChallengePeril();
+        public DieType? CurrentPerilOptionDieType => (this.CurrentChallengeController as PerilController)?.CurrentPerilOptionController?.ChallengeBoxController?.DieType;
+        public EncounterCardController? CurrentEncounterCardController => this.GameController.Game.CurrentEncounterCard == null ? null : FindCardController(this.GameController.Game.CurrentEncounterCard).ToEncounter();
+
+        /// <summary>
+        /// The boxes of the current challenge; for a peril, the box of the chosen option.
+        /// </summary>
+        public IEnumerable<ChallengeBoxController> ActiveChallengeBoxesForCurrentChallenge => IsCurrentChallengePeril()
+            ? ((PerilController)this.CurrentChallengeController).CurrentPerilOptionController?.ChallengeBoxController.ToEnumerable() ?? Enumerable.Empty<ChallengeBoxController>()
+            : this.CurrentChallengeController?.ChallengeBoxControllers ?? Enumerable.Empty<ChallengeBoxController>();
+        public IEnumerable<EncounterCardController> OpenDoorsInDoorArea => this.DoorArea.EncounterCardControllers.Where(e => e.IsDoorOpen);
+        public int NumberOfOpenDoorsInDoorArea => this.OpenDoorsInDoorArea.Count();
+        public int NumberOfPotionTokens => this.GameController.Game.PotionTokens;
+        public LevelController CurrentLevelController => FindLevelController(this.GameController.Game.Levels[this.GameController.Game.CurrentLevelNumber - 1]);
         public bool IsCurrentState(StateType stateType) => this.CurrentStateController?.StateType == stateType;
         public bool IsGameOver => this.GameController.Game.GameOverEndingResult.HasValue;
         public int GetMaximumNumberOfDoors() => 4;
@@ -64,6 +80,32 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public Challenge FindChallenge(BossController boss) => (Challenge)boss.BaseModel;
         public IEnumerable<Die> FindDice(Func<Die, bool> criteria) => this.GameController.Game.Dice.Where(criteria);
         public EffectController ToEffect() => this as EffectController;
+        public HeroCardController FindPartner(HeroCardController hero) => this.HeroCardControllers.FirstOrDefault(h => h != hero);
+        public IEnumerable<ChallengeBoxController> FindActiveChallengeBoxes(Func<ChallengeBoxController, bool> criteria) => this.ActiveChallengeBoxesForCurrentChallenge.Where(criteria);
+        public bool DoAnyArmorBoxesHaveSpaceForMoreDice() => FindActiveChallengeBoxes(b => b.IsArmor && b.HasSpaceForMoreDice).Any();
+
+        /// <summary>
+        /// Dice the players can take: those in the general supply.
+        /// </summary>
+        public IEnumerable<Die> FindAvailableDice(Func<Die, bool> criteria) => this.GeneralSupply.FindDiceAtLocation(criteria);
+
+        /// <summary>
+        /// Dice the players may discard to free one up: those in the heroes' pools.
+        /// </summary>
+        public IEnumerable<Die> FindDiscardableDice(Func<Die, bool> criteria) => this.HeroCardControllers.SelectMany(h => h.DicePool.Dice).Where(criteria).ToList();
+        public bool HasSkillBeenUsedThisFloor(SkillController skill) => this.Journal.FindUseSkillEntries(e => e.SkillUsed == skill.Skill && e.FloorNumber == this.CurrentDungeonFloorNumber).Any();
+        public IEnumerable<T> FindActivations<T>(Func<T, bool> criteria) where T : Activation => this.GameController.Activations.OfType<T>().Where(criteria).ToList();
+        public bool IsActivated<T>(Func<T, bool> criteria) where T : Activation => FindActivations(criteria).Any();
+
+        public bool IsChangeStateAction(GameAction action, Func<ChangeStateAction, bool>? criteria = null) => IsAction(action, criteria);
+        public bool IsTakeDamageAction(GameAction action, Func<TakeDamageAction, bool>? criteria = null) => IsAction(action, criteria);
+        public bool IsAdjustPotionTokensAction(GameAction action, Func<AdjustPotionTokensAction, bool>? criteria = null) => IsAction(action, criteria);
+        public bool IsOpenDoorAction(GameAction action, Func<OpenDoorAction, bool>? criteria = null) => IsAction(action, criteria);
+        public bool IsGainExperiencePointsAction(GameAction action) => action is GainExperiencePointsAction;
+        public bool IsExploreAction(GameAction action) => action is ExploreAction;
+        public bool IsFleeAction(GameAction action) => action is FleeAction;
+        public bool IsHealDamageAction(GameAction action) => action is HealDamageAction;
+        private static bool IsAction<T>(GameAction action, Func<T, bool>? criteria) where T : GameAction => action is T a && (criteria == null || criteria(a));
 
         public IEnumerable<ChallengeBoxController> CreateChallengeBoxControllers(IEnumerable<ChallengeBox> challengeBoxes)
         {
@@ -95,6 +137,149 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             this.GameController.DoAction(new MoveDieAction(this.GameController, this.GameController.Game, this, die, destination, reason));
         }
 
+        public void MoveDice(IEnumerable<Die> dice, LocationController destination, MoveDieReason reason)
+        {
+            foreach (Die die in dice.ToList())
+            {
+                MoveDie(die, destination, reason);
+            }
+        }
+
+        /// <summary>
+        /// Discarded dice go back to the general supply without their values.
+        /// </summary>
+        public void DiscardDice(IEnumerable<Die> dice)
+        {
+            MoveDice(dice, this.GeneralSupply, MoveDieReason.Discard);
+            ResetDice(dice);
+        }
+
+        public void ReturnAllEncounterDiceToGeneralSupply()
+        {
+            DiscardDice(this.HeroCardControllers.SelectMany(h => h.DicePool.Dice).Concat(this.ActiveChallengeBoxesForCurrentChallenge.SelectMany(b => b.Dice)).ToList());
+        }
+
+        public void MoveAndRollDice(IEnumerable<Die> dice, RollDiceReason reason, LocationController destination, HeroCardController roller)
+        {
+            MoveDice(dice, destination, MoveDieReason.Effect);
+            ActivateRollDice(dice, reason, roller);
+        }
+
+        /// <summary>
+        /// Hands a general supply die of the type on; with none there, the players first discard
+        /// one of that type from their pools.
+        /// </summary>
+        public void FindDieInGeneralSupplyAllowDiscardIfNotFound(DieType dieType, Action<Die> then)
+        {
+            Die die = this.GeneralSupply.FindDieAtLocation(d => d.IsDieType(dieType));
+            if (die != null)
+            {
+                then(die);
+            }
+            else
+            {
+                DiscardDieThenDoAction(FindDiscardableDice(d => d.IsDieType(dieType)), a => then(a.SelectedDice.First()), 1, 1);
+            }
+        }
+
+        public void DiscardDieThenDoAction(IEnumerable<Die> choices, Action<SelectDiceActivation> then, int minimumNumberToDiscard, int numberToDiscard)
+        {
+            this.GameController.Activate(new SelectDiceActivation(this.GameController, this, choices, minimumNumberToDiscard, numberToDiscard, a =>
+            {
+                DiscardDice(a.SelectedDice);
+                then(a);
+            }, this.HeroCardControllers));
+        }
+
+        public void SelectChallengeBoxAndPlaceDie(HeroCardController hero, IEnumerable<ChallengeBoxController> eligibleBoxes, Die die, int dieValue)
+        {
+            if (eligibleBoxes.Any())
+            {
+                ActivateSelectChallengeBox(eligibleBoxes, a =>
+                {
+                    die.CurrentValue = dieValue;
+                    MoveDie(die, a.SelectedChallengeBox, MoveDieReason.PlaceOnChallenge);
+                }, SelectChallengeBoxReason.PlaceDie, hero.ToEnumerable());
+            }
+        }
+
+        public void AdjustChallengeBoxValue(ChallengeBoxController box, int? startingValue, int adjustment)
+        {
+            ((ChallengeBox)box.BaseModel).AdjustedBoxValue = startingValue + adjustment;
+        }
+
+        /// <summary>
+        /// Gains the dice of the combos from startIndex on, one at a time: each from the general
+        /// supply, set to the combo's value, into the gainer's pool or onto an armor box.
+        /// </summary>
+        public void GainDice(HeroCardController gainer, IEnumerable<DieCombo> dieCombos, int startIndex, List<Die> diceGained, bool mustCoverArmorBox, Action<GameAction>? done)
+        {
+            DieCombo combo = dieCombos.ElementAtOrDefault(startIndex);
+            if (combo == null)
+            {
+                done?.Invoke(null);
+                return;
+            }
+            FindDieInGeneralSupplyAllowDiscardIfNotFound(combo.DieType ?? DieType.Heroic, die =>
+            {
+                die.CurrentValue = combo.DieValue;
+                diceGained.Add(die);
+                Action<LocationController> place = location =>
+                {
+                    MoveDie(die, location, MoveDieReason.Generate);
+                    GainDice(gainer, dieCombos, startIndex + 1, diceGained, mustCoverArmorBox, done);
+                };
+                var armorBoxes = FindActiveChallengeBoxes(b => b.IsArmor && b.HasSpaceForMoreDice).ToList();
+                if (!mustCoverArmorBox)
+                {
+                    place(gainer.DicePool);
+                }
+                else if (armorBoxes.Count == 1)
+                {
+                    place(armorBoxes[0]);
+                }
+                else
+                {
+                    ActivateSelectChallengeBox(armorBoxes, a => place(a.SelectedChallengeBox), SelectChallengeBoxReason.PlaceDie, gainer.ToEnumerable());
+                }
+            });
+        }
+
+        public void UseSkill(SkillController skill, IEnumerable<Die>? paymentDice, Action<GameAction>? response)
+        {
+            var action = new UseSkillAction(this.GameController, this.GameController.Game, this, skill, paymentDice);
+            if (response != null)
+            {
+                action.AddResponse(response);
+            }
+            this.GameController.DoAction(action);
+        }
+
+        public void HealDamage(HeroCardController hero, int amount, Action<GameAction>? response, bool poisonIsUsableHealing)
+        {
+            var action = new HealDamageAction(this.GameController, this.GameController.Game, this, hero, amount, poisonIsUsableHealing);
+            if (response != null)
+            {
+                action.AddResponse(response);
+            }
+            this.GameController.DoAction(action);
+        }
+
+        public void PreventWounds(TakeDamageAction action, int amount)
+        {
+            this.GameController.DoAction(new PreventWoundsAction(this.GameController, this.GameController.Game, this, action, amount));
+        }
+
+        public void AdjustPotionTokens(int adjustment, HeroicFeatController? onHeroicFeat = null)
+        {
+            this.GameController.DoAction(new AdjustPotionTokensAction(this.GameController, this.GameController.Game, this, adjustment, onHeroicFeat));
+        }
+
+        public void CancelAction(GameAction action)
+        {
+            action.IsCancelled = true;
+        }
+
         public void ResetDice(IEnumerable<Die> dice)
         {
             foreach (Die die in dice.ToList())
@@ -122,9 +307,34 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             TakeDamage(this.HeroCardControllers.OrderBy(h => h.Wounds).First(), count, TakeDamageReason.StairsTokens);
         }
 
+        /// <summary>
+        /// Damage to the party: a pair splits it, the less wounded hero taking the odd wound,
+        /// unless an effect lets them choose who takes it all.
+        /// </summary>
+        public void DealDamage(int amount)
+        {
+            if (this.NumberOfHeroes == 1)
+            {
+                TakeDamage(this.OnePlayerHero, amount, TakeDamageReason.Consequences);
+            }
+            else if (this.GameController.ShouldSplitDamageEqually())
+            {
+                var heroes = this.HeroCardControllers.OrderBy(h => h.Wounds).ToList();
+                TakeDamage(heroes[0], amount - amount / 2, TakeDamageReason.Consequences);
+                TakeDamage(heroes[1], amount / 2, TakeDamageReason.Consequences);
+            }
+            else
+            {
+                ActivateSelectCard(this.HeroCardControllersAsCardControllers, SelectCardsReason.HeroToTakeDamage, a => TakeDamage(a.SelectedCard.ToHero(), amount, TakeDamageReason.Consequences));
+            }
+        }
+
         public void TakeDamage(HeroCardController hero, int amount, TakeDamageReason reason)
         {
-            this.GameController.DoAction(new TakeDamageAction(this.GameController, this.GameController.Game, this, hero, amount, reason));
+            if (amount > 0)
+            {
+                this.GameController.DoAction(new TakeDamageAction(this.GameController, this.GameController.Game, this, hero, amount, reason));
+            }
         }
 
         public void MovePoisonTokens(LocationController? from, LocationController? to, int amount, MovePoisonTokensReason reason)
@@ -172,11 +382,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             }
             foreach (HeroCardController hero in this.HeroCardControllers.Where(h => h.NumberOfPoisonTokens > 0).ToList())
             {
-                if (rolledValue <= hero.NumberOfPoisonTokens)
+                bool wasSuccessful = rolledValue > hero.NumberOfPoisonTokens;
+                if (!wasSuccessful)
                 {
                     TakeDamage(hero, 1, TakeDamageReason.Poison);
                 }
-                MovePoisonTokens(hero.Tokens, null, 1, MovePoisonTokensReason.RemoveFromHero);
+                if (this.GameController.AskIfPoisonTokenIsRemovedWhenResistingPoison(wasSuccessful) != false)
+                {
+                    MovePoisonTokens(hero.Tokens, null, 1, MovePoisonTokensReason.RemoveFromHero);
+                }
             }
         }
         #endregion ACTIONS
@@ -185,6 +399,63 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public void ActivateRollDice(IEnumerable<Die> dice, RollDiceReason reason, IEnumerable<HeroCardController> decisionMakers, Action<Activation>? response = null, bool fromSavedGame = false)
         {
             this.GameController.Activate(new RollDiceActivation(this.GameController, this, dice, reason, decisionMakers, response));
+        }
+
+        public void ActivateRollDice(IEnumerable<Die> dice, RollDiceReason reason, HeroCardController decisionMaker)
+        {
+            ActivateRollDice(dice, reason, decisionMaker.ToEnumerable());
+        }
+
+        public void ActivateSelectCard(IEnumerable<CardController> choices, SelectCardsReason reason, Action<SelectCardActivation> response, bool allowCancel = false)
+        {
+            this.GameController.Activate(new SelectCardActivation(this.GameController, this, choices, reason, response, allowCancel, this.HeroCardControllers));
+        }
+
+        public void ActivateSelectEffect(EffectController source, IEnumerable<EffectChoice> choices, IEnumerable<HeroCardController> decisionMakers)
+        {
+            this.GameController.Activate(new SelectEffectActivation(this.GameController, source, choices, decisionMakers));
+        }
+
+        public void ActivateSelectChallengeBox(IEnumerable<ChallengeBoxController> choices, Action<SelectChallengeBoxActivation> response, SelectChallengeBoxReason reason, IEnumerable<HeroCardController> decisionMakers)
+        {
+            this.GameController.Activate(new SelectChallengeBoxActivation(this.GameController, this, choices, response, reason, decisionMakers));
+        }
+
+        public void ActivateSelectSkill(IEnumerable<SkillController> choices, SelectSkillReason reason, Action<SelectSkillActivation> response, IEnumerable<HeroCardController> decisionMakers)
+        {
+            this.GameController.Activate(new SelectSkillActivation(this.GameController, this, choices, reason, response, decisionMakers));
+        }
+
+        /// <summary>
+        /// Offers the heroes' skills that can be used now; with specialOnly, only those offered
+        /// outside dice placing.
+        /// </summary>
+        public void ActivateSkills(bool specialOnly)
+        {
+            foreach (SkillController skill in this.HeroCardControllers.SelectMany(h => h.SkillControllers).ToList())
+            {
+                if (!skill.Skill.IsPassive && (!specialOnly || this.GameController.SpecialSkillActivationList.Contains(skill.EffectController))
+                    && (!skill.IsUsableInBossFightOnly || IsCurrentChallengeBoss()) && skill.EffectController.CanBeActivatedNow())
+                {
+                    this.GameController.Activate(new SkillActivation(this.GameController, skill));
+                }
+            }
+        }
+
+        public void Deactivate(Activation activation)
+        {
+            this.GameController.RemoveActivation(activation);
+        }
+
+        /// <summary>
+        /// Withdraws the waiting activations, and the persistent ones too when asked.
+        /// </summary>
+        public void DeactivateAll(bool includingPersistent)
+        {
+            foreach (Activation activation in FindActivations<Activation>(a => includingPersistent || !a.IsPersistent))
+            {
+                Deactivate(activation);
+            }
         }
         #endregion ACTIVATIONS
     }

@@ -12,6 +12,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             this.Challenge = challenge;
             this.ChallengeBoxControllers = CreateChallengeBoxControllers(challenge.ChallengeBoxes);
+            this.EffectController = EffectController.Create(gameController, challenge.Effect, this);
         }
 
         protected Challenge Challenge { get; private set; }
@@ -21,5 +22,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public string Title => this.Challenge.Title;
         public bool IsBoss => this.Challenge.IsBoss;
         public IEnumerable<ChallengeBoxController> ChallengeBoxControllers { get; private set; }
+        public EffectController? EffectController { get; private set; }
+        public bool HasEffect => this.EffectController != null;
     }
 }

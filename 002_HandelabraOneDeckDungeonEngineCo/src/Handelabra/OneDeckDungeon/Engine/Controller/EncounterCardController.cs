@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Handelabra.OneDeckDungeon.Engine.Model;
 
 namespace Handelabra.OneDeckDungeon.Engine.Controller
@@ -9,6 +10,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     {
         public EncounterCardController(GameController gameController, EncounterCard encounterCard) : base(gameController, encounterCard)
         {
+            this.SkillController = encounterCard.Skill == null ? null : this.GameController.Add(new SkillController(gameController, encounterCard.Skill));
             this.ChallengeController = this.GameController.Add<ChallengeController>(encounterCard.EncounterType == EncounterType.Foe ? new FoeController(gameController, encounterCard.Challenge) : new PerilController(gameController, encounterCard.Challenge));
         }
 
@@ -24,5 +26,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public ChallengeController ChallengeController { get; private set; }
         public FoeController FoeController => this.ChallengeController as FoeController;
         public PerilController PerilController => this.ChallengeController as PerilController;
+
+        /// <summary>
+        /// The skill offered as loot; a card without one offers its potion instead.
+        /// </summary>
+        public SkillController? SkillController { get; private set; }
+        public bool HasSkillReward => this.SkillController != null;
+        public PotionController? PotionController => this.EncounterCard.Potion == null ? null : (PotionController)this.GameController.FindController(this.EncounterCard.Potion);
+        public bool HasPotionReward => this.PotionController != null;
+        public IEnumerable<Item> Items => this.EncounterCard.Items;
     }
 }

@@ -25,6 +25,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// </summary>
         public BaseController Source { get; private set; }
 
+        /// <summary>
+        /// Set by an effect before the action is performed to stop it happening.
+        /// </summary>
+        public bool IsCancelled { get; set; }
+
         public abstract void DoAction();
 
         protected virtual void AfterAction()
@@ -56,9 +61,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             RemoveAllResponses()?.ToList().ForEach(r => r(this));
         }
 
-        public IEnumerable<BaseController> GetSourcesRecursive()
+        public IEnumerable<BaseController> GetSourcesRecursive() => GetSourcesRecursive(this.Source);
+
+        /// <summary>
+        /// The source, then what caused it: the source of an action, or the potion use that ran an
+        /// effect.
+        /// </summary>
+        public static IEnumerable<BaseController> GetSourcesRecursive(BaseController source)
         {
-            for (BaseController source = this.Source; source != null; source = (source as GameAction)?.Source)
+            for (; source != null; source = (source as GameAction)?.Source ?? (source as EffectController)?.SourceUsePotionAction)
             {
                 yield return source;
             }

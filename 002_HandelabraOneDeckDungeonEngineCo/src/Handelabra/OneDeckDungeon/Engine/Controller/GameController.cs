@@ -13,6 +13,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     {
         private Dictionary<BaseModel, BaseController> _controllers = new Dictionary<BaseModel, BaseController>();
         private List<Activation> _activations = new List<Activation>();
+        private Dictionary<AskType, List<EffectController>> _askLists = new Dictionary<AskType, List<EffectController>>();
 
         public GameController(Game game) : base(null)
         {
@@ -23,6 +24,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             foreach (Location location in game.Locations)
             {
                 Add(new LocationController(this, location));
+            }
+            foreach (Potion potion in game.Potions)
+            {
+                Add(new PotionController(this, potion));
             }
             foreach (HeroCard hero in game.HeroCards)
             {
@@ -39,15 +44,25 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             Add(new DungeonCardController(this, game.DungeonCard));
             Add(new StairsCardController(this, game.StairsCard));
 
+            Add(new DefaultStateController(this, GetState(StateType.Default)));
+            Add(new ChooseDungeonOptionStateController(this, GetState(StateType.ChooseDungeonOption)));
             Add(new ExploreStateController(this, GetState(StateType.Explore)));
             Add(new ResistPoisonStateController(this, GetState(StateType.ResistPoison)));
             Add(new EndOfTurnStateController(this, GetState(StateType.EndOfTurn)));
             Add(new BeforeEncounterStateController(this, GetState(StateType.BeforeEncounter)));
             Add(new StartOfEncounterStateController(this, GetState(StateType.StartOfEncounter)));
+            Add(new GatherDiceStateController(this, GetState(StateType.GatherDice)));
+            Add(new UseSkillsPlaceDiceStateController(this, GetState(StateType.UseSkillsPlaceDice)));
+            Add(new SufferConsequencesStateController(this, GetState(StateType.SufferConsequences)));
+            Add(new LootStateController(this, GetState(StateType.Loot)));
+            Add(new EndOfEncounterStateController(this, GetState(StateType.EndOfEncounter)));
+            Add(new EndOfRoundStateController(this, GetState(StateType.EndOfRound)));
+            Add(new TriggerNaturalProwessStateController(this, GetState(StateType.TriggerNaturalProwess)));
         }
 
         public event Action<Activation>? ActivationAdded;
         public event Action<Activation>? ActivationRemoved;
+        public event Action<Activation>? ActivationChanged;
         public event Action<GameAction>? ActionPerforming;
         public event Action<GameAction>? ActionPerformed;
 
@@ -55,6 +70,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public override BaseModel BaseModel => this.Game;
         public Random Random { get; private set; }
         public IEnumerable<Activation> Activations => this._activations;
+        public IEnumerable<EffectController> EffectControllers => this._controllers.Values.OfType<EffectController>();
+        public IEnumerable<PotionController> ActivePotionControllers => this.Game.ActivePotions.Select(p => (PotionController)FindController(p)).ToArray();
+        public IEnumerable<PotionController> InitialPotionControllers => this.Game.InitialPotions.Select(p => (PotionController)FindController(p)).ToArray();
+
+        /// <summary>
+        /// The effects told of every action before and after it is performed.
+        /// </summary>
+        public List<EffectController> Watchers { get; } = new List<EffectController>();
+        public List<EffectController> SpecialSkillActivationList { get; } = new List<EffectController>();
 
         /// <summary>
         /// The state to go to instead of the current state's next one, set by SetNextState.
@@ -71,26 +95,151 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         private State GetState(StateType stateType) => this.Game.States.First(s => s.StateType == stateType);
 
+        /// <summary>
+        /// The effects in play may change or cancel the action first, and react to it after.
+        /// </summary>
         public void DoAction(GameAction action)
         {
+            WatchersInPlay().ForEach(w => w.BeforeAction(action));
+            if (action.IsCancelled)
+            {
+                return;
+            }
             this.ActionPerforming?.Invoke(action);
             action.Perform();
             this.ActionPerformed?.Invoke(action);
+            if (action is RollDiceAction roll && roll.Source is EffectController effect)
+            {
+                effect.AfterRollDiceAction(roll);
+            }
+            WatchersInPlay().ForEach(w => w.AfterAction(action));
             action.RunResponses();
         }
 
+        private List<EffectController> WatchersInPlay() => this.Watchers.Where(w => w.IsInPlay).OrderBy(w => w.EffectPriority).ToList();
+
+        /// <summary>
+        /// Rolls the flow's dice for whoever asked; a die that already shows a value is rolled
+        /// again only if rerolls are allowed.
+        /// </summary>
         public void RollDice(FlowInfo flowInfo)
         {
-            DoAction(new RollDiceAction(this, this.Game, this, flowInfo.Dice));
+            bool canReroll = AskIfDiceCanBeRerolled() != false;
+            DoAction(new RollDiceAction(this, this.Game, FindController(flowInfo.Source) ?? this, flowInfo.Dice.Where(d => canReroll || !d.HasCurrentValue)));
         }
+
+        public void StartGame()
+        {
+            foreach (EffectController effect in this.EffectControllers.ToList())
+            {
+                effect.StartGame();
+            }
+            SetNextState(StateType.ChooseDungeonOption);
+            Continue();
+        }
+
+        public IEnumerable<EncounterCardController> EncounterCardControllers => this.Game.EncounterCards.Select(e => FindCardController(e).ToEncounter()).ToList();
+        public IEnumerable<Die> DiceInDicePools => this.HeroCardControllers.SelectMany(h => h.DicePool.Dice);
+        public HeroCardController FindDieOwner(Die die) => die.OwnerHeroCard == null ? null : FindHeroCardController(die.OwnerHeroCard);
+        public bool IsPotionIdentified(string potionIdentifier) => this.Game.ActivePotions.Any(p => p.Identifier == potionIdentifier);
+        public bool HasMaximumNumberOfSkills(HeroCardController hero) => hero.NumberOfGainedSkills >= this.CurrentLevelController.MaximumNumberOfSkills;
+
+        /// <summary>
+        /// A rolled die from a pool fits a box with room of its type, any type for a heroic
+        /// die; a box that takes one die needs a die of at least its value.
+        /// </summary>
+        public bool CanDieBePlacedInChallengeBox(Die die, ChallengeBoxController box)
+        {
+            return die.HasCurrentValue && die.OwnerLocation.LocationType == LocationType.DicePool && box.HasSpaceForMoreDice
+                && (box.DieType == null || die.DieType == box.DieType || die.IsHeroic())
+                && (box.DiceCapacity > 1 || die.CurrentValue >= box.BoxValue);
+        }
+
+        public void PlaceDie(Die die, ChallengeBoxController box)
+        {
+            MoveDie(die, box, MoveDieReason.PlaceOnChallenge);
+        }
+
+        public void ConvertDiceToHeroicDie(Die first, Die second)
+        {
+            HeroCardController hero = FindDieOwner(first);
+            Die heroicDie = this.GeneralSupply.FindDieAtLocation(d => d.IsHeroic());
+            if (heroicDie != null && hero != null && hero.DicePool.HasDie(first) && hero.DicePool.HasDie(second) && first.DieType == second.DieType && !first.IsHeroic() && first.HasCurrentValue && second.HasCurrentValue)
+            {
+                int value = Math.Min(first.CurrentValue.Value, second.CurrentValue.Value);
+                DiscardDice(new[] { first, second });
+                MoveDie(heroicDie, hero.DicePool, MoveDieReason.Generate);
+                heroicDie.CurrentValue = value;
+            }
+        }
+
+        public bool ShouldSplitDamageEqually() => this.NumberOfHeroes == 2 && AskIfHeroesMustSplitDamageEqually() != false;
+
+        public IEnumerable<T> FindJournalEntriesThisTurnOrRound<T>(Func<T, bool> criteria) where T : JournalEntry => this.Journal.Entries.OfType<T>().Where(e => e.TurnNumber == this.Game.TurnNumber).Where(criteria);
+
+        #region ASKS
+        public void AddToAskList(AskType askType, EffectController effect)
+        {
+            if (!this._askLists.ContainsKey(askType))
+            {
+                this._askLists[askType] = new List<EffectController>();
+            }
+            this._askLists[askType].Add(effect);
+        }
+
+        /// <summary>
+        /// The effects in play that answer the ask, in priority order.
+        /// </summary>
+        private IEnumerable<EffectController> Ask(AskType askType) => this._askLists.TryGetValue(askType, out var effects) ? effects.Where(e => e.IsInPlay).OrderBy(e => e.EffectPriority).ToList() : Enumerable.Empty<EffectController>();
+
+        /// <summary>
+        /// The first answer with an opinion; null when no effect has one.
+        /// </summary>
+        private T? First<T>(AskType askType, Func<EffectController, T?> ask) where T : struct => Ask(askType).Select(ask).FirstOrDefault(a => a.HasValue);
+
+        /// <summary>
+        /// The sum of the answers that adjust; null when no effect adjusts.
+        /// </summary>
+        private int? Sum(IEnumerable<int?> answers) => answers.Where(a => a.HasValue).Aggregate((int?)null, (sum, a) => (sum ?? 0) + a);
+
+        public int? AskForChallengeBoxValueAdjustments(ChallengeBoxController box) => Sum(Ask(AskType.ChallengeBoxValueIsAdjusted).Select(e => e.AskForChallengeBoxValueAdjustments(box)));
+        public int? AskForChallengeBoxDiceCapacity(ChallengeBoxController box) => First(AskType.ChallengeBoxDiceCapacity, e => e.AskForChallengeBoxDiceCapacity(box));
+        public bool? AskIfChallengeBoxIsArmor(ChallengeBoxController box) => First(AskType.ChallengeBoxIsArmor, e => e.AskIfChallengeBoxIsArmor(box));
+        public bool? AskIfDieValuesCanBeIncreased() => First(AskType.DieValuesCanBeIncreased, e => e.AskIfDieValuesCanBeIncreased());
+        public bool? AskIfDiceCanBeRerolled() => First(AskType.DiceCanBeRerolled, e => e.AskIfDiceCanBeRerolled());
+        public bool? AskIfHeroesMustSplitDamageEqually() => First(AskType.HeroesMustSplitDamageEqually, e => e.AskIfHeroesMustSplitDamageEqually());
+        public bool? AskIfPoisonTokenIsRemovedWhenResistingPoison(bool wasSuccessful) => First(AskType.PoisonTokenIsRemovedWhenResistingPoison, e => e.AskIfPoisonTokenIsRemovedWhenResistingPoison(wasSuccessful));
+        public int? AskForAmountOfDamageHealed() => Sum(Ask(AskType.AmountOfDamageHealed).Select(e => e.AskForAmountOfDamageHealed()));
+
+        public int? AskForAmountOfDamageAdjustments(int damage, int time, int poison, ref bool isAssumption)
+        {
+            int? sum = null;
+            foreach (EffectController effect in Ask(AskType.AmountOfDamageAdjustments))
+            {
+                sum = Sum(new[] { sum, effect.AskForAmountOfDamageAdjustments(damage, time, poison, damage, time, poison, ref isAssumption) });
+            }
+            return sum;
+        }
+
+        public int? AskForAmountOfTimeAdjustments(int damage, int time, int poison, ref bool isAssumption)
+        {
+            int? sum = null;
+            foreach (EffectController effect in Ask(AskType.AmountOfTimeAdjustments))
+            {
+                sum = Sum(new[] { sum, effect.AskForAmountOfTimeAdjustments(damage, time, poison, damage, time, poison, ref isAssumption) });
+            }
+            return sum;
+        }
+        #endregion ASKS
 
         public void Activate(Activation activation)
         {
             this._activations.Add(activation);
+            activation.SetEnabled(activation.CanBeEnabledNow());
             this.ActivationAdded?.Invoke(activation);
         }
 
-        public void Deactivate(Activation activation)
+        public void RemoveActivation(Activation activation)
         {
             if (this._activations.Remove(activation))
             {
@@ -104,12 +253,33 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// </summary>
         public void Proceed(Activation activation)
         {
+            if (!activation.IsEnabled)
+            {
+                return;
+            }
             if (!activation.IsPersistent)
             {
-                Deactivate(activation);
+                RemoveActivation(activation);
             }
             activation.Complete();
+            UpdateActivations();
             Continue();
+        }
+
+        /// <summary>
+        /// Enables and disables the activations as the game now stands, and tells the view.
+        /// </summary>
+        public void UpdateActivations()
+        {
+            foreach (Activation activation in this._activations.ToList())
+            {
+                bool enabled = activation.CanBeEnabledNow();
+                if (enabled != activation.IsEnabled)
+                {
+                    activation.SetEnabled(enabled);
+                    this.ActivationChanged?.Invoke(activation);
+                }
+            }
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Handelabra.OneDeckDungeon.Engine.Model;
 
 namespace Handelabra.OneDeckDungeon.Engine.Controller
@@ -6,6 +8,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     {
         public HeroCardController(GameController gameController, HeroCard heroCard) : base(gameController, heroCard)
         {
+            this.InnateSkillController = this.GameController.Add(new SkillController(gameController, heroCard.InnateSkill));
+            this.HeroicFeatController = (HeroicFeatController)EffectController.Create(gameController, heroCard.HeroicFeat, this);
         }
 
         private HeroCard HeroCard => (HeroCard)this.Card;
@@ -22,5 +26,30 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public LocationController ItemLocation => FindLocationController(this.HeroCard.ItemLocation);
         public LocationController SkillLocation => FindLocationController(this.HeroCard.SkillLocation);
         public LocationController Tokens => FindLocationController(this.HeroCard.Tokens);
+        public LocationController HeroicFeatStorage => FindLocationController(this.HeroCard.HeroicFeatStorage);
+        public SkillController InnateSkillController { get; private set; }
+        public HeroicFeatController HeroicFeatController { get; private set; }
+
+        public bool IsDieOwner(Die die) => die.OwnerHeroCard == this.HeroCard;
+        public int NumberOfItems => this.ItemLocation.NumberOfCards;
+        public int NumberOfGainedSkills => this.SkillLocation.NumberOfCards;
+        public IEnumerable<SkillController> SkillControllers => this.InnateSkillController.ToEnumerable().Concat(this.SkillLocation.EncounterCardControllers.Select(e => e.SkillController));
+
+        /// <summary>
+        /// The dice of the hero's side and items, and the level's heroic dice.
+        /// </summary>
+        public Dictionary<DieType, int> DiceToGather
+        {
+            get
+            {
+                var dice = new Dictionary<DieType, int>(this.HeroCard.Side.Dice);
+                foreach (Item item in this.ItemLocation.EncounterCardControllers.SelectMany(e => e.Items))
+                {
+                    dice[(DieType)item] = dice.GetValueOrDefault((DieType)item) + 1;
+                }
+                dice[DieType.Heroic] = this.CurrentLevelController.NumberOfBonusHeroicDice;
+                return dice;
+            }
+        }
     }
 }

@@ -16,10 +16,17 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public LocationController FromLocationController { get; private set; }
         public LocationController ToLocationController { get; private set; }
         public MoveDieReason MoveDieReason { get; private set; }
+        public HeroCardController DieOwnerHeroCardController => this.GameController.FindDieOwner(this.DieBeingMoved);
+        public bool IsRemovingDieFromChallengeBox => this.FromLocationController is ChallengeBoxController;
+        public DungeonFloorController? SourceDungeonFloorController => (this.Source as EffectController)?.OwnerController as DungeonFloorController;
 
         public override void DoAction()
         {
             ((Location)this.ToLocationController.BaseModel).AddDie(this.DieBeingMoved);
+            if (this.ToLocationController.IsDicePool || this.ToLocationController.IsGeneralSupply)
+            {
+                this.DieBeingMoved.OwnerHeroCard = ((Location)this.ToLocationController.BaseModel).OwnerHeroCard;
+            }
         }
 
         public override string ToFriendlyString() => $"{this.DieBeingMoved.DieType} die moved from {this.FromLocationController?.Name} to {this.ToLocationController.Name}.";

@@ -18,7 +18,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         public override void Complete()
         {
-            this.GameController.RollDice(new FlowInfo(this.Source.BaseModel, this.DiceToRoll));
+            var flowInfo = new FlowInfo(this.Source.BaseModel, this.DiceToRoll);
+            if (this.Source is EffectController effect)
+            {
+                effect.DoEffect(flowInfo);
+            }
+            else
+            {
+                this.GameController.RollDice(flowInfo);
+            }
             base.Complete();
         }
     }

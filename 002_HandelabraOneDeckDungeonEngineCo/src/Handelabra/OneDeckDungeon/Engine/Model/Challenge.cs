@@ -14,6 +14,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public bool IsBoss { get; set; }
         public List<ChallengeBox> ChallengeBoxes { get; set; } = new List<ChallengeBox>();
         public List<PerilOption> PerilOptions { get; set; } = new List<PerilOption>();
+        public Effect? Effect { get; set; }
     }
 
     [System.Serializable]
@@ -26,6 +27,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
 
         public DieType? DieType { get; set; }
         public int? BoxValue { get; set; }
+
+        /// <summary>
+        /// The value an effect gave the box, which holds while the effect says so.
+        /// </summary>
+        public int? AdjustedBoxValue { get; set; }
         public bool IsArmor { get; set; }
         public bool IsMultiBox { get; set; }
         public int Wounds { get; set; }

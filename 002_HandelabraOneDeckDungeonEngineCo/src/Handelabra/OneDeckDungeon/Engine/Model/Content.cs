@@ -10,12 +10,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
     /// </summary>
     public class Content
     {
-        private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } };
+        public static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } };
 
         public List<HeroCard> Heroes { get; set; }
         public List<DungeonCard> Dungeons { get; set; }
         public List<EncounterCard> Encounters { get; set; }
         public List<Level> Levels { get; set; }
+        public List<Potion> Potions { get; set; }
         public StairsCard Stairs { get; set; }
         public Dictionary<DieType, int> Supply { get; set; }
 

@@ -18,6 +18,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
 
         public Location OwnerLocation { get; set; }
 
+        /// <summary>
+        /// The hero whose pool the die last went to.
+        /// </summary>
+        public HeroCard? OwnerHeroCard { get; set; }
+
         public bool IsDieType(DieType dieType) => this.DieType == dieType;
         public bool IsStrength() => IsDieType(DieType.Strength);
         public bool IsAgility() => IsDieType(DieType.Agility);

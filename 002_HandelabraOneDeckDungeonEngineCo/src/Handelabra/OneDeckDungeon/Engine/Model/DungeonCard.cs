@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Handelabra.OneDeckDungeon.Engine.Model
 {
     [System.Serializable]
@@ -7,6 +9,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public int DungeonDifficulty { get; set; }
         public int CurrentFloorNumber { get; set; } = 1;
         public Challenge Boss { get; set; }
+        public List<DungeonFloor> Floors { get; set; } = new List<DungeonFloor>();
 
         public void IncreaseDungeonFloor()
         {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Handelabra.OneDeckDungeon.Engine.Model
 {
     [System.Serializable]
@@ -8,5 +10,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public int ExperiencePoints { get; set; }
         public bool IsDoorOpen { get; set; }
         public Challenge Challenge { get; set; }
+        public Skill? Skill { get; set; }
+        public string? PotionIdentifier { get; set; }
+        public Potion? Potion { get; set; }
+        public List<Item> Items { get; set; } = new List<Item>();
     }
 }

@@ -22,6 +22,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
             this.EncounterCards = content.Encounters.Where(e => this.DeckTypes.Any(t => t.ToString() == e.ExpansionIdentifier)).ToList();
             this.Levels = content.Levels;
             this.StairsCard = content.Stairs;
+            this.Potions = content.Potions;
+            this.EncounterCards.ForEach(e => e.Potion = this.Potions.FirstOrDefault(p => p.Identifier == e.PotionIdentifier));
+            this.InitialPotions = this.Potions.Where(p => p.Identifier == potionIdentifier).ToList();
+            this.ActivePotions = this.InitialPotions.ToList();
 
             this.Deck = AddLocation(new Location(LocationType.Deck, "Dungeon Deck"));
             this.Discard = AddLocation(new Location(LocationType.Discard, "Discard"));
@@ -47,6 +51,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
                 hero.ItemLocation = AddLocation(new Location(LocationType.HeroInventory, hero.Title + "'s Items", hero));
                 hero.SkillLocation = AddLocation(new Location(LocationType.Skills, hero.Title + "'s Skills", hero));
                 hero.Tokens = AddLocation(new Location(LocationType.Tokens, hero.Title + "'s Tokens", hero));
+                hero.HeroicFeatStorage = AddLocation(new Location(LocationType.HeroicFeatStorage, hero.HeroicFeat.Title, hero));
+                hero.InnateSkill.OwnerHeroCard = hero;
             }
             foreach (Level level in this.Levels)
             {
@@ -66,6 +72,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public List<EncounterCard> EncounterCards { get; private set; }
         public List<Level> Levels { get; private set; }
         public StairsCard StairsCard { get; private set; }
+        public List<Potion> Potions { get; private set; }
+        public List<Potion> InitialPotions { get; private set; }
+
+        /// <summary>
+        /// The potions the party knows and can use with potion tokens.
+        /// </summary>
+        public List<Potion> ActivePotions { get; private set; }
+        public int PotionTokens { get; set; }
         public IEnumerable<Card> Cards => this.HeroCards.Concat<Card>(this.EncounterCards).Concat(this.Levels).Append(this.DungeonCard).Append(this.StairsCard);
 
         public DeckType[] DeckTypes { get; private set; }
@@ -83,6 +97,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public List<State> States { get; private set; }
         public State CurrentState { get; set; }
         public Challenge CurrentChallenge { get; private set; }
+        public EncounterCard? CurrentEncounterCard { get; set; }
         public int CurrentLevelNumber { get; set; } = 1;
         public int TurnNumber { get; set; }
         public EndingResult? GameOverEndingResult { get; set; }

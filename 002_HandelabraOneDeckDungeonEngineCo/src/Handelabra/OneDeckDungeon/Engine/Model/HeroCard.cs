@@ -18,6 +18,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public Location ItemLocation { get; set; }
         public Location SkillLocation { get; set; }
         public Location Tokens { get; set; }
+        public Location HeroicFeatStorage { get; set; }
+        public Skill InnateSkill { get; set; }
+        public HeroicFeat HeroicFeat { get; set; }
     }
 
     [System.Serializable]

@@ -1,0 +1,18 @@
+using Handelabra.OneDeckDungeon.Engine.Model;
+
+namespace Handelabra.OneDeckDungeon.Engine.Controller
+{
+    /// <summary>
+    /// The heroic feat on a hero's card.
+    /// </summary>
+    public abstract class HeroicFeatController : EffectController
+    {
+        public HeroicFeatController(GameController gameController, HeroicFeat heroicFeat) : base(gameController, heroicFeat)
+        {
+            this.HeroicFeat = heroicFeat;
+        }
+
+        public HeroicFeat HeroicFeat { get; private set; }
+        public virtual bool IsUsableInBossFight => false;
+    }
+}

@@ -1,0 +1,29 @@
+using System.Linq;
+
+namespace Handelabra.OneDeckDungeon.Engine.Controller
+{
+    /// <summary>
+    /// Use a potion with a potion token.
+    /// </summary>
+    public class PotionActivation : Activation
+    {
+        private bool _isPersistent;
+
+        public PotionActivation(GameController gameController, BaseController source, PotionController potion, bool isPersistent) : base(gameController, source, gameController.HeroCardControllers, null)
+        {
+            this.PotionController = potion;
+            this._isPersistent = isPersistent;
+        }
+
+        public PotionController PotionController { get; private set; }
+        public override bool IsPersistent => this._isPersistent;
+
+        public override bool CanBeEnabledNow() => (this.GameController.NumberOfPotionTokens > 0 || this.GameController.HeroCardControllers.Any(h => h.HeroicFeatController.HeroicFeat.PotionTokens > 0))
+            && this.PotionController.EffectController.CanBeActivatedNow() && this.PotionController.EffectController.CanBeEnabledNow();
+
+        public override void Complete()
+        {
+            this.GameController.DoAction(new UsePotionAction(this.GameController, this.GameController.Game, this.Source, this.PotionController, false));
+        }
+    }
+}
