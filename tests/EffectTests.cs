@@ -18,6 +18,11 @@ public class EffectTests
     {
         gc.DoAction(new EnterRoomAction(gc, gc.Game, gc, Card(gc, encounter)));
         EngineCoreTests.RunFrom(gc, StateType.BeforeEncounter);
+        RollAll(gc);
+    }
+
+    internal static void RollAll(GameController gc)
+    {
         while (gc.Activations.OfType<RollDiceActivation>().Any())
         {
             Pending<RollDiceActivation>(gc).Proceed();
@@ -139,5 +144,281 @@ public class EffectTests
         Pending<RollDiceActivation>(gc).Proceed();
         Assert.Equal(6, gc.OnePlayerHero.NumberOfPoisonTokens);
         Assert.Equal(1, gc.OnePlayerHero.Wounds);
+    }
+
+    [Fact]
+    public void GainingDiceFixedChosenPaidWoundedForAPartnerOrOnArmor()
+    {
+        var gc = NewGame("DragonsCave", "Warrior", "Paladin");
+        var (warrior, paladin) = (gc.OnePlayerHero, gc.HeroCardControllers.Last());
+        foreach (var skill in new[] { "Goblin", "Bandit", "RunicDoor", "PitTrap", "Skeleton" })
+        {
+            Learn(gc, warrior, skill);
+        }
+        Fight(gc, "Skeleton");
+        Use(gc, "Bolster", Give(gc, warrior, DieType.Magic, 1));
+        Assert.Contains(warrior.DicePool.Dice, d => d.IsStrength() && d.CurrentValue == 5);
+
+        Use(gc, "Ambush", Give(gc, warrior, DieType.Agility, 1));
+        Assert.Equal(new[] { "{Strength}[b]4[/b]", "{Agility}[b]4[/b]", "{Magic}[b]4[/b]", "{Heroic}[b]4[/b]" }, Pending<SelectEffectActivation>(gc).EffectChoices.Select(c => c.OutputString));
+        Choose(gc, 2);
+        Assert.Contains(warrior.DicePool.Dice, d => d.IsMagic() && d.CurrentValue == 4);
+
+        Use(gc, "Empower", Give(gc, warrior, DieType.Magic, 5));
+        Assert.Contains(warrior.DicePool.Dice, d => d.IsHeroic() && d.CurrentValue == 5);
+
+        Use(gc, "Teamwork", Give(gc, warrior, DieType.Agility, 1));
+        Assert.Contains(paladin.DicePool.Dice, d => d.IsAgility() && d.CurrentValue == 4);
+
+        var armor = gc.ActiveChallengeBoxesForCurrentChallenge.First(b => b.IsArmor);
+        Use(gc, "ShieldBash", Give(gc, warrior, DieType.Strength, 1));
+        Assert.Equal(3, armor.Dice.Single().CurrentValue);
+    }
+
+    [Fact]
+    public void ZealGainsADieShowingTheWoundsOrRollsItsChildUnwounded()
+    {
+        var gc = NewGame("PhoenixsDen", "Fanatic");
+        var fanatic = gc.OnePlayerHero;
+        Fight(gc, "Wolf");
+        Use(gc, "Zeal", Give(gc, fanatic, DieType.Strength, 1));
+        Assert.Single(gc.Activations.OfType<RollDiceActivation>());
+
+        gc.TakeDamage(fanatic, 2, TakeDamageReason.Poison);
+        Use(gc, "Zeal", Give(gc, fanatic, DieType.Strength, 1));
+        Assert.Contains(fanatic.DicePool.Dice, d => d.IsHeroic() && d.CurrentValue == 2);
+    }
+
+    [Fact]
+    public void ShieldBashNeedsAnArmorBox()
+    {
+        var gc = NewGame("DragonsCave", "Warrior");
+        Learn(gc, gc.OnePlayerHero, "Skeleton");
+        Fight(gc, "Goblin");
+        Assert.DoesNotContain(gc.Activations, a => a is SkillActivation s && s.SkillController.Identifier == "ShieldBash");
+    }
+
+    [Fact]
+    public void HealingAtOnceWhenAPotionIsUsedAndByChoice()
+    {
+        var gc = NewGame("DragonsCave", "Paladin");
+        var paladin = gc.OnePlayerHero;
+        gc.TakeDamage(paladin, 5, TakeDamageReason.Poison);
+        gc.AdjustPotionTokens(1);
+        gc.Game.ActivePotions.Add(gc.Game.Potions.First(p => p.Identifier == "Elixir"));
+        Fight(gc, "Goblin");
+        Use(gc, "LayOnHands", Give(gc, paladin, DieType.Magic, 1));
+        Assert.Equal(4, paladin.Wounds);
+        gc.Activations.OfType<PotionActivation>().First(p => p.PotionController.Identifier == "Healing").Proceed();
+        Assert.Equal(1, paladin.Wounds);
+
+        gc = NewGame("DragonsCave", "Warrior", "Paladin");
+        gc.HeroCardControllers.ToList().ForEach(h => gc.TakeDamage(h, 2, TakeDamageReason.Poison));
+        gc.AdjustPotionTokens(1);
+        Fight(gc, "Goblin");
+        Pending<PotionActivation>(gc).Proceed();
+        var select = Pending<SelectCardActivation>(gc);
+        Assert.Equal(SelectCardsReason.HeroToHeal, select.SelectCardsReason);
+        select.GiveInfo(select.CardChoices.Last());
+        select.Proceed();
+        Assert.Equal(new[] { 2, 0 }, gc.HeroCardControllers.Select(h => h.Wounds));
+    }
+
+    [Fact]
+    public void ShadowstepIgnoresArmorUntilDicePlacingEnds()
+    {
+        var gc = NewGame("DragonsCave", "Caliana");
+        Fight(gc, "Skeleton");
+        var armor = gc.ActiveChallengeBoxesForCurrentChallenge.First();
+        Use(gc, "Shadowstep", Give(gc, gc.OnePlayerHero, DieType.Agility, 1));
+        Assert.False(armor.IsArmor);
+        Pending<ContinueActivation>(gc).Proceed();
+        Assert.True(armor.IsArmor);
+    }
+
+    [Fact]
+    public void PackTacticsLetsThePartyChooseWhoTakesTheDamage()
+    {
+        var gc = NewGame("PhoenixsDen", "Warrior", "Mage");
+        Assert.True(gc.ShouldSplitDamageEqually());
+        Learn(gc, gc.OnePlayerHero, "Wolf");
+        Assert.False(gc.ShouldSplitDamageEqually());
+        gc.DealDamage(3);
+        var select = Pending<SelectCardActivation>(gc);
+        select.GiveInfo(select.CardChoices.First());
+        select.Proceed();
+        Assert.Equal(new[] { 3, 0 }, gc.HeroCardControllers.Select(h => h.Wounds));
+    }
+
+    [Fact]
+    public void SureFootingPreventsTheFirstStairsWoundEachFloor()
+    {
+        var gc = NewGame("DragonsCave", "Warrior");
+        Learn(gc, gc.OnePlayerHero, "Spider");
+        gc.SpendTime(gc.TimeRemaining + 2, SpendTimeReason.PerilPayment);
+        Assert.Equal(1, gc.OnePlayerHero.Wounds);
+        gc.DoAction(new DescendAction(gc, gc.Game, gc));
+        gc.SpendTime(gc.TimeRemaining + 1, SpendTimeReason.PerilPayment);
+        Assert.Equal(1, gc.OnePlayerHero.Wounds);
+    }
+
+    [Fact]
+    public void SmashRollsFixedDiceDiscardingFirstWhenTheSupplyIsShort()
+    {
+        var gc = NewGame("DragonsCave", "Warrior");
+        var warrior = gc.OnePlayerHero;
+        Learn(gc, warrior, "Ogre");
+        Fight(gc, "Goblin");
+        int strength = warrior.DicePool.FindStrengthDice().Count();
+        Use(gc, "Smash", Give(gc, warrior, DieType.Strength, 1));
+        Assert.Equal(2, Pending<RollDiceActivation>(gc).DiceToRoll.Count(d => d.IsStrength()));
+        Pending<RollDiceActivation>(gc).Proceed();
+        Assert.Equal(strength + 2, warrior.DicePool.FindStrengthDice().Count(d => d.HasCurrentValue));
+
+        gc.MoveDice(gc.GeneralSupply.FindStrengthDice(), gc.OutOfGame, MoveDieReason.Effect);
+        Use(gc, "Smash", warrior.DicePool.FindStrengthDice().First());
+        var discard = Pending<SelectDiceActivation>(gc);
+        Assert.Equal(1, discard.MaximumNumber);
+        discard.GiveInfo(discard.DiceChoices.Take(1));
+        discard.Proceed();
+        Assert.Equal(2, Pending<RollDiceActivation>(gc).DiceToRoll.Count());
+    }
+
+    [Fact]
+    public void ChannelRollsAsManyDiceAsTheMagicPaid()
+    {
+        var gc = NewGame("DragonsCave", "Mage");
+        var mage = gc.OnePlayerHero;
+        Fight(gc, "Goblin");
+        int dice = mage.DicePool.NumberOfDice;
+        Use(gc, "Channel", Give(gc, mage, DieType.Magic, 2));
+        Choose(gc, 0);
+        Choose(gc, 1);
+        Pending<RollDiceActivation>(gc).Proceed();
+        Assert.Equal(dice + 2, mage.DicePool.NumberOfDice);
+        Assert.All(mage.DicePool.Dice, d => Assert.True(d.HasCurrentValue));
+    }
+
+    [Fact]
+    public void SmashIsLimitedInAPerilOfAnotherType()
+    {
+        var gc = NewGame("DragonsCave", "Warrior");
+        Learn(gc, gc.OnePlayerHero, "Ogre");
+        gc.DoAction(new EnterRoomAction(gc, gc.Game, gc, Card(gc, "PitTrap")));
+        EngineCoreTests.RunFrom(gc, StateType.BeforeEncounter);
+        var peril = Pending<PerilOptionsActivation>(gc);
+        peril.GiveInfo(peril.PerilController.PerilOptionControllers.Last());
+        peril.Proceed();
+        RollAll(gc);
+        Assert.DoesNotContain(gc.DiceInDicePools, d => d.IsStrength());
+        Give(gc, gc.OnePlayerHero, DieType.Strength, 1);
+        gc.UpdateActivations();
+        Assert.False(gc.Activations.OfType<SkillActivation>().First(a => a.SkillController.Identifier == "Smash").IsEnabled);
+    }
+
+    [Fact]
+    public void AimLetsAChosenSingleBoxTakeTwoDice()
+    {
+        var gc = NewGame("DragonsCave", "Archer");
+        Fight(gc, "Goblin");
+        Use(gc, "Aim", Give(gc, gc.OnePlayerHero, DieType.Agility, 1));
+        var select = Pending<SelectChallengeBoxActivation>(gc);
+        select.GiveInfo(select.ChallengeBoxChoices.Last());
+        select.Proceed();
+        Assert.Equal(new[] { 1, 2 }, gc.ActiveChallengeBoxesForCurrentChallenge.Select(b => b.DiceCapacity));
+    }
+
+    [Fact]
+    public void HexUsesAnotherSkillWithoutPayingThenHeals()
+    {
+        var gc = NewGame("PhoenixsDen", "Witch");
+        var witch = gc.OnePlayerHero;
+        Learn(gc, witch, "Treant");
+        gc.TakeDamage(witch, 3, TakeDamageReason.Poison);
+        Fight(gc, "Goblin");
+        Use(gc, "Hex", Give(gc, witch, DieType.Magic, 1));
+        var select = Pending<SelectSkillActivation>(gc);
+        select.GiveInfo(select.SkillChoices.First(s => s.Identifier == "StandFirm"));
+        select.Proceed();
+        Assert.Equal(0, witch.Wounds);
+        Assert.DoesNotContain(gc.Activations, a => a is SkillActivation s && s.SkillController.Identifier == "StandFirm");
+    }
+
+    [Fact]
+    public void StorageFeatsStoreAHeroicDieAfterTheActionsTheyWatch()
+    {
+        var gc = NewGame("DragonsCave", "Paladin", "Mage");
+        var (paladin, mage) = (gc.OnePlayerHero, gc.HeroCardControllers.Last());
+        gc.DoAction(new GainExperiencePointsAction(gc, gc.Game, gc, Card(gc, "Goblin")));
+        gc.Explore();
+        gc.DoAction(new FleeAction(gc, gc.Game, gc, Card(gc, "Skeleton")));
+        Assert.Equal(new[] { 1, 2 }, new[] { paladin, mage }.Select(h => h.HeroicFeatStorage.FindHeroicDice().Count()));
+
+        gc = NewGame("DragonsCave", "Warrior", "Rogue");
+        var (warrior, rogue) = (gc.OnePlayerHero, gc.HeroCardControllers.Last());
+        gc.DoAction(new OpenDoorAction(gc, gc.Game, gc, Card(gc, "Goblin")));
+        gc.DoAction(new OpenDoorAction(gc, gc.Game, gc, Card(gc, "Bandit")));
+        Fight(gc, "Goblin");
+        Pending<ContinueActivation>(gc).Proceed();
+        Assert.Equal(new[] { 1, 1 }, new[] { warrior, rogue }.Select(h => h.HeroicFeatStorage.NumberOfDice));
+    }
+
+    [Fact]
+    public void MixRefundsASpentTokenAndItsPotionHealsNothing()
+    {
+        var gc = NewGame("DragonsCave", "Witch");
+        var witch = gc.OnePlayerHero;
+        gc.TakeDamage(witch, 3, TakeDamageReason.Poison);
+        gc.AdjustPotionTokens(1);
+        var healing = gc.ActivePotionControllers.Single();
+        gc.DoAction(new UsePotionAction(gc, gc.Game, gc, healing, false));
+        Assert.Equal((1, 0, 1), (witch.Wounds, gc.NumberOfPotionTokens, witch.HeroicFeatController.HeroicFeat.PotionTokens));
+        gc.DoAction(new UsePotionAction(gc, gc.Game, gc, healing, false));
+        Assert.Equal((1, 0), (witch.Wounds, witch.HeroicFeatController.HeroicFeat.PotionTokens));
+    }
+
+    [Fact]
+    public void OpeningShotSpendsTimeToPlaceAHeroicDie()
+    {
+        var gc = NewGame("DragonsCave", "Archer");
+        Fight(gc, "Ogre");
+        int time = gc.TimeRemaining;
+        Pending<HeroicFeatActivation>(gc).Proceed();
+        Choose(gc, 1);
+        Assert.Equal(time - 3, gc.TimeRemaining);
+        var select = Pending<SelectChallengeBoxActivation>(gc);
+        Assert.Equal(2, select.ChallengeBoxChoices.Count());
+        select.GiveInfo(select.ChallengeBoxChoices.Last());
+        select.Proceed();
+        Assert.Equal(6, gc.ActiveChallengeBoxesForCurrentChallenge.Last().Dice.Single(d => d.IsHeroic()).CurrentValue);
+    }
+
+    [Fact]
+    public void TransformationSpendsTimeToRollStrengthOrAgility()
+    {
+        var gc = NewGame("DragonsCave", "Fanatic");
+        Fight(gc, "Goblin");
+        int time = gc.TimeRemaining, agility = gc.OnePlayerHero.DicePool.FindAgilityDice().Count();
+        Pending<HeroicFeatActivation>(gc).Proceed();
+        Choose(gc, 1);
+        Choose(gc, 1);
+        Pending<RollDiceActivation>(gc).Proceed();
+        Assert.Equal(time - 3, gc.TimeRemaining);
+        Assert.Equal(agility + 2, gc.OnePlayerHero.DicePool.FindAgilityDice().Count());
+    }
+
+    [Fact]
+    public void WhimsicalityPreventsWoundsUpToItsCapEachTurnForTime()
+    {
+        var gc = NewGame("DragonsCave", "Caliana");
+        var caliana = gc.OnePlayerHero;
+        int time = gc.TimeRemaining;
+        gc.TakeDamage(caliana, 2, TakeDamageReason.Consequences);
+        Assert.Equal((0, time - 2), (caliana.Wounds, gc.TimeRemaining));
+        gc.Game.TurnNumber++;
+        gc.TakeDamage(caliana, 3, TakeDamageReason.Consequences);
+        Assert.False(gc.IsGameOver);
+        gc.TakeDamage(caliana, 1, TakeDamageReason.Consequences);
+        Assert.Equal((1, EndingResult.LoseHeroesDefeated), (caliana.Wounds, gc.Game.GameOverEndingResult));
     }
 }

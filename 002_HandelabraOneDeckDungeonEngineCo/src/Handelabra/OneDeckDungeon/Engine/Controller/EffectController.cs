@@ -144,16 +144,17 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         #endregion ASKS
 
         #region PROPERTIES
-        public bool? GetPropertyBool(string key, bool? defaultValue = null) => this.Effect.Properties.TryGetValue(key, out object value) ? (bool)value : defaultValue ?? false;
-        public void SetPropertyBool(string key, bool value) => this.Effect.Properties[key] = value;
-        public IEnumerable<Die>? GetPropertyDice(string key) => this.Effect.Properties.TryGetValue(key, out object value) ? (IEnumerable<Die>)value : null;
-        public void SetPropertyDice(string key, IEnumerable<Die>? dice) => this.Effect.Properties[key] = dice?.ToList();
+        // Each kind of value has its own keys, so a bool and dice may share a name.
+        public bool? GetPropertyBool(string key, bool? defaultValue = null) => this.Effect.Properties.TryGetValue("Bool." + key, out object value) ? (bool)value : defaultValue ?? false;
+        public void SetPropertyBool(string key, bool value) => this.Effect.Properties["Bool." + key] = value;
+        public IEnumerable<Die>? GetPropertyDice(string key) => this.Effect.Properties.TryGetValue("Dice." + key, out object value) ? (IEnumerable<Die>)value : null;
+        public void SetPropertyDice(string key, IEnumerable<Die>? dice) => this.Effect.Properties["Dice." + key] = dice?.ToList();
 
         /// <summary>
         /// Null when no box was stored or the stored box is no longer active.
         /// </summary>
-        public ChallengeBoxController GetPropertyActiveChallengeBoxController(string key) => this.ActiveChallengeBoxesForCurrentChallenge.FirstOrDefault(box => this.Effect.Properties.TryGetValue(key, out object value) && box.BaseModel == value);
-        public void SetPropertyChallengeBoxController(string key, ChallengeBoxController value) => this.Effect.Properties[key] = value?.BaseModel;
+        public ChallengeBoxController GetPropertyActiveChallengeBoxController(string key) => this.ActiveChallengeBoxesForCurrentChallenge.FirstOrDefault(box => this.Effect.Properties.TryGetValue("Box." + key, out object value) && box.BaseModel == value);
+        public void SetPropertyChallengeBoxController(string key, ChallengeBoxController value) => this.Effect.Properties["Box." + key] = value?.BaseModel;
         #endregion PROPERTIES
 
         #region CONDITIONS AND CHILD EFFECTS

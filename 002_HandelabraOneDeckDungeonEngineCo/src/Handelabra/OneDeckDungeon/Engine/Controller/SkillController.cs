@@ -12,6 +12,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             this.Skill = skill;
             this.EffectController = EffectController.Create(gameController, skill.Effect, this);
+            // A passive skill reacts to the game's actions on its own.
+            if (skill.IsPassive)
+            {
+                this.EffectController.StartWatchingActions();
+            }
         }
 
         public Skill Skill { get; private set; }
