@@ -51,6 +51,10 @@ namespace Handelabra.OneDeckDungeon.Engine
 
     public enum LocationType { GeneralSupply, OutOfGame, Deck, Discard, DoorArea, ExperiencePoints, DicePool, HeroInventory, Skills, Tokens, HeroicFeatStorage, ChallengeBox, BossDie }
 
+    public enum TalentType { Basic, BasicSkill, Skill }
+
+    public enum CheckboxColor { Green }
+
     /// <summary>
     /// The decks whose encounters a game's dungeon deck is built from.
     /// </summary>

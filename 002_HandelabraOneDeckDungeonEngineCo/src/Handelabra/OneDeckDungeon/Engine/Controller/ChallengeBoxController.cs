@@ -22,6 +22,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public DieType? DieType => this.ChallengeBox.DieType;
         public bool IsArmor => this.GameController.AskIfChallengeBoxIsArmor(this) ?? this.ChallengeBox.IsArmor;
         public bool IsMultiBox => this.ChallengeBox.IsMultiBox;
+        public bool HasDynamicBoxValue => this.ChallengeBox.HasDynamicBoxValue;
 
         /// <summary>
         /// A single box takes one die and a multi-box any number, unless an effect says

@@ -16,6 +16,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             var card = (EncounterCard)this.RoomBeingEntered.Card;
             this.Game.CurrentEncounterCard = card;
             this.Game.SetCurrentChallenge(card.Challenge);
+            this.Game.RoomsEntered.Add(card);
         }
 
         public override string ToFriendlyString() => $"The party enters the room: {this.RoomBeingEntered.Title}.";

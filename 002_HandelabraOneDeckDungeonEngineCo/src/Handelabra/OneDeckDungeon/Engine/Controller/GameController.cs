@@ -173,6 +173,35 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             }
         }
 
+        public bool DoesHeroHaveSkill(HeroCardController hero, string skillIdentifier) => hero.SkillControllers.Any(s => s.Identifier == skillIdentifier);
+
+        /// <summary>
+        /// A hero can never use a skill paid with a type of die they never gather.
+        /// </summary>
+        public bool CanHeroEverUseSkill(HeroCardController hero, SkillController skill, ref EffectController? blockingEffect) => skill.IsFree || hero.DiceToGather.GetValueOrDefault(skill.CostDieType.Value) > 0;
+        public int GetTotalAmountOfDamageTakenByHeroesDuringBossFight() => this.Game.DamageTakenDuringBossFight;
+        public bool HasEnteredRoomThisGame(Func<EncounterCardController, bool> criteria) => this.Game.RoomsEntered.Select(r => FindCardController(r).ToEncounter()).Any(criteria);
+        public bool HaveAllEncounterChallengeBoxesBeenFullyCoveredThisGame() => this.Game.RoomsEntered.Any() && !this.Game.HasLeftAnEncounterBoxUncovered;
+        public IEnumerable<InitialDieRollJournalEntry> GetInitialRollsForCurrentChallenge() => this.Journal.Entries.OfType<InitialDieRollJournalEntry>().Where(e => e.Challenge == this.Game.CurrentChallenge).ToList();
+
+        public ConsequencesPreview GetCurrentConsequences(bool includeEffects)
+        {
+            var boxes = this.ActiveChallengeBoxesForCurrentChallenge.Where(b => !b.IsFullyCovered).ToList();
+            int wounds = boxes.Sum(b => b.Wounds), time = boxes.Sum(b => b.Time), poison = this.IsForestOfShadowsMode ? boxes.Sum(b => b.Poison) : 0;
+            var entries = new List<ConsequencesAdjustmentEntry>();
+            foreach (EffectController effect in includeEffects ? Ask(AskType.AmountOfDamageAdjustments).Union(Ask(AskType.AmountOfTimeAdjustments)) : Enumerable.Empty<EffectController>())
+            {
+                bool isAssumption = false;
+                int? woundsAdjustment = effect.AskForAmountOfDamageAdjustments(wounds, time, poison, wounds, time, poison, ref isAssumption);
+                int? timeAdjustment = effect.AskForAmountOfTimeAdjustments(wounds, time, poison, wounds, time, poison, ref isAssumption);
+                if (woundsAdjustment != null || timeAdjustment != null)
+                {
+                    entries.Add(new ConsequencesAdjustmentEntry(effect, woundsAdjustment ?? 0, timeAdjustment ?? 0, 0, 0));
+                }
+            }
+            return new ConsequencesPreview(wounds, time, boxes.Sum(b => b.Skulls), poison, entries);
+        }
+
         public bool ShouldSplitDamageEqually() => this.NumberOfHeroes == 2 && AskIfHeroesMustSplitDamageEqually() != false;
 
         public IEnumerable<T> FindJournalEntriesThisTurnOrRound<T>(Func<T, bool> criteria) where T : JournalEntry => this.Journal.Entries.OfType<T>().Where(e => e.TurnNumber == this.Game.TurnNumber).Where(criteria);
@@ -211,25 +240,6 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public bool? AskIfPoisonTokenIsRemovedWhenResistingPoison(bool wasSuccessful) => First(AskType.PoisonTokenIsRemovedWhenResistingPoison, e => e.AskIfPoisonTokenIsRemovedWhenResistingPoison(wasSuccessful));
         public int? AskForAmountOfDamageHealed() => Sum(Ask(AskType.AmountOfDamageHealed).Select(e => e.AskForAmountOfDamageHealed()));
 
-        public int? AskForAmountOfDamageAdjustments(int damage, int time, int poison, ref bool isAssumption)
-        {
-            int? sum = null;
-            foreach (EffectController effect in Ask(AskType.AmountOfDamageAdjustments))
-            {
-                sum = Sum(new[] { sum, effect.AskForAmountOfDamageAdjustments(damage, time, poison, damage, time, poison, ref isAssumption) });
-            }
-            return sum;
-        }
-
-        public int? AskForAmountOfTimeAdjustments(int damage, int time, int poison, ref bool isAssumption)
-        {
-            int? sum = null;
-            foreach (EffectController effect in Ask(AskType.AmountOfTimeAdjustments))
-            {
-                sum = Sum(new[] { sum, effect.AskForAmountOfTimeAdjustments(damage, time, poison, damage, time, poison, ref isAssumption) });
-            }
-            return sum;
-        }
         #endregion ASKS
 
         public void Activate(Activation activation)

@@ -9,6 +9,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public HeroCardController(GameController gameController, HeroCard heroCard) : base(gameController, heroCard)
         {
             this.InnateSkillController = this.GameController.Add(new SkillController(gameController, heroCard.InnateSkill));
+            this.TalentSkillControllers = heroCard.TalentSkills.Select(s => this.GameController.Add(new SkillController(gameController, s))).ToList();
+            this.BasicSkillCardController = heroCard.BasicSkillCard == null ? null : this.GameController.Add(new BasicSkillCardController(gameController, heroCard.BasicSkillCard));
             this.HeroicFeatController = (HeroicFeatController)EffectController.Create(gameController, heroCard.HeroicFeat, this);
         }
 
@@ -28,12 +30,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public LocationController Tokens => FindLocationController(this.HeroCard.Tokens);
         public LocationController HeroicFeatStorage => FindLocationController(this.HeroCard.HeroicFeatStorage);
         public SkillController InnateSkillController { get; private set; }
+        public IEnumerable<SkillController> TalentSkillControllers { get; private set; }
+        public BasicSkillCardController? BasicSkillCardController { get; private set; }
+        public SkillController? BasicSkillController => this.BasicSkillCardController?.SkillController;
         public HeroicFeatController HeroicFeatController { get; private set; }
 
         public bool IsDieOwner(Die die) => die.OwnerHeroCard == this.HeroCard;
         public int NumberOfItems => this.ItemLocation.NumberOfCards;
         public int NumberOfGainedSkills => this.SkillLocation.NumberOfCards;
-        public IEnumerable<SkillController> SkillControllers => this.InnateSkillController.ToEnumerable().Concat(this.SkillLocation.EncounterCardControllers.Select(e => e.SkillController));
+        public IEnumerable<SkillController> SkillControllers => this.InnateSkillController.ToEnumerable().Concat(this.TalentSkillControllers).Concat(this.BasicSkillController?.ToEnumerable() ?? Enumerable.Empty<SkillController>()).Concat(this.SkillLocation.EncounterCardControllers.Select(e => e.SkillController));
 
         /// <summary>
         /// The dice of the hero's side and items, and the level's heroic dice.

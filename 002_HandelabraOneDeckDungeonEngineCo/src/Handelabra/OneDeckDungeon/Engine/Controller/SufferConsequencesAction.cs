@@ -22,6 +22,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             int time = this.ChallengeBoxesCausingConsequences.Sum(b => b.Time);
             int wounds = this.ChallengeBoxesCausingConsequences.Sum(b => b.Wounds + b.Skulls);
             int poison = this.IsForestOfShadowsMode ? this.ChallengeBoxesCausingConsequences.Sum(b => b.Poison) : 0;
+            this.Game.HasLeftAnEncounterBoxUncovered |= !IsCurrentChallengeBoss() && this.ChallengeBoxesCausingConsequences.Any();
             if (IsCurrentChallengeBoss())
             {
                 wounds += time;

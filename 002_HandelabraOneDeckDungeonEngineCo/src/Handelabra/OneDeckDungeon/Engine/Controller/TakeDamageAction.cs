@@ -22,6 +22,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public override void DoAction()
         {
             ((HeroCard)this.HeroTakingDamage.Card).Wounds += this.AmountOfDamage;
+            if (IsCurrentChallengeBoss())
+            {
+                this.Game.DamageTakenDuringBossFight += this.AmountOfDamage;
+            }
         }
 
         protected override void AfterAction()

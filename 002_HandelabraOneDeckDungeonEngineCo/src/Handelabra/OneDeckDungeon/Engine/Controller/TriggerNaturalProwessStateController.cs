@@ -4,7 +4,7 @@ using Handelabra.OneDeckDungeon.Engine.Model;
 namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     /// <summary>
-    /// Before the boss fight, each hero may use a heroic feat that works against the boss.
+    /// Before the boss fight, each hero may use a heroic feat that can be used now.
     /// </summary>
     public class TriggerNaturalProwessStateController : StateController
     {
@@ -14,7 +14,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         public override void RunState(bool fromSavedGame)
         {
-            var heroicFeats = this.HeroCardControllers.Select(h => h.HeroicFeatController).Where(f => f.IsUsableInBossFight && f.CanBeActivatedNow()).ToList();
+            var heroicFeats = this.HeroCardControllers.Select(h => h.HeroicFeatController).Where(f => f.CanBeActivatedNow()).ToList();
             foreach (HeroicFeatController heroicFeat in heroicFeats)
             {
                 this.GameController.Activate(new HeroicFeatActivation(this.GameController, this, heroicFeat, false));

@@ -1,6 +1,6 @@
 namespace Handelabra.OneDeckDungeon.Engine.Model
 {
-    public enum CardType { EncounterCard, Dungeon, Hero, Level, Stairs }
+    public enum CardType { EncounterCard, Dungeon, Hero, Level, Stairs, BasicSkill }
 
     [System.Serializable]
     public abstract class Card : BaseModel

@@ -34,6 +34,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public int? AdjustedBoxValue { get; set; }
         public bool IsArmor { get; set; }
         public bool IsMultiBox { get; set; }
+        public bool HasDynamicBoxValue { get; set; }
         public int Wounds { get; set; }
         public int Time { get; set; }
         public int Poison { get; set; }

@@ -17,6 +17,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public List<EncounterCard> Encounters { get; set; }
         public List<Level> Levels { get; set; }
         public List<Potion> Potions { get; set; }
+        public List<Checklist> Checklists { get; set; }
         public StairsCard Stairs { get; set; }
         public Dictionary<DieType, int> Supply { get; set; }
 

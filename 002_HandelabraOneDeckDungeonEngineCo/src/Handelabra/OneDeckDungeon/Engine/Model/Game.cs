@@ -13,11 +13,19 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
     {
         private List<Location> _locations = new List<Location>();
 
-        public Game(string dungeonIdentifier, string[] heroIdentifiers, string? potionIdentifier = null)
+        /// <summary>
+        /// The deck is built from the given deck types, by default the base game's and the
+        /// dungeon's. A hero with a checklist takes the skills of its earned talents and its
+        /// chosen basic skill.
+        /// </summary>
+        public Game(string dungeonIdentifier, string[] heroIdentifiers, string? potionIdentifier = null, Campaign? campaign = null, Difficulty difficulty = Difficulty.Normal, Dictionary<string, Checklist>? checklistsByHero = null, DeckType[]? deckTypes = null)
         {
             Content content = Content.Load();
             this.DungeonCard = content.Dungeons.First(d => d.Identifier == dungeonIdentifier);
-            this.DeckTypes = new[] { DeckType.BaseGame, Enum.Parse<DeckType>(this.DungeonCard.ExpansionIdentifier) }.Distinct().ToArray();
+            this.DeckTypes = deckTypes ?? new[] { DeckType.BaseGame, Enum.Parse<DeckType>(this.DungeonCard.ExpansionIdentifier) }.Distinct().ToArray();
+            this.Campaign = campaign;
+            this.Difficulty = difficulty;
+            this.IsUsingChecklists = checklistsByHero != null && checklistsByHero.Count > 0;
             this.HeroCards = heroIdentifiers.Select(id => content.Heroes.First(h => h.Identifier == id)).ToList();
             this.EncounterCards = content.Encounters.Where(e => this.DeckTypes.Any(t => t.ToString() == e.ExpansionIdentifier)).ToList();
             this.Levels = content.Levels;
@@ -52,7 +60,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
                 hero.SkillLocation = AddLocation(new Location(LocationType.Skills, hero.Title + "'s Skills", hero));
                 hero.Tokens = AddLocation(new Location(LocationType.Tokens, hero.Title + "'s Tokens", hero));
                 hero.HeroicFeatStorage = AddLocation(new Location(LocationType.HeroicFeatStorage, hero.HeroicFeat.Title, hero));
-                hero.InnateSkill.OwnerHeroCard = hero;
+                if (checklistsByHero != null && checklistsByHero.TryGetValue(hero.Identifier, out Checklist checklist))
+                {
+                    Checklist definition = content.Checklists.First(c => c.Identifier == checklist.Identifier);
+                    var talents = definition.Focuses.SelectMany(f => f.Talents).ToList();
+                    hero.TalentSkills = checklist.ActiveTalents.Where(t => t.HasSkill).Select(t => talents.First(d => d.Identifier == t.Identifier).SkillDefinition).ToList();
+                    hero.BasicSkillCard = definition.BasicSkillCardDefinitions.FirstOrDefault(b => b.Identifier == checklist.ChosenBasicSkillIdentifier);
+                }
+                hero.Skills.ForEach(s => s.OwnerHeroCard = hero);
             }
             foreach (Level level in this.Levels)
             {
@@ -80,7 +95,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         /// </summary>
         public List<Potion> ActivePotions { get; private set; }
         public int PotionTokens { get; set; }
-        public IEnumerable<Card> Cards => this.HeroCards.Concat<Card>(this.EncounterCards).Concat(this.Levels).Append(this.DungeonCard).Append(this.StairsCard);
+        public IEnumerable<Card> Cards => this.HeroCards.Concat<Card>(this.EncounterCards).Concat(this.Levels).Concat(this.HeroCards.Select(h => h.BasicSkillCard).Where(b => b != null)).Append(this.DungeonCard).Append(this.StairsCard);
+        public Campaign? Campaign { get; private set; }
+        public Difficulty Difficulty { get; private set; }
+        public bool IsUsingChecklists { get; private set; }
+
+        /// <summary>
+        /// The version of the achievements the game was made with.
+        /// </summary>
+        public int SavedAchievementSupportVersion { get; set; } = 1;
 
         public DeckType[] DeckTypes { get; private set; }
         public bool IsForestOfShadowsMode => this.DeckTypes.Contains(DeckType.ForestOfShadows);
@@ -101,6 +124,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public int CurrentLevelNumber { get; set; } = 1;
         public int TurnNumber { get; set; }
         public EndingResult? GameOverEndingResult { get; set; }
+        public List<EncounterCard> RoomsEntered { get; } = new List<EncounterCard>();
+        public int DamageTakenDuringBossFight { get; set; }
+        public bool HasLeftAnEncounterBoxUncovered { get; set; }
 
         public Journal Journal { get; } = new Journal();
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Handelabra.OneDeckDungeon.Engine.Model
 {
@@ -21,6 +22,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public Location HeroicFeatStorage { get; set; }
         public Skill InnateSkill { get; set; }
         public HeroicFeat HeroicFeat { get; set; }
+        public List<Skill> TalentSkills { get; set; } = new List<Skill>();
+        public BasicSkillCardDefinition? BasicSkillCard { get; set; }
+        public List<Skill> Skills => this.TalentSkills.Append(this.InnateSkill).Append(this.BasicSkillCard?.Skill).Where(s => s != null).ToList();
     }
 
     [System.Serializable]

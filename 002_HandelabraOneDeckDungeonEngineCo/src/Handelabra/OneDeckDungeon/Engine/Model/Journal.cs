@@ -50,6 +50,21 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
     }
 
     [Serializable]
+    public class InitialDieRollJournalEntry : JournalEntry
+    {
+        public InitialDieRollJournalEntry(Game game, Die dieRolled) : base(game)
+        {
+            this.DieRolled = dieRolled;
+            this.DieValueAfterRoll = dieRolled.CurrentValue ?? 0;
+            this.Challenge = game.CurrentChallenge;
+        }
+
+        public Die DieRolled { get; private set; }
+        public int DieValueAfterRoll { get; private set; }
+        public Challenge Challenge { get; private set; }
+    }
+
+    [Serializable]
     public class UsePotionJournalEntry : JournalEntry
     {
         public UsePotionJournalEntry(Game game, Potion potionUsed) : base(game)
