@@ -161,7 +161,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         public void MoveAndRollDice(IEnumerable<Die> dice, RollDiceReason reason, LocationController destination, HeroCardController roller)
         {
-            MoveDice(dice, destination, MoveDieReason.Effect);
+            MoveDice(dice, destination, MoveDieReason.HeroInventoryEquipItem);
             ActivateRollDice(dice, reason, roller);
         }
 

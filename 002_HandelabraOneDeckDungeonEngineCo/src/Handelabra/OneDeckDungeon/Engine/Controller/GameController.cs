@@ -138,6 +138,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             Continue();
         }
 
+        public IEnumerable<SkillController> SkillControllers => this._controllers.Values.OfType<SkillController>().ToList();
+        public PerilOptionController? CurrentPerilOptionController => (this.CurrentChallengeController as PerilController)?.CurrentPerilOptionController;
+        public EndingResult? GameOverEndingResult => this.Game.GameOverEndingResult;
+        public int CurrentLevelNumber => this.Game.CurrentLevelNumber;
         public IEnumerable<EncounterCardController> EncounterCardControllers => this.Game.EncounterCards.Select(e => FindCardController(e).ToEncounter()).ToList();
         public IEnumerable<Die> DiceInDicePools => this.HeroCardControllers.SelectMany(h => h.DicePool.Dice);
         public HeroCardController FindDieOwner(Die die) => die.OwnerHeroCard == null ? null : FindHeroCardController(die.OwnerHeroCard);

@@ -23,7 +23,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public override void DoAction()
         {
             ((Location)this.ToLocationController.BaseModel).AddDie(this.DieBeingMoved);
-            if (this.ToLocationController.IsDicePool || this.ToLocationController.IsGeneralSupply)
+            if (this.ToLocationController.IsDicePool)
             {
                 this.DieBeingMoved.OwnerHeroCard = ((Location)this.ToLocationController.BaseModel).OwnerHeroCard;
             }

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Handelabra.OneDeckDungeon.Engine.Model;
+using TMPro;
+using UnityEngine;
+
+namespace Handelabra.OneDeckDungeon.View
+{
+    /// <summary>
+    /// Lists the dice that can be clicked for a choice; a die is clicked by its place in the list.
+    /// </summary>
+    public class DiceUIPanel : MonoBehaviour
+    {
+        public TextMeshProUGUI Label;
+
+        private Dictionary<Die, Action<Die>> _highlighted = new Dictionary<Die, Action<Die>>();
+
+        public void HighlightDie(Die die, bool highlighted, Action<Die> onClicked = null)
+        {
+            if (highlighted)
+            {
+                _highlighted[die] = onClicked;
+            }
+            else
+            {
+                _highlighted.Remove(die);
+            }
+            Label.text = string.Join(", ", _highlighted.Keys.Select((d, i) => $"{i}: {d}"));
+        }
+
+        public void ClickDie(int index)
+        {
+            var highlighted = _highlighted.ElementAtOrDefault(index);
+            highlighted.Value?.Invoke(highlighted.Key);
+        }
+    }
+}

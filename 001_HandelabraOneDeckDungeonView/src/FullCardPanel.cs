@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Linq;
+using Handelabra.OneDeckDungeon.Engine.Controller;
+using UnityEngine;
+
+namespace Handelabra.OneDeckDungeon.View
+{
+    /// <summary>
+    /// One card at full size; the cards shown with it can be stepped through, and a hero's
+    /// checklist is shown as its focuses.
+    /// </summary>
+    public class FullCardPanel : MonoBehaviour
+    {
+        public RectTransform CardParent;
+        public RectTransform ChecklistParent;
+        public FocusView FocusViewPrefab;
+        public CardViewPrefabs CardViewPrefabs;
+
+        private List<CardController> _contextCards = new List<CardController>();
+        private ChecklistController _checklist;
+
+        public CardView FullCardView { get; private set; }
+
+        private void Awake()
+        {
+            CardViewFactory.Prefabs = CardViewPrefabs;
+        }
+
+        public void Show(ShowFullCard source)
+        {
+            CardController card = source.Card ?? source.CardView.Card;
+            _contextCards = (source.ContextCards ?? new[] { card }).ToList();
+            _checklist = source.Checklist;
+            gameObject.SetActive(true);
+            ShowCard(card);
+        }
+
+        public void ShowCard(CardController card)
+        {
+            RemoveCard();
+            FullCardView = CardViewFactory.CreateCardView(card, CardViewFactory.CardViewType.FullCardFront, CardParent);
+            FullCardView.DisableControls();
+            if (_checklist != null && card.IsHero && card.Identifier == _checklist.HeroIdentifier)
+            {
+                foreach (var focus in _checklist.Checklist.Focuses)
+                {
+                    FocusView view = Instantiate(FocusViewPrefab, ChecklistParent);
+                    view.gameObject.SetActive(true);
+                    view.name = focus.Identifier;
+                    view.Configure(_checklist, focus);
+                }
+            }
+        }
+
+        public void RemoveCard()
+        {
+            if (FullCardView != null)
+            {
+                Destroy(FullCardView.gameObject);
+            }
+            ChecklistParent.DestroyAllChildren();
+            FullCardView = null;
+        }
+
+        public void NextCard() => Step(1);
+        public void PreviousCard() => Step(-1);
+
+        private void Step(int direction)
+        {
+            int index = _contextCards.IndexOf(FullCardView.Card) + direction;
+            if (index >= 0 && index < _contextCards.Count)
+            {
+                ShowCard(_contextCards[index]);
+            }
+        }
+
+        public void Close()
+        {
+            RemoveCard();
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Handelabra.OneDeckDungeon.Engine;
+using Handelabra.OneDeckDungeon.Engine.Controller;
+using Handelabra.OneDeckDungeon.Engine.Model;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Handelabra.OneDeckDungeon.View
+{
+    /// <summary>
+    /// The root of the game screen: starts the game chosen on the new-game screen, shows each
+    /// activation through its view as soon as it can be shown beside the others, and hands each
+    /// performed action to its view; once no action is being shown, the panels show the game as it
+    /// stands.
+    /// </summary>
+    public class GameViewController : MonoBehaviour
+    {
+        public ActivationViewFactory ActivationViewFactory;
+        public GameActionViewFactory GameActionViewFactory;
+        public ExplorationPanel ExplorationPanel;
+        public EncounterPanel EncounterPanel;
+        public BossFightPanel BossFightPanel;
+        public HeroesPanel HeroesPanel;
+        public PotionPanel PotionPanel;
+        public LevelPanel LevelPanel;
+        public DiceSupplyPanel DiceSupplyPanel;
+        public DiceBox[] DiceBoxes;
+        public TextMeshProUGUI GameOverLabel;
+        public CardViewPrefabs CardViewPrefabs;
+
+        [NonSerialized] public GameController GameController;
+
+        private List<Activation> _waitingActivations = new List<Activation>();
+        private Dictionary<Activation, ActivationView> _processingActivations = new Dictionary<Activation, ActivationView>();
+        private List<GameAction> _processingActions = new List<GameAction>();
+
+        public IDictionary<HeroCardController, DiceBox> ActiveDiceBoxes { get; } = new Dictionary<HeroCardController, DiceBox>();
+
+        private void Awake()
+        {
+            CardViewFactory.Prefabs = CardViewPrefabs;
+        }
+
+        private void Start()
+        {
+            NewGameDataContainer newgame = NewGameDataContainer.Instance ?? NewGameDataContainer.CreateInstance();
+            string[] heroes = newgame.Heroes.Any() ? newgame.Heroes.ToArray() : new[] { "Warrior" };
+            Game game = new Game(newgame.Dungeon ?? "DragonsCave", heroes, newgame.Potion, newgame.Campaign, newgame.Difficulty, newgame.Checklists.Any() ? newgame.Checklists : null);
+            StartGame(new GameController(game));
+        }
+
+        public void StartGame(GameController gameController)
+        {
+            GameController = gameController;
+            GameController.ActivationAdded += a => { _waitingActivations.Add(a); ShowWaitingActivations(); };
+            GameController.ActivationRemoved += RemoveActivation;
+            GameController.ActivationChanged += a => { if (_processingActivations.TryGetValue(a, out ActivationView view)) view.SetEnabled(a, a.IsEnabled); };
+            GameController.ActionPerforming += WillPerformAction;
+            GameController.ActionPerformed += DidPerformAction;
+            foreach (var (hero, box) in GameController.HeroCardControllers.Zip(DiceBoxes))
+            {
+                box.Configure(hero);
+                ActiveDiceBoxes[hero] = box;
+            }
+            foreach (DiceBox box in DiceBoxes.Skip(ActiveDiceBoxes.Count))
+            {
+                box.gameObject.SetActive(false);
+            }
+            HeroesPanel.Configure(GameController);
+            PotionPanel.Configure(GameController);
+            GameController.StartGame();
+            RefreshPanels();
+        }
+
+        private void Update()
+        {
+            if (_waitingActivations.Any())
+            {
+                ShowWaitingActivations();
+            }
+        }
+
+        private void ShowWaitingActivations()
+        {
+            foreach (Activation activation in _waitingActivations.ToList())
+            {
+                if (_waitingActivations.Contains(activation) && ActivationViewFactory.CanActivateSimultaneously(activation, _processingActivations.Keys.ToList(), _processingActions))
+                {
+                    _waitingActivations.Remove(activation);
+                    ActivationView view = ActivationViewFactory.GetViewForActivation(activation, this);
+                    _processingActivations[activation] = view;
+                    view.Activate(activation);
+                }
+            }
+        }
+
+        private void RemoveActivation(Activation activation)
+        {
+            _waitingActivations.Remove(activation);
+            if (_processingActivations.Remove(activation, out ActivationView view))
+            {
+                view.Deactivate(activation);
+            }
+        }
+
+        public void WillProceedWithActivation(Activation activation)
+        {
+        }
+
+        public void ProceededWithActivation(Activation activation)
+        {
+            UpdateActivationViewDisplays();
+            ShowWaitingActivations();
+        }
+
+        public void UpdateActivationViewDisplays()
+        {
+            foreach (var shown in _processingActivations.ToList())
+            {
+                shown.Value.UpdateDisplay(shown.Key);
+            }
+        }
+
+        private void WillPerformAction(GameAction action)
+        {
+            GameActionViewFactory.GetViewForAction(action, this).WillPerformAction(action);
+            if (action is DescendAction descend)
+            {
+                ODDSocialHelper.CheckWillPerformDescendAction(descend);
+            }
+        }
+
+        private void DidPerformAction(GameAction action)
+        {
+            _processingActions.Add(action);
+            CheckAchievements(action);
+            if (action is RevealDungeonBossAction)
+            {
+                BossFightPanel.Configure(GameController.DungeonCardController);
+            }
+            GameActionViewFactory.GetViewForAction(action, this).DidPerformAction(action);
+        }
+
+        /// <summary>
+        /// Called by an action's view once it has shown the action.
+        /// </summary>
+        public void FinishedProcessingAction(GameAction action)
+        {
+            _processingActions.Remove(action);
+            if (!_processingActions.Any())
+            {
+                RefreshPanels();
+            }
+            ShowWaitingActivations();
+        }
+
+        private void CheckAchievements(GameAction action)
+        {
+            switch (action)
+            {
+                case ChangeStateAction a: ODDSocialHelper.CheckChangeStateAction(a); break;
+                case ConvertExperienceToPotionAction a: ODDSocialHelper.CheckConvertExperienceToPotionAction(a); break;
+                case GainExperiencePointsAction a: ODDSocialHelper.CheckGainExperiencePointsAction(a); break;
+                case GainSkillAction a: ODDSocialHelper.CheckGainSkillAction(a); break;
+                case LeaveRoomAction a: ODDSocialHelper.CheckLeaveRoomAction(a); break;
+                case RevealDungeonBossAction a: ODDSocialHelper.CheckRevealDungeonBossAction(a); break;
+                case SpendTimeAction a: ODDSocialHelper.CheckSpendTimeAction(a); break;
+                case SufferConsequencesAction a: ODDSocialHelper.CheckSufferConsequencesAction(a); break;
+                case TakeDamageAction a: ODDSocialHelper.CheckTakeDamageAction(a); break;
+                case GameOverAction a:
+                    ODDSocialHelper.CheckGameOverAction(a);
+                    ODDSocialHelper.RecordEndGame(GameController, GameController.Game.Campaign);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Shows the doors, the encounter or the boss fight, whichever the game is at, and the
+        /// heroes, dice, potions, level and time as they stand.
+        /// </summary>
+        private void RefreshPanels()
+        {
+            bool boss = GameController.IsCurrentChallengeBoss();
+            bool encounter = !boss && GameController.CurrentEncounterCardController != null;
+            BossFightPanel.gameObject.SetActive(boss);
+            EncounterPanel.gameObject.SetActive(encounter);
+            ExplorationPanel.gameObject.SetActive(!boss && !encounter);
+            if (boss || encounter)
+            {
+                (boss ? BossFightPanel.ConsequencesPanel : EncounterPanel.ConsequencesPanel).Configure(GameController);
+                foreach (ChallengeBoxController box in GameController.ActiveChallengeBoxesForCurrentChallenge)
+                {
+                    FindChallengeBoxView(box)?.UpdateNumberLabel();
+                }
+            }
+            else
+            {
+                ExplorationPanel.ConfigureWithGame(GameController);
+            }
+            HeroesPanel.Refresh();
+            foreach (PotionController potion in GameController.ActivePotionControllers.Where(p => PotionPanel.FindPotionView(p) == null))
+            {
+                PotionPanel.AddPotionView(potion);
+            }
+            PotionPanel.UpdateTokens(GameController.NumberOfPotionTokens);
+            LevelPanel.Configure(GameController);
+            ExplorationPanel.HourglassView.Configure(GameController);
+            DiceSupplyPanel.Configure(GameController.GeneralSupply);
+            foreach (DiceBox box in ActiveDiceBoxes.Values)
+            {
+                box.Refresh();
+            }
+            GameOverLabel.text = GameController.Game.GameOverEndingResult switch
+            {
+                EndingResult.WonGame => "The boss is beaten: victory!",
+                null => "",
+                _ => "The heroes have fallen."
+            };
+        }
+
+        public ChallengeBoxView FindChallengeBoxView(ChallengeBoxController box) => GameController.IsCurrentChallengeBoss() ? BossFightPanel.FindChallengeBoxView(box) : EncounterPanel.FindChallengeBoxView(box);
+        public DiceBox FindDiceBox(HeroCardController hero) => ActiveDiceBoxes[hero];
+        public DiceBox FindDiceBox(Die die) => GameController.FindDieOwner(die) is HeroCardController hero ? ActiveDiceBoxes[hero] : null;
+        public Button FindReturnDiceButton() => GameController.IsCurrentChallengeBoss() ? BossFightPanel.ReturnDiceButton : EncounterPanel.ReturnDiceButton;
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace Handelabra.OneDeckDungeon.View
+{
+    /// <summary>
+    /// Moves between the screens: each screen is a scene of its own, and the first one shown is
+    /// the root.
+    /// </summary>
+    public static class MenuController
+    {
+        private static List<string> _stack = new List<string>();
+
+        public static void PushViewController(string name)
+        {
+            _stack.Add(name);
+            SceneManager.LoadScene(name);
+        }
+
+        public static void PopToRootViewController()
+        {
+            _stack.RemoveRange(1, _stack.Count - 1);
+            SceneManager.LoadScene(_stack[0]);
+        }
+    }
+}

@@ -1,0 +1,106 @@
+// The start: does the game engine's part and no more. It registers each screen as a scene, with
+// what its scene file holds beyond the wired fields, sets up the achievements, shows the screen
+// named on the command line and reads typed commands (see the README).
+using System;
+using System.Linq;
+using DiceMaster;
+using Handelabra.OneDeckDungeon.View;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        Host.RegisterScene("NewGame", scene => SetUpNewGame(Root<NewGameViewController>(scene)), typeof(NewGameViewController));
+        Host.RegisterScene("Loading", scene => SetUpGame(Root<GameViewController>(scene)), typeof(GameViewController));
+        Host.RegisterScene("SkillViewTest", typeof(SkillViewTestViewController));
+        Host.RegisterScene("Help", typeof(HelpViewController));
+        Host.RegisterScene("ExploreAnimation", typeof(ExploreAnimationController));
+        Host.RegisterScene("OpenDoorFoeAnimation", typeof(EncounterAnimationController));
+        Host.RegisterScene("OpenDoorPerilAnimation", typeof(EncounterAnimationController));
+        new ODDSocialHelper().Initialize();
+        MenuController.PushViewController(args.FirstOrDefault() ?? "NewGame");
+        Host.RunCommands(Console.In, Console.Out);
+    }
+
+    private static T Root<T>(Scene scene) where T : Component => scene.GetRootGameObjects()[0].GetComponent<T>();
+
+    private static void SetUpNewGame(NewGameViewController newGame)
+    {
+        NewGameHeroItemView hero = newGame.HeroItemPrefab;
+        hero.ShowFullCard = hero.gameObject.AddComponent<ShowFullCard>();
+        hero.Toggle = hero.gameObject.AddComponent<DoubleClickToggle>();
+        NewGameDungeonItemView dungeon = newGame.DungeonItemPrefab;
+        dungeon.ShowFullCard = dungeon.gameObject.AddComponent<ShowFullCard>();
+        dungeon.Toggle = dungeon.gameObject.AddComponent<DoubleClickToggle>();
+        SetUpCardPrefabs(newGame.FullCardPanel);
+        Hide(newGame.HintPopup, newGame.PurchasePanel.gameObject, newGame.CampaignDifficultyWarningPanel, newGame.SwapChecklistsButton.gameObject, newGame.FullCardPanel.gameObject);
+    }
+
+    private static void SetUpGame(GameViewController game)
+    {
+        GameObject activationViews = game.ActivationViewFactory.gameObject;
+        foreach (Type view in typeof(ActivationView).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(ActivationView))))
+        {
+            activationViews.AddComponent(view);
+        }
+        GameObject actionViews = game.GameActionViewFactory.gameObject;
+        foreach (Type view in typeof(GameActionView).Assembly.GetTypes().Where(t => typeof(GameActionView).IsAssignableFrom(t)))
+        {
+            actionViews.AddComponent(view);
+        }
+        activationViews.GetComponent<DescendActivationView>().HourglassView = game.ExplorationPanel.HourglassView;
+        Host.Wire(game.gameObject.scene);
+        EncounterPanel encounter = game.EncounterPanel;
+        encounter.gameObject.AddComponent<CanvasGroup>();
+        encounter.EnterRoomOrFleePanel.gameObject.AddComponent<CanvasGroup>();
+        foreach (Component part in new Component[] { encounter.EnterRoomButton, encounter.FleeButton, encounter.SkillOrPotionLabel, encounter.ItemWarning, encounter.SkillWarning })
+        {
+            part.transform.SetParent(encounter.EnterRoomOrFleePanel);
+        }
+        var continueView = activationViews.GetComponent<ContinueActivationView>();
+        continueView.ConfirmEndButton.transform.SetParent(continueView.EndEncounterWarning.transform);
+        foreach (HeroPanel panel in game.HeroesPanel.HeroPanels)
+        {
+            panel.PoisonTokenPrefab.AddComponent<Image>();
+            panel.PopoutItemViewPrefab.gameObject.AddComponent<Canvas>();
+        }
+        foreach (DiceBox box in game.DiceBoxes)
+        {
+            box.DiePrefab.gameObject.AddComponent<GameDie>().MeshRenderer = box.DiePrefab.gameObject.AddComponent<MeshRenderer>();
+        }
+        var menu = new GameObject("MenuPanel").AddComponent<MenuPanel>();
+        menu.transform.SetParent(game.transform);
+        SetUpCardPrefabs(game.PotionPanel.FullCardPanel);
+        var views = game.ActivationViewFactory;
+        Hide(game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
+            game.ExplorationPanel.HourglassView.DescendButton.gameObject, views.GetComponent<ContinueActivationView>().ContinueButton.gameObject,
+            views.GetComponent<ContinueActivationView>().EndEncounterWarning, views.GetComponent<ContinueActivationView>().ConfirmEndButton.gameObject,
+            views.GetComponent<RollDiceActivationView>().RollButton.gameObject, views.GetComponent<SelectDiceActivationView>().DoneButton.gameObject,
+            views.GetComponent<PerilOptionsActivationView>().OptionsPanel, views.GetComponent<ClaimLootActivationView>().LootPanel.gameObject,
+            views.GetComponent<ConvertDiceToHeroicDieActivationView>().HeroicDieConverter.gameObject, views.GetComponent<SkillActivationView>().DimmingPanel.gameObject);
+        foreach (HeroPanel panel in game.HeroesPanel.HeroPanels)
+        {
+            Hide(panel.SelectButton.gameObject, panel.PopoutParent.gameObject);
+        }
+    }
+
+    private static void SetUpCardPrefabs(FullCardPanel panel)
+    {
+        CardViewPrefabs prefabs = panel.CardViewPrefabs;
+        prefabs.EncounterCardFrontPrefab = prefabs.EncounterCardBackPrefab = Host.CreatePrefab<EncounterCardView>(panel);
+        prefabs.DungeonCardFrontPrefab = prefabs.DungeonCardBackPrefab = Host.CreatePrefab<DungeonCardView>(panel);
+        prefabs.HeroCardPrefab = Host.CreatePrefab<HeroCardView>(panel);
+        prefabs.BasicSkillCardPrefab = Host.CreatePrefab<BasicSkillCardView>(panel);
+    }
+
+    private static void Hide(params GameObject[] objects)
+    {
+        foreach (GameObject o in objects)
+        {
+            o.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for the studio's and a dice library's game-engine helpers (Handelabra.Unity, DiceMaster, Handelabra.Sentinels.Engine.Model): a silent sound, a screen-rect helper, a die view and a namespace placeholder.
+using System;
+using UnityEngine;
+
+namespace Handelabra.Unity
+{
+    // A sound being played: nothing is heard; it plays until faded out or its duration has passed.
+    public class AudioObject : MonoBehaviour
+    {
+        public float Duration = 1;
+        [NonSerialized] float startTime = Time.time, fadeEnd = float.MaxValue;
+
+        public bool IsPlaying() => this != null && Time.time < Math.Min(startTime + Duration, fadeEnd);
+        public void FadeOut(float seconds) => fadeEnd = Math.Min(fadeEnd, Time.time + seconds);
+    }
+
+    public static class CameraExtensions
+    {
+        // The transform's rect moved to its position.
+        public static Rect RectTransformToScreenSpace(this Camera camera, RectTransform rt)
+        {
+            var (r, p) = (rt.rect, rt.position);
+            return new Rect(p.x + r.x, p.y + r.y, r.width, r.height);
+        }
+    }
+}
+
+namespace DiceMaster
+{
+    // A die's view.
+    public class Dice : MonoBehaviour
+    {
+    }
+}
+
+namespace Handelabra.Sentinels.Engine.Model
+{
+    // The namespace is only imported; nothing is taken from it.
+    public sealed class SentinelsModelPlaceholder
+    {
+    }
+}
