@@ -13,6 +13,14 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        RegisterScenes();
+        new ODDSocialHelper().Initialize();
+        MenuController.PushViewController(args.FirstOrDefault() ?? "NewGame");
+        Host.RunCommands(Console.In, Console.Out);
+    }
+
+    public static void RegisterScenes()
+    {
         Host.RegisterScene("NewGame", scene => SetUpNewGame(Root<NewGameViewController>(scene)), typeof(NewGameViewController));
         Host.RegisterScene("Loading", scene => SetUpGame(Root<GameViewController>(scene)), typeof(GameViewController));
         Host.RegisterScene("SkillViewTest", typeof(SkillViewTestViewController));
@@ -20,9 +28,6 @@ public static class Program
         Host.RegisterScene("ExploreAnimation", typeof(ExploreAnimationController));
         Host.RegisterScene("OpenDoorFoeAnimation", typeof(EncounterAnimationController));
         Host.RegisterScene("OpenDoorPerilAnimation", typeof(EncounterAnimationController));
-        new ODDSocialHelper().Initialize();
-        MenuController.PushViewController(args.FirstOrDefault() ?? "NewGame");
-        Host.RunCommands(Console.In, Console.Out);
     }
 
     private static T Root<T>(Scene scene) where T : Component => scene.GetRootGameObjects()[0].GetComponent<T>();

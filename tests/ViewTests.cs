@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using Handelabra.OneDeckDungeon.Engine;
+using Handelabra.OneDeckDungeon.View;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class ViewTests
+{
+    /// <summary>
+    /// Starts the program on a screen, with fresh settings, and answers the typed commands.
+    /// </summary>
+    internal static string Run(string screen, params string[] commands)
+    {
+        Environment.SetEnvironmentVariable("HOST_DATA_DIR", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+        GameSerializer.Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Program.RegisterScenes();
+        MenuController.PushViewController(screen);
+        var output = new StringWriter();
+        Host.RunCommands(new StringReader(string.Join("\n", commands)), output);
+        return output.ToString();
+    }
+
+    [Fact]
+    public void TheNewGameScreenListsEveryHeroAndDungeon()
+    {
+        string screen = Run("NewGame", "list");
+        Assert.All(Constants.CanonicalHeroIdentifiers.Concat(GameConstants.AvailableDungeons), id => Assert.Contains($"    {id} [toggle off]", screen));
+    }
+
+    [Fact]
+    public void TheGameScreenStartsAGameAtItsFirstDecision()
+    {
+        string screen = Run("Loading", "list", "call ExplorationPanel.ExploreClicked", "list");
+        Assert.Contains("ExploreButton [button]", screen);
+        Assert.Contains("Time: 6", screen);
+        Assert.Contains("DebugLabel \"Goblin\"", screen);
+    }
+
+    [Fact]
+    public void TheTutorialModelFindsPopupsAndKeepsItsProgress()
+    {
+        const string json = "{\"goals\":[{\"identifier\":\"Explore\",\"title\":\"Explore\"},{\"identifier\":\"OpenDoor\",\"title\":\"Open a door\"}],\"initialGoals\":[\"Explore\"],"
+            + "\"popups\":[{\"text\":\"Choose\",\"state\":\"ChooseDungeonOption\"},{\"text\":\"Doors!\",\"action\":\"ExploreAction\",\"variant\":\"First\"},{\"text\":\"Pick\",\"activation\":\"SelectCardActivation\"}]}";
+        var model = new TutorialDataModel(json);
+        Assert.Equal("Choose", model.GetPopup(StateType.ChooseDungeonOption).Text);
+        Assert.Null(model.GetPopup(action: "ExploreAction"));
+        var doors = model.GetPopup(action: "ExploreAction", variant: "First");
+        doors.HasBeenShown = true;
+        model.Goals[TutorialDataModel.Goal.Explore].Accomplished = true;
+        Assert.Equal("Pick", model.GetPopup(activation: "SelectCardActivation").Text);
+
+        var restored = new TutorialDataModel(json);
+        restored.LoadSaveState(model.GetSaveState());
+        Assert.Null(restored.GetPopup(action: "ExploreAction", variant: "First"));
+        Assert.Equal(TutorialDataModel.Goal.OpenDoor, restored.ActiveGoals.Single().Identifier);
+    }
+}
