@@ -13,13 +13,11 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        RegisterScenes();
-        new ODDSocialHelper().Initialize();
-        MenuController.PushViewController(args.FirstOrDefault() ?? "NewGame");
+        Start(args.FirstOrDefault() ?? "NewGame");
         Host.RunCommands(Console.In, Console.Out);
     }
 
-    public static void RegisterScenes()
+    public static void Start(string screen)
     {
         Host.RegisterScene("NewGame", scene => SetUpNewGame(Root<NewGameViewController>(scene)), typeof(NewGameViewController));
         Host.RegisterScene("Loading", scene => SetUpGame(Root<GameViewController>(scene)), typeof(GameViewController));
@@ -28,9 +26,19 @@ public static class Program
         Host.RegisterScene("ExploreAnimation", typeof(ExploreAnimationController));
         Host.RegisterScene("OpenDoorFoeAnimation", typeof(EncounterAnimationController));
         Host.RegisterScene("OpenDoorPerilAnimation", typeof(EncounterAnimationController));
+        new ODDSocialHelper().Initialize();
+        MenuController.PushViewController(screen);
     }
 
     private static T Root<T>(Scene scene) where T : Component => scene.GetRootGameObjects()[0].GetComponent<T>();
+
+    private static void AddPointerSounds(Component root)
+    {
+        foreach (Button button in root.GetComponentsInChildren<Button>(true))
+        {
+            button.gameObject.AddComponent<PointerSFX>();
+        }
+    }
 
     private static void SetUpNewGame(NewGameViewController newGame)
     {
@@ -41,6 +49,7 @@ public static class Program
         dungeon.ShowFullCard = dungeon.gameObject.AddComponent<ShowFullCard>();
         dungeon.Toggle = dungeon.gameObject.AddComponent<DoubleClickToggle>();
         SetUpCardPrefabs(newGame.FullCardPanel);
+        AddPointerSounds(newGame);
         Hide(newGame.HintPopup, newGame.PurchasePanel.gameObject, newGame.CampaignDifficultyWarningPanel, newGame.SwapChecklistsButton.gameObject, newGame.FullCardPanel.gameObject);
     }
 
@@ -79,6 +88,7 @@ public static class Program
         var menu = new GameObject("MenuPanel").AddComponent<MenuPanel>();
         menu.transform.SetParent(game.transform);
         SetUpCardPrefabs(game.PotionPanel.FullCardPanel);
+        AddPointerSounds(game);
         var views = game.ActivationViewFactory;
         Hide(game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
             game.ExplorationPanel.HourglassView.DescendButton.gameObject, views.GetComponent<ContinueActivationView>().ContinueButton.gameObject,

@@ -17,8 +17,7 @@ public class ViewTests
     {
         Environment.SetEnvironmentVariable("HOST_DATA_DIR", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
         GameSerializer.Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        Program.RegisterScenes();
-        MenuController.PushViewController(screen);
+        Program.Start(screen);
         var output = new StringWriter();
         Host.RunCommands(new StringReader(string.Join("\n", commands)), output);
         return output.ToString();

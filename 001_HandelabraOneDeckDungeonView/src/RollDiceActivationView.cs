@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Handelabra.OneDeckDungeon.Engine.Controller;
 using UnityEngine.UI;
@@ -5,25 +6,25 @@ using UnityEngine.UI;
 namespace Handelabra.OneDeckDungeon.View
 {
     /// <summary>
-    /// The roll button rolls the dice waiting in the pool; each value rolled counts toward the
-    /// roll stats.
+    /// The roll button rolls the dice waiting in a pool, one hero's at a time; each value rolled
+    /// counts toward the roll stats.
     /// </summary>
     public class RollDiceActivationView : ActivationView
     {
         public Button RollButton;
 
-        private RollDiceActivation _activation;
+        private List<RollDiceActivation> _activations = new List<RollDiceActivation>();
 
         public override void Activate(Activation activation)
         {
-            _activation = (RollDiceActivation)activation;
+            _activations.Add((RollDiceActivation)activation);
             RollButton.gameObject.SetActive(true);
             RollButton.interactable = activation.IsEnabled;
         }
 
         public void RollClicked()
         {
-            RollDiceActivation roll = _activation;
+            RollDiceActivation roll = _activations.FirstOrDefault();
             if (roll != null)
             {
                 ProceedWithActivation(roll);
@@ -36,8 +37,8 @@ namespace Handelabra.OneDeckDungeon.View
 
         public override bool Deactivate(Activation activation)
         {
-            _activation = null;
-            RollButton.gameObject.SetActive(false);
+            _activations.Remove((RollDiceActivation)activation);
+            RollButton.gameObject.SetActive(_activations.Any());
             return true;
         }
 

@@ -54,6 +54,7 @@ namespace UnityEngine
             }
             if (mode == LoadSceneMode.Single)
             {
+                assets.Clear();
                 SceneManager.loaded.ToList().ForEach(Unload);
             }
             var scene = new Scene(name) { isLoaded = true };
@@ -126,12 +127,15 @@ namespace UnityEngine
         // For a scene's setup: an inactive prefab template under the owner, with its own fields wired.
         public static T CreatePrefab<T>(Component owner) where T : Component => (T)Make(typeof(T), typeof(T).Name, owner, true, false, new(), 0);
 
-        // An asset of the scene is the one in Resources named after its type, or a new one; one per type per scene, its fields wired.
+        // An asset is the one in Resources named after its type, or a new one, its fields wired; one per type for all that the
+        // screen's scenes refer to, prefabs included.
+        static readonly Dictionary<Type, Object> assets = new();
+
         static Object Asset(Type type, Component owner, Dictionary<Type, Object> shared, int depth)
         {
-            if (!shared.TryGetValue(type, out var asset))
+            if (!assets.TryGetValue(type, out var asset))
             {
-                asset = shared[type] = (Object)typeof(Resources).GetMethod(nameof(Resources.Load)).MakeGenericMethod(type).Invoke(null, [type.Name]) ?? ScriptableObject.CreateInstance(type);
+                asset = assets[type] = (Object)typeof(Resources).GetMethod(nameof(Resources.Load)).MakeGenericMethod(type).Invoke(null, [type.Name]) ?? ScriptableObject.CreateInstance(type);
                 Wire(asset, owner, shared, depth + 1);
             }
             return asset;
@@ -376,7 +380,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    output.WriteLine($"error: {(e is TargetInvocationException { InnerException: { } inner } ? inner : e).Message}");
+                    output.WriteLine($"error: {(e is TargetInvocationException { InnerException: { } inner } ? inner : e)}");
                 }
                 RunUntilIdle();
             }

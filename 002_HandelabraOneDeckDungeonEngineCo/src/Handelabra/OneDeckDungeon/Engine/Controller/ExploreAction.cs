@@ -4,8 +4,8 @@ using Handelabra.OneDeckDungeon.Engine.Model;
 namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     /// <summary>
-    /// Adds doors from the top of the dungeon deck until the door area is full or the deck is
-    /// empty.
+    /// Adds doors, closed, from the top of the dungeon deck until the door area is full or the
+    /// deck is empty.
     /// </summary>
     public class ExploreAction : GameAction
     {
@@ -22,6 +22,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             {
                 EncounterCardController door = this.Deck.TopCard.ToEncounter();
                 MoveCard(door, this.DoorArea);
+                ((EncounterCard)door.Card).IsDoorOpen = false;
                 doors.Add(door);
             }
             this.DoorsExplored = doors;

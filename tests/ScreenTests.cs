@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Handelabra.OneDeckDungeon.Engine.Controller;
+using Handelabra.OneDeckDungeon.View;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ScreenTests
+{
+    /// <summary>
+    /// Plays the game on the screen by typed commands only, answering what the screen shows;
+    /// returns the commands typed and the screen after each.
+    /// </summary>
+    internal static (GameController, List<string>) PlayOnScreen(params string[] heroes)
+    {
+        var newGame = NewGameDataContainer.CreateInstance();
+        newGame.Heroes.AddRange(heroes);
+        ViewTests.Run("Loading");
+        GameController gc = SceneManager.GetSceneByName("Loading").GetRootGameObjects()[0].GetComponent<GameViewController>().GameController;
+        var typed = new List<string>();
+        for (int step = 0; step < 3000 && !gc.IsGameOver; step++)
+        {
+            string command = NextCommand(gc);
+            var output = new StringWriter();
+            Host.RunCommands(new StringReader(command + "\nlist"), output);
+            typed.Add(command + "\n" + output);
+        }
+        return (gc, typed);
+    }
+
+    private static string NextCommand(GameController gc)
+    {
+        var shown = gc.Activations.ToList();
+        var box = gc.ActiveChallengeBoxesForCurrentChallenge.Select((b, i) => (b, i)).FirstOrDefault(x => shown.OfType<ChallengeBoxActivation>().Any(a => a.ChallengeBoxController == x.b) && gc.DiceInDicePools.Any(d => gc.CanDieBePlacedInChallengeBox(d, x.b)));
+        switch (shown.FirstOrDefault(a => !a.IsPersistent && a is not ContinueActivation && a is not ExploreActivation))
+        {
+            case SelectCardActivation select when select.CardChoices.All(c => c.IsHero): return "call HeroPanels0:HeroPanel.SelectClicked";
+            case SelectCardActivation select: return "call ExplorationPanel.DoorClicked " + select.CardChoices.First().Identifier;
+            case EnterRoomOrFleeActivation: return "call EncounterPanel.EnterRoomClicked";
+            case PerilOptionsActivation: return "call PerilOptionsActivationView.ChooseOption 0";
+            case RollDiceActivation: return "call RollDiceActivationView.RollClicked";
+            case SelectEffectActivation: return "click Choice0";
+            case SelectChallengeBoxActivation: return "call Box0:ChallengeBoxView.Select";
+            case SelectDiceActivation: return "call DiceUIPanel.ClickDie 0\ncall SelectDiceActivationView.DoneClicked";
+            case ClaimLootActivation: return "call LootPanel.ExperienceClicked";
+            case TakeNewLootActivation: return "call LootPanel.Replace -1";
+            case DescendActivation: return "call HourglassView.DescendClicked";
+            case ConvertExperienceToPotionActivation: return "call LevelPanel.ConvertClicked";
+        }
+        if (box.b != null)
+        {
+            return $"call Box{box.i}:ChallengeBoxView.PlaceDie";
+        }
+        if (shown.OfType<ExploreActivation>().Any() && gc.DoorArea.NumberOfCards == 0)
+        {
+            return "call ExplorationPanel.ExploreClicked";
+        }
+        return "click ContinueButton\nclick ConfirmEndButton";
+    }
+
+    [Theory]
+    [InlineData("Warrior")]
+    [InlineData("Paladin", "Mage")]
+    public void AGameIsPlayedToItsEndOnTheScreen(params string[] heroes)
+    {
+        var (gc, typed) = PlayOnScreen(heroes);
+        Assert.True(gc.IsGameOver, typed.Last());
+        Assert.Contains(gc.Game.GameOverEndingResult == Handelabra.OneDeckDungeon.Engine.EndingResult.WonGame ? "victory" : "fallen", typed.Last());
+        Assert.Equal(1, Platform.Achievements.GetStat("Wins_" + heroes[0]) + Platform.Achievements.GetStat("Losses_" + heroes[0]));
+        Assert.True(Platform.Achievements.GetStat("TimeSpent") > 0 && Enumerable.Range(1, 6).Sum(v => Platform.Achievements.GetStat("Roll_" + v)) > 0);
+    }
+
+    [Fact]
+    public void TheMenuOpensHelpAndQuitsToTheFirstScreen()
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll") + " NewGame") { RedirectStandardInput = true, RedirectStandardOutput = true };
+        start.Environment["HOST_DATA_DIR"] = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        using var program = Process.Start(start);
+        program.StandardInput.Write("toggle Warrior on\ntoggle DragonsCave on\ncall NewGameViewController.StartGame\ncall MenuPanel.HelpClicked\nlist\ncall HelpViewController.CloseClicked\ncall MenuPanel.QuitClicked\nlist\nquit\n");
+        string output = program.StandardOutput.ReadToEnd();
+        Assert.Contains("BodyLabel \"Explore to add doors", output);
+        Assert.StartsWith("NewGameViewController", output.Substring(output.LastIndexOf("ok\n") + 3));
+    }
+
+    [Fact]
+    public void PointerSoundsPlayOnHoverAndClick()
+    {
+        var sounds = new StringWriter();
+        Console.SetOut(sounds);
+        ViewTests.Run("Loading", "click ExploreButton");
+        SceneManager.GetSceneByName("Loading").GetRootGameObjects()[0].GetComponentsInChildren<PointerSFX>().First(p => p.name == "ExploreButton").OnPointerEnter(null);
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.Contains("Sound: PointerDown", sounds.ToString());
+        Assert.Contains("Sound: PointerEnter", sounds.ToString());
+    }
+}
