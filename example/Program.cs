@@ -27,6 +27,12 @@ public static class Program
         Host.RegisterScene("OpenDoorFoeAnimation", typeof(EncounterAnimationController));
         Host.RegisterScene("OpenDoorPerilAnimation", typeof(EncounterAnimationController));
         new ODDSocialHelper().Initialize();
+        if (!PlayerPrefs.HasKey("EnableHints"))
+        {
+            // Hints are on the first time the program runs.
+            PlayerPrefsX.SetBool("EnableHints", true);
+            PlayerPrefsX.SetBool("ShowNewGameHint", true);
+        }
         MenuController.PushViewController(screen);
     }
 
@@ -50,7 +56,8 @@ public static class Program
         dungeon.Toggle = dungeon.gameObject.AddComponent<DoubleClickToggle>();
         SetUpCardPrefabs(newGame.FullCardPanel);
         AddPointerSounds(newGame);
-        Hide(newGame.HintPopup, newGame.PurchasePanel.gameObject, newGame.CampaignDifficultyWarningPanel, newGame.SwapChecklistsButton.gameObject, newGame.FullCardPanel.gameObject);
+        newGame.HeroProgressionToggle.onValueChanged.AddListener(on => newGame.UpdateAllHeroProgression());
+        Hide(newGame.FullCardPanel.CardGridPanel.gameObject, newGame.HintPopup, newGame.PurchasePanel.gameObject, newGame.CampaignDifficultyWarningPanel, newGame.SwapChecklistsButton.gameObject, newGame.FullCardPanel.gameObject);
     }
 
     private static void SetUpGame(GameViewController game)
@@ -90,7 +97,7 @@ public static class Program
         SetUpCardPrefabs(game.PotionPanel.FullCardPanel);
         AddPointerSounds(game);
         var views = game.ActivationViewFactory;
-        Hide(game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
+        Hide(game.PotionPanel.FullCardPanel.CardGridPanel.gameObject, game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
             game.ExplorationPanel.HourglassView.DescendButton.gameObject, views.GetComponent<ContinueActivationView>().ContinueButton.gameObject,
             views.GetComponent<ContinueActivationView>().EndEncounterWarning, views.GetComponent<ContinueActivationView>().ConfirmEndButton.gameObject,
             views.GetComponent<RollDiceActivationView>().RollButton.gameObject, views.GetComponent<SelectDiceActivationView>().DoneButton.gameObject,

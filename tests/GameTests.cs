@@ -103,7 +103,6 @@ public class GameTests
         var controller = new ChecklistController(GameSerializer.LoadOrCreateChecklist("Mage", "BaseGameChecklist"), null, null, "Mage");
         var might = controller.Checklist.Focuses.First(f => f.Identifier == "Might");
         var training = controller.Checklist.Focuses.First().Talents.Single(t => t.TalentType == TalentType.BasicSkill);
-        Assert.False(controller.CanMarkCheckbox(might.Talents.First()));
         controller.ChooseFocus(might);
         for (int i = 0; i < 3; i++)
         {

@@ -27,7 +27,7 @@ public class ViewTests
     public void TheNewGameScreenListsEveryHeroAndDungeon()
     {
         string screen = Run("NewGame", "list");
-        Assert.All(Constants.CanonicalHeroIdentifiers.Concat(GameConstants.AvailableDungeons), id => Assert.Contains($"    {id} [toggle off]", screen));
+        Assert.All(Constants.CanonicalHeroIdentifiers.Concat(GameConstants.AvailableDungeons), id => Assert.Contains($"    {id} [toggle", screen));
     }
 
     [Fact]

@@ -2,12 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Handelabra.OneDeckDungeon.Engine.Controller;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Handelabra.OneDeckDungeon.View
 {
     /// <summary>
-    /// One card at full size; the cards shown with it can be stepped through, and a hero's
-    /// checklist is shown as its focuses.
+    /// One card at full size; the cards shown with it can be stepped through. A hero's checklist is
+    /// shown as its focuses, and the hero's items and skills open in the card grid.
     /// </summary>
     public class FullCardPanel : MonoBehaviour
     {
@@ -15,6 +16,9 @@ namespace Handelabra.OneDeckDungeon.View
         public RectTransform ChecklistParent;
         public FocusView FocusViewPrefab;
         public CardViewPrefabs CardViewPrefabs;
+        public CardGridPanel CardGridPanel;
+        public Button ItemsButton;
+        public Button SkillsButton;
 
         private List<CardController> _contextCards = new List<CardController>();
         private ChecklistController _checklist;
@@ -24,6 +28,8 @@ namespace Handelabra.OneDeckDungeon.View
         private void Awake()
         {
             CardViewFactory.Prefabs = CardViewPrefabs;
+            ItemsButton.onClick.AddListener(CardGridPanel.ShowHeroItems);
+            SkillsButton.onClick.AddListener(CardGridPanel.ShowHeroSkills);
         }
 
         public void Show(ShowFullCard source)
@@ -40,6 +46,8 @@ namespace Handelabra.OneDeckDungeon.View
             RemoveCard();
             FullCardView = CardViewFactory.CreateCardView(card, CardViewFactory.CardViewType.FullCardFront, CardParent);
             FullCardView.DisableControls();
+            ItemsButton.gameObject.SetActive(card.IsHero);
+            SkillsButton.gameObject.SetActive(card.IsHero);
             if (_checklist != null && card.IsHero && card.Identifier == _checklist.HeroIdentifier)
             {
                 foreach (var focus in _checklist.Checklist.Focuses)

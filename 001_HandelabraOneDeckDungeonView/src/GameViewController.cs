@@ -29,6 +29,7 @@ namespace Handelabra.OneDeckDungeon.View
         public DiceSupplyPanel DiceSupplyPanel;
         public DiceBox[] DiceBoxes;
         public TextMeshProUGUI GameOverLabel;
+        public TutorialController TutorialController;
         public CardViewPrefabs CardViewPrefabs;
 
         [NonSerialized] public GameController GameController;
@@ -44,15 +45,78 @@ namespace Handelabra.OneDeckDungeon.View
             CardViewFactory.Prefabs = CardViewPrefabs;
         }
 
+        /// <summary>
+        /// Starts the game chosen on the new-game screen, or the setup of a DebugSettings asset
+        /// when there is one.
+        /// </summary>
         private void Start()
         {
             NewGameDataContainer newgame = NewGameDataContainer.Instance ?? NewGameDataContainer.CreateInstance();
-            string[] heroes = newgame.Heroes.Any() ? newgame.Heroes.ToArray() : new[] { "Warrior" };
-            Game game = new Game(newgame.Dungeon ?? "DragonsCave", heroes, newgame.Potion, newgame.Campaign, newgame.Difficulty, newgame.Checklists.Any() ? newgame.Checklists : null);
-            StartGame(new GameController(game));
+            DebugSettings debug = Resources.Load<DebugSettings>("DebugSettings");
+            if (debug == null)
+            {
+                string[] heroes = newgame.Heroes.Any() ? newgame.Heroes.ToArray() : new[] { "Warrior" };
+                Game game = new Game(newgame.Dungeon ?? "DragonsCave", heroes, newgame.Potion, newgame.Campaign, newgame.Difficulty, newgame.Checklists.Any() ? newgame.Checklists : null);
+                StartGame(new GameController(game), newgame.IsTutorial);
+            }
+            else
+            {
+                StartGame(DebugGame(debug, newgame.Potion), false);
+            }
         }
 
-        public void StartGame(GameController gameController)
+        private GameController DebugGame(DebugSettings debug, string potion)
+        {
+            Dictionary<string, Checklist> checklists = null;
+            if (debug.EnableProgression)
+            {
+                checklists = debug.Heroes.Select((hero, i) =>
+                {
+                    var checklist = new Checklist(debug.ChecklistIdentifiers?.ElementAtOrDefault(i) ?? "BaseGameChecklist");
+                    foreach (Talent talent in checklist.Focuses.SelectMany(f => f.Talents).Where(t => debug.EarnedTalents?.Contains(t.Identifier) == true))
+                    {
+                        checklist.CheckCheckboxes(talent, CheckboxColor.Green, talent.NumberOfUncheckedCheckboxes);
+                    }
+                    checklist.SetChosenFocus(debug.FocusIdentifier);
+                    checklist.SetChosenBasicSkill(debug.BasicSkill);
+                    return (hero, checklist);
+                }).ToDictionary(p => p.hero, p => p.checklist);
+            }
+            Game game = new Game(debug.Dungeon, debug.Heroes, potion, null, debug.Difficulty, checklists);
+            if (debug.RandomSeed != 0)
+            {
+                game.Seed = debug.RandomSeed;
+            }
+            game.CurrentLevelNumber = debug.InitialLevel;
+            game.DungeonCard.CurrentFloorNumber = debug.InitialFloor;
+            var gc = new GameController(game);
+            HeroCardController hero = gc.OnePlayerHero;
+            EncounterCardController Card(string identifier) => gc.EncounterCardControllers.First(e => e.Identifier == identifier);
+            gc.MoveCards(debug.InitialEncounters?.Select(Card) ?? Enumerable.Empty<CardController>(), gc.DoorArea);
+            gc.MoveCards(debug.InitialItems?.Select(Card) ?? Enumerable.Empty<CardController>(), hero.ItemLocation);
+            foreach (string skill in debug.InitialSkills ?? new string[0])
+            {
+                gc.DoAction(new GainSkillAction(gc, game, gc, hero, Card(skill)));
+            }
+            game.ActivePotions.AddRange(game.Potions.Where(p => debug.InitialPotions?.Contains(p.Identifier) == true && !game.ActivePotions.Contains(p)));
+            foreach (var (h, i) in gc.HeroCardControllers.Select((h, i) => (h, i)).ToList())
+            {
+                gc.TakeDamage(h, debug.InitialDamage?.ElementAtOrDefault(i) ?? 0, TakeDamageReason.Consequences);
+                gc.MovePoisonTokens(null, h.Tokens, debug.InitialPoison?.ElementAtOrDefault(i) ?? 0, MovePoisonTokensReason.Poison);
+            }
+            gc.MoveCards(gc.Deck.CardControllers.Take(debug.DiscardExtraCards), gc.Discard);
+            if (debug.FixDice)
+            {
+                var fixedDice = new Dictionary<DieType, int[]> { { DieType.Strength, debug.FixedStrengthDice }, { DieType.Agility, debug.FixedAgilityDice }, { DieType.Magic, debug.FixedMagicDice }, { DieType.Heroic, debug.FixedHeroicDice }, { DieType.Poison, debug.FixedPoisonDice } };
+                foreach (var dice in fixedDice.Where(d => d.Value?.Length > 0))
+                {
+                    game.FixedDiceValues[dice.Key] = new Queue<int>(dice.Value);
+                }
+            }
+            return gc;
+        }
+
+        public void StartGame(GameController gameController, bool isTutorial)
         {
             GameController = gameController;
             GameController.ActivationAdded += a => { _waitingActivations.Add(a); ShowWaitingActivations(); };
@@ -71,6 +135,11 @@ namespace Handelabra.OneDeckDungeon.View
             }
             HeroesPanel.Configure(GameController);
             PotionPanel.Configure(GameController);
+            if (isTutorial)
+            {
+                TutorialController.Configure(GameController);
+            }
+            TutorialController.gameObject.SetActive(isTutorial);
             GameController.StartGame();
             RefreshPanels();
         }

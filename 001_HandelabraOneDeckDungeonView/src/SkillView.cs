@@ -45,9 +45,12 @@ namespace Handelabra.OneDeckDungeon.View
             Button.interactable = showAvailability;
         }
 
+        /// <summary>
+        /// A view without a controller, such as a basic skill not yet chosen, stays blank.
+        /// </summary>
         public void RefreshText()
         {
-            if (PreventRefreshing)
+            if (PreventRefreshing || Controller == null)
             {
                 return;
             }

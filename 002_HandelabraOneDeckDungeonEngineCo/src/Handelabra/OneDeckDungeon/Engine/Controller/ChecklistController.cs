@@ -38,9 +38,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         /// <summary>
-        /// A box can be marked on an unearned talent of the basic or the chosen focus.
+        /// A box can be marked on any talent not yet earned of a known hero's checklist.
         /// </summary>
-        public bool CanMarkCheckbox(Talent talent) => this.HeroIdentifier != null && !talent.IsEarned && this.Checklist.Focuses.Any(f => (f.IsBasic || f == this.Checklist.ChosenFocus) && f.Talents.Contains(talent));
+        public bool CanMarkCheckbox(Talent talent) => this.HeroIdentifier != null && !talent.IsEarned;
 
         public void MarkCheckbox(Talent talent, bool save)
         {

@@ -17,7 +17,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             foreach (Die die in this.DiceBeingRolled)
             {
-                die.CurrentValue = this.GameController.Random.Next(1, 7);
+                if (this.Game.FixedDiceValues.TryGetValue(die.DieType, out var fixedValues) && fixedValues.Count > 0)
+                {
+                    die.CurrentValue = fixedValues.Dequeue();
+                    fixedValues.Enqueue(die.CurrentValue.Value);
+                }
+                else
+                {
+                    die.CurrentValue = this.GameController.Random.Next(1, 7);
+                }
             }
         }
 

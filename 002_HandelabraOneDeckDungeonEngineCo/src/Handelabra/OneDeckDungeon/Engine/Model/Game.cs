@@ -123,6 +123,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public EncounterCard? CurrentEncounterCard { get; set; }
         public int CurrentLevelNumber { get; set; } = 1;
         public int TurnNumber { get; set; }
+
+        /// <summary>
+        /// Values that dice of a type show when rolled, in turn and over again, instead of random
+        /// ones.
+        /// </summary>
+        public Dictionary<DieType, Queue<int>> FixedDiceValues { get; } = new Dictionary<DieType, Queue<int>>();
         public EndingResult? GameOverEndingResult { get; set; }
         public List<EncounterCard> RoomsEntered { get; } = new List<EncounterCard>();
         public int DamageTakenDuringBossFight { get; set; }
