@@ -83,6 +83,7 @@ public static class Program
         }
         var continueView = activationViews.GetComponent<ContinueActivationView>();
         continueView.ConfirmEndButton.transform.SetParent(continueView.EndEncounterWarning.transform);
+        game.TutorialController.PopupLabel.transform.SetParent(game.TutorialController.PopupPanel.transform);
         foreach (HeroPanel panel in game.HeroesPanel.HeroPanels)
         {
             panel.PoisonTokenPrefab.AddComponent<Image>();

@@ -15,9 +15,27 @@ public class ViewTests
     /// </summary>
     internal static string Run(string screen, params string[] commands)
     {
+        Fresh();
+        return Start(screen, commands);
+    }
+
+    internal static void Fresh()
+    {
         Environment.SetEnvironmentVariable("HOST_DATA_DIR", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
         GameSerializer.Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+    }
+
+    internal static string Start(string screen, params string[] commands)
+    {
         Program.Start(screen);
+        return Commands(commands);
+    }
+
+    /// <summary>
+    /// Types the commands on the screen shown.
+    /// </summary>
+    internal static string Commands(params string[] commands)
+    {
         var output = new StringWriter();
         Host.RunCommands(new StringReader(string.Join("\n", commands)), output);
         return output.ToString();

@@ -42,8 +42,11 @@ namespace UnityEngine
         }
 
         static Data data;
+        static string dataPath;
         static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
-        static Data Values => data ??= File.Exists(FilePath) ? JsonSerializer.Deserialize<Data>(File.ReadAllText(FilePath)) : new Data();
+
+        // Read again when the host's data folder changes.
+        static Data Values => data != null && dataPath == FilePath ? data : data = (dataPath = FilePath) is var path && File.Exists(path) ? JsonSerializer.Deserialize<Data>(File.ReadAllText(path)) : new Data();
 
         public static int GetInt(string key, int defaultValue = 0) => Values.Ints.GetValueOrDefault(key, defaultValue);
         public static float GetFloat(string key, float defaultValue = 0) => Values.Floats.GetValueOrDefault(key, defaultValue);
