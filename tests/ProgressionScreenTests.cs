@@ -40,8 +40,10 @@ public class ProgressionScreenTests
     public void ACampaignLinksItsChecklistsToTheHeroesAndWarnsOfAnEasierGame()
     {
         var campaign = new Campaign { NumberOfHeroes = 2, LowestDifficulty = Difficulty.PointTwo, Checklists = { new Checklist("BaseGameChecklist"), new Checklist("BaseGameChecklist") } };
-        NewGameDataContainer.CreateInstance().Campaign = campaign;
-        string screen = NewGameScreen("toggle Warrior on", "toggle Mage on", "toggle DragonsCave on", "call NewGameViewController.SwapChecklists", "call NewGameViewController.StartGame", "list");
+        ViewTests.Fresh();
+        PlayerPrefsX.SetBool("EnableHints", false);
+        NewGameDataContainer.Instance.Campaign = campaign;
+        string screen = ViewTests.Start("NewGame", "toggle Warrior on", "toggle Mage on", "toggle DragonsCave on", "call NewGameViewController.SwapChecklists", "call NewGameViewController.StartGame", "list");
         Assert.Same(campaign.Checklists[1], NewGameDataContainer.Instance.Checklists["Warrior"]);
         Assert.Contains("reduce your gauntlet run's scoring level from Level 2", screen);
     }
@@ -75,5 +77,51 @@ public class ProgressionScreenTests
         string screen = ViewTests.Commands("click GameViewController/FullCardPanel/ItemsButton", "list");
         Assert.Contains($"TitleLabel \"{gc.OnePlayerHero.Title} Items\"", screen);
         Assert.Contains("TitleLabel \"Ogre\"", screen.Substring(screen.IndexOf("CardGridPanel")));
+    }
+
+    [Fact]
+    public void TheSkillViewTestScreenDrawsEverySkillAndPotion()
+    {
+        string screen = ViewTests.Run("SkillViewTest", "list");
+        var gc = new GameController(new Game("DragonsCave", new[] { "Mage" }, "Healing"));
+        Assert.All(gc.SkillControllers.Select(s => s.Identifier).Concat(new[] { "Giant", "Elixir", "Cleave", "PowerStrike", "Strike" }), id => Assert.Contains($"    {id}\n", screen));
+    }
+
+    [Fact]
+    public void ATutorialGameIsGuidedAndItsProgressKept()
+    {
+        string screen = ViewTests.Run("NewGame", "toggle Warrior on", "call NewGameViewController.StartGame", "call ExplorationPanel.ExploreClicked", "list");
+        Assert.Contains("GoalBoxes0\n      TitleLabel \"Cover a box\"\n    GoalBoxes1\n      TitleLabel \"Open a door\"", screen);
+        Assert.Contains("PopupLabel \"Choose a door to open.\"", screen);
+        screen = ViewTests.Start("Loading", "list");
+        Assert.Contains("GoalBoxes0\n      TitleLabel \"Open a door\"\n    GoalBoxes1\n      TitleLabel \"Cover a box\"", screen);
+        Assert.DoesNotContain("PopupLabel \"Welcome!", screen);
+    }
+
+    [Fact]
+    public void DebugSettingsStartTheGameInTheirSetup()
+    {
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
+        File.WriteAllText(file, "{\"RandomSeed\": 5, \"Dungeon\": \"LichsTomb\", \"Heroes\": [\"Mage\"], \"Difficulty\": \"PointOne\", \"InitialEncounters\": [\"Ogre\"], \"InitialItems\": [\"Goblin\"], "
+            + "\"InitialSkills\": [\"Wraith\"], \"InitialPotions\": [\"Giant\"], \"InitialDamage\": [2], \"InitialPoison\": [1], \"InitialLevel\": 2, \"InitialFloor\": 2, \"EnableProgression\": true, "
+            + "\"EarnedTalents\": [\"PowerStrike\"], \"FocusIdentifier\": \"Might\", \"BasicSkill\": \"Strike\", \"FixDice\": true, \"FixedStrengthDice\": [6, 5]}");
+        try
+        {
+            ViewTests.Run("Loading");
+            GameController gc = Find<GameViewController>("Loading").GameController;
+            HeroCardController mage = gc.OnePlayerHero;
+            Assert.Equal(("LichsTomb", "Mage", Difficulty.PointOne, 5), (gc.DungeonCardController.Identifier, mage.Identifier, gc.Game.Difficulty, gc.Game.Seed));
+            Assert.Equal((2, 1, 2, 2), (mage.Wounds, mage.NumberOfPoisonTokens, gc.CurrentLevelNumber, gc.CurrentDungeonFloorNumber));
+            Assert.Equal(new[] { "Ogre" }, gc.DoorArea.CardControllers.Select(c => c.Identifier));
+            Assert.Equal(new[] { "Channel", "PowerStrike", "Strike", "Banish" }, mage.SkillControllers.Select(s => s.Identifier));
+            Assert.True(mage.ItemLocation.FindCardControllerAtLocation("Goblin") != null && gc.IsPotionIdentified("Giant"));
+            var dice = gc.GeneralSupply.FindStrengthDice().Take(3).ToList();
+            gc.RollDice(new FlowInfo(null, dice));
+            Assert.Equal(new int?[] { 6, 5, 6 }, dice.Select(d => d.CurrentValue));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
     }
 }

@@ -17,9 +17,9 @@ public class ScreenTests
     /// </summary>
     internal static (GameController, List<string>) PlayOnScreen(params string[] heroes)
     {
-        var newGame = NewGameDataContainer.CreateInstance();
-        newGame.Heroes.AddRange(heroes);
-        ViewTests.Run("Loading");
+        ViewTests.Fresh();
+        NewGameDataContainer.Instance.Heroes.AddRange(heroes);
+        ViewTests.Start("Loading");
         GameController gc = SceneManager.GetSceneByName("Loading").GetRootGameObjects()[0].GetComponent<GameViewController>().GameController;
         var typed = new List<string>();
         for (int step = 0; step < 3000 && !gc.IsGameOver; step++)

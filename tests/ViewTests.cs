@@ -23,6 +23,7 @@ public class ViewTests
     {
         Environment.SetEnvironmentVariable("HOST_DATA_DIR", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
         GameSerializer.Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        NewGameDataContainer.CreateInstance();
     }
 
     internal static string Start(string screen, params string[] commands)
