@@ -380,7 +380,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    output.WriteLine($"error: {(e is TargetInvocationException { InnerException: { } inner } ? inner : e)}");
+                    output.WriteLine($"error: {(e is TargetInvocationException { InnerException: { } inner } ? inner : e).Message}");
                 }
                 RunUntilIdle();
             }
