@@ -100,7 +100,7 @@ public static class Program
         var views = game.ActivationViewFactory;
         Hide(game.PotionPanel.FullCardPanel.CardGridPanel.gameObject, game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
             game.ExplorationPanel.HourglassView.DescendButton.gameObject, views.GetComponent<ContinueActivationView>().ContinueButton.gameObject,
-            views.GetComponent<ContinueActivationView>().EndEncounterWarning, views.GetComponent<ContinueActivationView>().ConfirmEndButton.gameObject,
+            views.GetComponent<ContinueActivationView>().EndEncounterWarning,
             views.GetComponent<RollDiceActivationView>().RollButton.gameObject, views.GetComponent<SelectDiceActivationView>().DoneButton.gameObject,
             views.GetComponent<PerilOptionsActivationView>().OptionsPanel, views.GetComponent<ClaimLootActivationView>().LootPanel.gameObject,
             views.GetComponent<ConvertDiceToHeroicDieActivationView>().HeroicDieConverter.gameObject, views.GetComponent<SkillActivationView>().DimmingPanel.gameObject);
