@@ -10,7 +10,7 @@ namespace Handelabra.OneDeckDungeon.Engine
     /// </summary>
     public static class GameSerializer
     {
-        public static string Folder { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "OneDeckDungeonChecklists");
+        public static string Folder { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "dungeon-checklists");
 
         private static string ChecklistPath(string heroIdentifier, string checklistIdentifier) => Path.Combine(Folder, heroIdentifier + "." + checklistIdentifier + ".json");
 
