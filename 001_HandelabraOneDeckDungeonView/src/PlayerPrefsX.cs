@@ -10,7 +10,6 @@ namespace Handelabra.OneDeckDungeon.View
         public static bool GetBool(string key, bool defaultValue = false) => PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
         public static void SetBool(string key, bool value) => PlayerPrefs.SetInt(key, value ? 1 : 0);
         public static string GetString(string key, string defaultValue) => PlayerPrefs.GetString(key, defaultValue);
-        public static void SetString(string key, string value) => PlayerPrefs.SetString(key, value);
         public static void SetInt(string key, int value) => PlayerPrefs.SetInt(key, value);
         public static void Save() => PlayerPrefs.Save();
     }

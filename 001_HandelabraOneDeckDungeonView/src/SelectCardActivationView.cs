@@ -33,6 +33,18 @@ namespace Handelabra.OneDeckDungeon.View
             }
         }
 
+        /// <summary>
+        /// A choice that may be cancelled goes on without a card.
+        /// </summary>
+        public void CancelClicked()
+        {
+            var select = GameViewController.GameController.Activations.OfType<SelectCardActivation>().FirstOrDefault(a => a.AllowCancel);
+            if (select != null)
+            {
+                ProceedWithActivation(select);
+            }
+        }
+
         public override bool Deactivate(Activation activation)
         {
             var select = (SelectCardActivation)activation;
