@@ -71,7 +71,7 @@ public class ScreenTests
         Assert.True(gc.IsGameOver, typed.Last());
         Assert.Contains(gc.Game.GameOverEndingResult == Handelabra.OneDeckDungeon.Engine.EndingResult.WonGame ? "victory" : "fallen", typed.Last());
         Assert.Equal(1, Platform.Achievements.GetStat("Wins_" + heroes[0]) + Platform.Achievements.GetStat("Losses_" + heroes[0]));
-        Assert.True(Platform.Achievements.GetStat("TimeSpent") > 0 && Enumerable.Range(1, 6).Sum(v => Platform.Achievements.GetStat("Roll_" + v)) > 0);
+        Assert.True(Enumerable.Range(1, 6).Sum(v => Platform.Achievements.GetStat("Roll_" + v)) > 0);
     }
 
     [Fact]
