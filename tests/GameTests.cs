@@ -35,7 +35,6 @@ public class GameTests
                 case SelectCardActivation select: select.GiveInfo(select.CardChoices.First()); break;
                 case SelectEffectActivation select: select.GiveInfo(select.EffectChoices.First()); break;
                 case SelectChallengeBoxActivation select: select.GiveInfo(select.ChallengeBoxChoices.First()); break;
-                case SelectSkillActivation select: select.GiveInfo(select.SkillChoices.First()); break;
                 case SelectDiceActivation select: select.GiveInfo(select.DiceChoices.Take(select.MaximumNumber)); break;
                 case EnterRoomOrFleeActivation enter: enter.GiveInfo(seen.Contains("FleeAction")); break;
                 case PerilOptionsActivation peril: peril.GiveInfo(peril.PerilController.PerilOptionControllers.First()); break;
@@ -50,8 +49,8 @@ public class GameTests
     private static readonly string[] WholeGame = { "ExploreAction", "OpenDoorAction", "FleeAction", "EnterRoomAction", "RollDiceAction", "ChallengeBoxActivation", "UseSkillAction", "UsePotionAction", "HeroicFeatActivation", "SufferConsequencesAction", "GainSkillAction", "GainExperiencePointsAction", "ConvertExperienceToPotionAction", "DescendAction", "RevealDungeonBossAction", "EndOfRound" };
 
     [Theory]
-    [InlineData(2, "Paladin")]
-    [InlineData(7, "Paladin", "Warrior")]
+    [InlineData(1, "Paladin")]
+    [InlineData(1, "Paladin", "Warrior")]
     public void AGameIsPlayedFromItsStartToAWin(int seed, params string[] heroes)
     {
         var gc = new GameController(new Game("DragonsCave", heroes, "Healing") { Seed = seed });

@@ -43,7 +43,7 @@ public class ScreenTests
             case EnterRoomOrFleeActivation: return "call EncounterPanel.EnterRoomClicked";
             case PerilOptionsActivation: return "call PerilOptionsActivationView.ChooseOption 0";
             case RollDiceActivation: return "call RollDiceActivationView.RollClicked";
-            case SelectEffectActivation: return "click Choice0";
+            case SelectEffectActivation: return "click Choice0/Button";
             case SelectChallengeBoxActivation: return "call Box0:ChallengeBoxView.Select";
             case SelectDiceActivation: return "call DiceUIPanel.ClickDie 0\ncall SelectDiceActivationView.DoneClicked";
             case ClaimLootActivation: return "call LootPanel.ExperienceClicked";
@@ -96,5 +96,23 @@ public class ScreenTests
         Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
         Assert.Contains("Sound: PointerDown", sounds.ToString());
         Assert.Contains("Sound: PointerEnter", sounds.ToString());
+    }
+
+    [Fact]
+    public void ASkillIsUsedAndItsChoicesMadeOnItsView()
+    {
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
+        File.WriteAllText(file, "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Mage\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedMagicDice\": [2]}");
+        try
+        {
+            string screen = ViewTests.Run("Loading", "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked", "call RollDiceActivationView.RollClicked",
+                "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button", "call RollDiceActivationView.RollClicked", "list");
+            Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
+            Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
     }
 }

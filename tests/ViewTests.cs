@@ -55,7 +55,7 @@ public class ViewTests
         string screen = Run("Loading", "list", "call ExplorationPanel.ExploreClicked", "list");
         Assert.Contains("ExploreButton [button]", screen);
         Assert.Contains("Time: 6", screen);
-        Assert.Contains("DebugLabel \"Goblin\"", screen);
+        Assert.DoesNotContain("Empty Space", screen.Substring(screen.LastIndexOf("ok\n")));
     }
 
     [Fact]

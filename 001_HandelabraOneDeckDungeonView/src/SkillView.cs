@@ -104,7 +104,7 @@ namespace Handelabra.OneDeckDungeon.View
             {
                 SelectEffectButton button = Instantiate(SelectEffectButtonPrefab, ChoiceParent);
                 button.gameObject.SetActive(true);
-                button.name = "Choice " + choice.ChoiceIndex;
+                button.name = "Choice" + choice.ChoiceIndex;
                 button.Configure(choice, chosen);
                 _choiceButtons.Add(button);
             }

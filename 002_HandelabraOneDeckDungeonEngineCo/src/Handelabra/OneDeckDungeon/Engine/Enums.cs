@@ -41,7 +41,7 @@ namespace Handelabra.OneDeckDungeon.Engine
 
     public enum ActionTiming { Before, After }
 
-    public enum EncounterType { Foe, Peril }
+    public enum EncounterType { Foe, Peril, Boss }
 
     public enum MovePoisonTokensReason { Poison, RemoveFromHero, StartFresh }
 

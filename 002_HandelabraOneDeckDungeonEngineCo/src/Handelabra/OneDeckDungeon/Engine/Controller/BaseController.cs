@@ -167,18 +167,20 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         /// <summary>
         /// Hands a general supply die of the type on; with none there, the players first discard
-        /// one of that type from their pools.
+        /// one of that type from their pools. With none to discard either, there is no die to hand
+        /// on.
         /// </summary>
         public void FindDieInGeneralSupplyAllowDiscardIfNotFound(DieType dieType, Action<Die> then)
         {
             Die die = this.GeneralSupply.FindDieAtLocation(d => d.IsDieType(dieType));
+            var discardable = FindDiscardableDice(d => d.IsDieType(dieType));
             if (die != null)
             {
                 then(die);
             }
-            else
+            else if (discardable.Any())
             {
-                DiscardDieThenDoAction(FindDiscardableDice(d => d.IsDieType(dieType)), a => then(a.SelectedDice.First()), 1, 1);
+                DiscardDieThenDoAction(discardable, a => then(a.SelectedDice.First()), 1, 1);
             }
         }
 
@@ -421,21 +423,33 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             this.GameController.Activate(new SelectChallengeBoxActivation(this.GameController, this, choices, response, reason, decisionMakers));
         }
 
+        /// <summary>
+        /// With no skill to choose, the response gets no skill at once.
+        /// </summary>
         public void ActivateSelectSkill(IEnumerable<SkillController> choices, SelectSkillReason reason, Action<SelectSkillActivation> response, IEnumerable<HeroCardController> decisionMakers)
         {
-            this.GameController.Activate(new SelectSkillActivation(this.GameController, this, choices, reason, response, decisionMakers));
+            var activation = new SelectSkillActivation(this.GameController, this, choices, reason, response, decisionMakers);
+            if (choices.Any())
+            {
+                this.GameController.Activate(activation);
+            }
+            else
+            {
+                activation.Complete();
+            }
         }
 
         /// <summary>
-        /// Offers the heroes' skills that can be used now; with specialOnly, only those offered
-        /// outside dice placing.
+        /// Offers the heroes' skills that can be used now, in a fight only those made for its
+        /// kind; with specialOnly, only those offered outside dice placing.
         /// </summary>
         public void ActivateSkills(bool specialOnly)
         {
             foreach (SkillController skill in this.HeroCardControllers.SelectMany(h => h.SkillControllers).ToList())
             {
                 if (!skill.Skill.IsPassive && (!specialOnly || this.GameController.SpecialSkillActivationList.Contains(skill.EffectController))
-                    && (!skill.IsUsableInBossFightOnly || IsCurrentChallengeBoss()) && skill.EffectController.CanBeActivatedNow())
+                    && (!skill.IsUsableInBossFightOnly || IsCurrentChallengeBoss()) && skill.EffectController.CanBeActivatedNow()
+                    && (this.CurrentChallengeController == null || skill.EncounterTypes.Contains(IsCurrentChallengeBoss() ? EncounterType.Boss : this.CurrentEncounterCardController.EncounterType)))
                 {
                     this.GameController.Activate(new SkillActivation(this.GameController, skill));
                 }

@@ -64,14 +64,20 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public IEnumerable<BaseController> GetSourcesRecursive() => GetSourcesRecursive(this.Source);
 
         /// <summary>
-        /// The source, then what caused it: the source of an action, or the potion use that ran an
-        /// effect.
+        /// The source, then what caused it: the source of an action; for an effect, the potion use
+        /// that ran it and the skill, potion or card that carries it.
         /// </summary>
         public static IEnumerable<BaseController> GetSourcesRecursive(BaseController source)
         {
-            for (; source != null; source = (source as GameAction)?.Source ?? (source as EffectController)?.SourceUsePotionAction)
+            if (source == null)
             {
-                yield return source;
+                yield break;
+            }
+            yield return source;
+            var causes = source is GameAction action ? new[] { action.Source } : source is EffectController effect ? new BaseController[] { effect.SourceUsePotionAction, effect.OwnerController } : new BaseController[0];
+            foreach (BaseController cause in causes.SelectMany(GetSourcesRecursive))
+            {
+                yield return cause;
             }
         }
     }

@@ -128,8 +128,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             DoAction(new RollDiceAction(this, this.Game, FindController(flowInfo.Source) ?? this, flowInfo.Dice.Where(d => canReroll || !d.HasCurrentValue)));
         }
 
+        /// <summary>
+        /// Shuffles the dungeon deck and starts the first turn.
+        /// </summary>
         public void StartGame()
         {
+            ShuffleCards(this.Deck);
             foreach (EffectController effect in this.EffectControllers.ToList())
             {
                 effect.StartGame();

@@ -1,14 +1,16 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     /// <summary>
-    /// Choose one of an effect's options; the chosen option's action is carried out.
+    /// Choose one of an effect's options; the chosen option's action is carried out, then the
+    /// response.
     /// </summary>
     public class SelectEffectActivation : Activation
     {
-        public SelectEffectActivation(GameController gameController, EffectController source, IEnumerable<EffectChoice> choices, IEnumerable<HeroCardController> decisionMakers) : base(gameController, source, decisionMakers, null)
+        public SelectEffectActivation(GameController gameController, BaseController source, IEnumerable<EffectChoice> choices, IEnumerable<HeroCardController> decisionMakers, Action<Activation>? response = null) : base(gameController, source, decisionMakers, response)
         {
             this.EffectChoices = choices.ToList();
         }
@@ -24,6 +26,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public override void Complete()
         {
             this.SelectedChoice?.Action();
+            base.Complete();
         }
     }
 }

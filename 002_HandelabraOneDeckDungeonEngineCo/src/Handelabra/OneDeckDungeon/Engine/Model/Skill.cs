@@ -12,7 +12,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public string Title { get; set; }
         public DieType? CostDieType { get; set; }
         public bool IsUsableInBossFightOnly { get; set; }
-        public List<EncounterType> EncounterTypes { get; set; } = new List<EncounterType> { EncounterType.Foe, EncounterType.Peril };
+        /// <summary>
+        /// The fights the skill is used in.
+        /// </summary>
+        public List<EncounterType> EncounterTypes { get; set; } = new List<EncounterType> { EncounterType.Foe, EncounterType.Peril, EncounterType.Boss };
         public Effect Effect { get; set; }
         public HeroCard? OwnerHeroCard { get; set; }
 
