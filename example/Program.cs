@@ -97,13 +97,11 @@ public static class Program
         menu.transform.SetParent(game.transform);
         SetUpCardPrefabs(game.PotionPanel.FullCardPanel);
         AddPointerSounds(game);
-        var views = game.ActivationViewFactory;
         Hide(game.PotionPanel.FullCardPanel.CardGridPanel.gameObject, game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
-            game.ExplorationPanel.HourglassView.DescendButton.gameObject, views.GetComponent<ContinueActivationView>().ContinueButton.gameObject,
-            views.GetComponent<ContinueActivationView>().EndEncounterWarning,
-            views.GetComponent<RollDiceActivationView>().RollButton.gameObject, views.GetComponent<SelectDiceActivationView>().DoneButton.gameObject,
-            views.GetComponent<PerilOptionsActivationView>().OptionsPanel, views.GetComponent<ClaimLootActivationView>().LootPanel.gameObject,
-            views.GetComponent<ConvertDiceToHeroicDieActivationView>().HeroicDieConverter.gameObject, views.GetComponent<SkillActivationView>().DimmingPanel.gameObject);
+            game.ExplorationPanel.HourglassView.DescendButton.gameObject, continueView.ContinueButton.gameObject, continueView.EndEncounterWarning,
+            activationViews.GetComponent<RollDiceActivationView>().RollButton.gameObject, activationViews.GetComponent<SelectDiceActivationView>().DoneButton.gameObject,
+            activationViews.GetComponent<PerilOptionsActivationView>().OptionsPanel, activationViews.GetComponent<ClaimLootActivationView>().LootPanel.gameObject,
+            activationViews.GetComponent<ConvertDiceToHeroicDieActivationView>().HeroicDieConverter.gameObject, activationViews.GetComponent<SkillActivationView>().DimmingPanel.gameObject);
         foreach (HeroPanel panel in game.HeroesPanel.HeroPanels)
         {
             Hide(panel.SelectButton.gameObject, panel.PopoutParent.gameObject);
