@@ -19,6 +19,11 @@ public static class Program
 
     public static void Start(string screen)
     {
+        Host.LeaveEmpty(typeof(DoorView), nameof(DoorView.CardView));
+        Host.LeaveEmpty(typeof(CardView), nameof(CardView.ShowFullCard));
+        Host.LeaveEmpty(typeof(ShowFullCard), nameof(ShowFullCard.CardView));
+        Host.LeaveEmpty(typeof(NewGameHeroItemView), nameof(NewGameHeroItemView.ShowFullCard), nameof(NewGameHeroItemView.Toggle));
+        Host.LeaveEmpty(typeof(NewGameDungeonItemView), nameof(NewGameDungeonItemView.ShowFullCard), nameof(NewGameDungeonItemView.Toggle));
         Host.RegisterScene("NewGame", scene => SetUpNewGame(Root<NewGameViewController>(scene)), typeof(NewGameViewController));
         Host.RegisterScene("Loading", scene => SetUpGame(Root<GameViewController>(scene)), typeof(GameViewController));
         Host.RegisterScene("SkillViewTest", typeof(SkillViewTestViewController));

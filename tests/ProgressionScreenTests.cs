@@ -124,4 +124,20 @@ public class ProgressionScreenTests
             File.Delete(file);
         }
     }
+
+    [Fact]
+    public void DebugSettingsDoNotStartAHeroThatHasNotBeenBought()
+    {
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
+        File.WriteAllText(file, "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Witch\"]}");
+        try
+        {
+            ViewTests.Run("Loading");
+            Assert.Null(Find<GameViewController>("Loading").GameController);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
 }

@@ -16,7 +16,6 @@ namespace Handelabra.OneDeckDungeon.View
     {
         public TextMeshProUGUI TitleLabel;
         public Image CardImage;
-        [HostLeavesEmpty]
         public ShowFullCard ShowFullCard;
         public bool ShowSkillAvailability = true;
 

@@ -12,7 +12,6 @@ namespace Handelabra.OneDeckDungeon.View
 	{
 		public Button Button;
 		public Image DoorImage;
-		[HostLeavesEmpty]
 		public EncounterCardView CardView;
 		public ShowFullCard ShowFullCard;
 		public TextMeshProUGUI DebugLabel;

@@ -47,7 +47,7 @@ namespace Handelabra.OneDeckDungeon.View
 
         /// <summary>
         /// Starts the game chosen on the new-game screen, or the setup of a DebugSettings asset
-        /// when there is one.
+        /// when there is one and its heroes and dungeon are playable.
         /// </summary>
         private void Start()
         {
@@ -59,9 +59,13 @@ namespace Handelabra.OneDeckDungeon.View
                 Game game = new Game(newgame.Dungeon ?? "DragonsCave", heroes, newgame.Potion, newgame.Campaign, newgame.Difficulty, newgame.Checklists.Any() ? newgame.Checklists : null);
                 StartGame(new GameController(game), newgame.IsTutorial);
             }
-            else
+            else if (debug.Heroes.All(DLCHelper.IsHeroPlayable) && DLCHelper.IsDungeonPlayable(debug.Dungeon))
             {
                 StartGame(DebugGame(debug, newgame.Potion), false);
+            }
+            else
+            {
+                Debug.LogWarning("The debug settings name a hero or dungeon that has not been bought");
             }
         }
 

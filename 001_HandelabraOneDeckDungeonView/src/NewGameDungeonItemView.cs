@@ -14,9 +14,7 @@ namespace Handelabra.OneDeckDungeon.View
         public TextMeshProUGUI TitleLabel;
         public Image CardImage;
         public GameObject PurchaseIndicator;
-        [HostLeavesEmpty]
         public ShowFullCard ShowFullCard;
-        [HostLeavesEmpty]
         public DoubleClickToggle Toggle;
 
         private DungeonCardController _dungeon;

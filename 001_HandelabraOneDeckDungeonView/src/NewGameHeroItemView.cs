@@ -14,9 +14,7 @@ namespace Handelabra.OneDeckDungeon.View
         public TextMeshProUGUI TitleLabel;
         public TextMeshProUGUI ProgressionLabel;
         public GameObject PurchaseIndicator;
-        [HostLeavesEmpty]
         public ShowFullCard ShowFullCard;
-        [HostLeavesEmpty]
         public DoubleClickToggle Toggle;
 
         public CardController Card { get; private set; }

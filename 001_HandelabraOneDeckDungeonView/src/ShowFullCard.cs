@@ -11,7 +11,6 @@ namespace Handelabra.OneDeckDungeon.View
     public class ShowFullCard : MonoBehaviour
     {
         public FullCardPanel FullCardPanel;
-        [HostLeavesEmpty]
         public CardView CardView;
         public CardController Card;
         public IEnumerable<CardController> ContextCards;

@@ -13,12 +13,6 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    // On a field that the code fills itself when it finds it empty: the host leaves it empty.
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HostLeavesEmptyAttribute : Attribute
-    {
-    }
-
     public static class Host
     {
         internal const double FrameTime = 1.0 / 60;
@@ -34,7 +28,12 @@ namespace UnityEngine
         internal static int frame;
         internal static double now;
 
+        static readonly HashSet<(Type, string)> leftEmpty = new();
+
         public static void RegisterScene(string name, params Type[] rootComponents) => scenes[name] = rootComponents;
+
+        // Fields that the code fills itself when it finds them empty: the scene files leave them empty.
+        public static void LeaveEmpty(Type type, params string[] fields) => leftEmpty.UnionWith(fields.Select(f => (type, f)));
 
         // The setup adds what a scene file has beyond the wired fields (components that the code finds with GetComponent);
         // the fields of what it adds are wired after it.
@@ -97,7 +96,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(Declared))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HostLeavesEmptyAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(target) is { } value && !(value is Object o && o == null))
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || leftEmpty.Contains((f.DeclaringType, f.Name)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(target) is { } value && !(value is Object o && o == null))
                     {
                         continue;
                     }

@@ -1,4 +1,4 @@
-// Stand-in for the studio's and a dice library's game-engine helpers (Handelabra.Unity, DiceMaster, Handelabra.Sentinels.Engine.Model): a silent sound, a screen-rect helper, a die view and a namespace placeholder.
+// Stand-in for the game-engine helpers and the dice library that the screens import: a silent sound, a screen-rect helper, a die view and a namespace placeholder.
 using System;
 using UnityEngine;
 
@@ -36,7 +36,7 @@ namespace DiceMaster
 namespace Handelabra.Sentinels.Engine.Model
 {
     // The namespace is only imported; nothing is taken from it.
-    public sealed class SentinelsModelPlaceholder
+    public sealed class Placeholder
     {
     }
 }
