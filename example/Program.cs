@@ -89,6 +89,7 @@ public static class Program
         var continueView = activationViews.GetComponent<ContinueActivationView>();
         continueView.ConfirmEndButton.transform.SetParent(continueView.EndEncounterWarning.transform);
         game.TutorialController.PopupLabel.transform.SetParent(game.TutorialController.PopupPanel.transform);
+        Hide(game.TutorialController.PopupPanel);
         foreach (HeroPanel panel in game.HeroesPanel.HeroPanels)
         {
             panel.PoisonTokenPrefab.AddComponent<Image>();

@@ -90,12 +90,14 @@ public class ProgressionScreenTests
     [Fact]
     public void ATutorialGameIsGuidedAndItsProgressKept()
     {
-        string screen = ViewTests.Run("NewGame", "toggle Warrior on", "call NewGameViewController.StartGame", "call ExplorationPanel.ExploreClicked", "list");
+        string screen = ViewTests.Run("NewGame", "toggle Warrior on", "call NewGameViewController.StartGame", "call ExplorationPanel.ExploreClicked", "call TutorialController.ClosePopup", "list",
+            "call TutorialController.ClosePopup", "list");
         Assert.Contains("GoalBoxes0\n      TitleLabel \"Cover a box\"\n    GoalBoxes1\n      TitleLabel \"Open a door\"", screen);
+        Assert.Contains("PopupLabel \"New doors lie face down in the door area.\"", screen);
         Assert.Contains("PopupLabel \"Choose a door to open.\"", screen);
         screen = ViewTests.Start("Loading", "list");
         Assert.Contains("GoalBoxes0\n      TitleLabel \"Open a door\"\n    GoalBoxes1\n      TitleLabel \"Cover a box\"", screen);
-        Assert.DoesNotContain("PopupLabel \"Welcome!", screen);
+        Assert.DoesNotContain("PopupPanel", screen);
     }
 
     [Fact]

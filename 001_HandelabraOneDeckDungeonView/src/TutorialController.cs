@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Handelabra.OneDeckDungeon.Engine;
 using Handelabra.OneDeckDungeon.Engine.Controller;
@@ -10,8 +11,9 @@ namespace Handelabra.OneDeckDungeon.View
 {
     /// <summary>
     /// Guides a tutorial game: the goal boxes show the active goals, a popup explains each state,
-    /// action and activation the tutorial data names the first time it comes, and a goal met is
-    /// replaced by the next. Progress is kept in the settings.
+    /// action and activation the tutorial data names the first time it comes (one at a time: a popup
+    /// due while another is open waits until that one is closed), and a goal met is replaced by the
+    /// next. Progress is kept in the settings.
     /// </summary>
     public class TutorialController : MonoBehaviour
     {
@@ -23,6 +25,7 @@ namespace Handelabra.OneDeckDungeon.View
 
         [NonSerialized] public TutorialDataModel Model;
         private GameController _gameController;
+        private readonly Queue<TutorialPopup> _waitingPopups = new Queue<TutorialPopup>();
 
         public void Configure(GameController gameController)
         {
@@ -99,8 +102,14 @@ namespace Handelabra.OneDeckDungeon.View
 
         private void ShowPopup(TutorialPopup popup)
         {
-            if (popup != null)
+            if (popup != null && PopupPanel.activeSelf)
             {
+                popup.WillBeShown = true;
+                _waitingPopups.Enqueue(popup);
+            }
+            else if (popup != null)
+            {
+                popup.WillBeShown = false;
                 popup.HasBeenShown = true;
                 PlayerPrefs.SetString(ProgressKey, Model.GetSaveState());
                 ShowPopup(popup.Text);
@@ -116,6 +125,10 @@ namespace Handelabra.OneDeckDungeon.View
         public void ClosePopup()
         {
             PopupPanel.SetActive(false);
+            if (_waitingPopups.TryDequeue(out TutorialPopup next))
+            {
+                ShowPopup(next);
+            }
         }
     }
 }
