@@ -59,6 +59,15 @@ public class ViewTests
     }
 
     [Fact]
+    public void HelpOpensOnceAndAsTheFirstScreenIsFollowedByTheNewGameScreen()
+    {
+        string screen = Run("Loading", "call MenuPanel.HelpClicked", "call MenuPanel.HelpClicked", "call HelpViewController.CloseClicked", "list");
+        Assert.DoesNotContain("HelpViewController", screen);
+        screen = Run("Help", "call HelpViewController.CloseClicked", "list");
+        Assert.StartsWith("NewGameViewController", screen.Substring(screen.LastIndexOf("ok\n") + 3));
+    }
+
+    [Fact]
     public void TheTutorialModelFindsPopupsAndKeepsItsProgress()
     {
         const string json = "{\"goals\":[{\"identifier\":\"Explore\",\"title\":\"Explore\"},{\"identifier\":\"OpenDoor\",\"title\":\"Open a door\"}],\"initialGoals\":[\"Explore\"],"

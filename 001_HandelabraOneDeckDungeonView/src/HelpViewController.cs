@@ -26,7 +26,10 @@ namespace Handelabra.OneDeckDungeon.View
         public static void ShowForGameState(StateType state)
         {
             _state = state;
-            SceneManager.LoadScene("Help", LoadSceneMode.Additive);
+            if (!SceneManager.GetSceneByName("Help").isLoaded)
+            {
+                SceneManager.LoadScene("Help", LoadSceneMode.Additive);
+            }
         }
 
         private void Start()
@@ -35,9 +38,19 @@ namespace Handelabra.OneDeckDungeon.View
             BodyLabel.text = Help.TryGetValue(_state, out string text) ? text : "Answer the decision the game shows to go on.";
         }
 
+        /// <summary>
+        /// Help shown as the first screen, with no game under it, is followed by the new-game screen.
+        /// </summary>
         public void CloseClicked()
         {
-            SceneManager.UnloadSceneAsync("Help");
+            if (SceneManager.GetSceneByName("Loading").isLoaded)
+            {
+                SceneManager.UnloadSceneAsync("Help");
+            }
+            else
+            {
+                MenuController.PushViewController("NewGame");
+            }
         }
     }
 }
