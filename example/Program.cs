@@ -26,7 +26,7 @@ public static class Program
         Host.LeaveEmpty(typeof(NewGameDungeonItemView), nameof(NewGameDungeonItemView.ShowFullCard), nameof(NewGameDungeonItemView.Toggle));
         Host.RegisterScene("NewGame", scene => SetUpNewGame(Root<NewGameViewController>(scene)), typeof(NewGameViewController));
         Host.RegisterScene("Loading", scene => SetUpGame(Root<GameViewController>(scene)), typeof(GameViewController));
-        Host.RegisterScene("SkillViewTest", typeof(SkillViewTestViewController));
+        Host.RegisterScene("SkillViewTest", scene => Root<SkillViewTestViewController>(scene).ShowHeroicFeats = true, typeof(SkillViewTestViewController));
         Host.RegisterScene("Help", typeof(HelpViewController));
         Host.RegisterScene("ExploreAnimation", typeof(ExploreAnimationController));
         Host.RegisterScene("OpenDoorFoeAnimation", typeof(EncounterAnimationController));

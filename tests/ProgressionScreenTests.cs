@@ -80,11 +80,10 @@ public class ProgressionScreenTests
     }
 
     [Fact]
-    public void TheSkillViewTestScreenDrawsEverySkillAndPotion()
+    public void TheSkillViewTestScreenDrawsEveryHeroicFeat()
     {
         string screen = ViewTests.Run("SkillViewTest", "list");
-        var gc = new GameController(new Game("DragonsCave", new[] { "Mage" }, "Healing"));
-        Assert.All(gc.SkillControllers.Select(s => s.Identifier).Concat(new[] { "Giant", "Elixir", "Cleave", "PowerStrike", "Strike" }), id => Assert.Contains($"    {id}\n", screen));
+        Assert.All(new[] { "Valiant", "Momentum", "ManaCharge", "OpeningShot", "Knowledge", "Transformation", "Whimsicality", "Mix" }, id => Assert.Contains($"\n    {id}\n", screen));
     }
 
     [Fact]
