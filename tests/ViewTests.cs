@@ -68,6 +68,16 @@ public class ViewTests
     }
 
     [Fact]
+    public void TheTorchSoundOfAnExploreFadesOutWhileItPlays()
+    {
+        var sounds = new StringWriter();
+        Console.SetOut(sounds);
+        Run("Loading", "call ExplorationPanel.ExploreClicked");
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.Contains("Sound: TorchWave\nSound: TorchWave fades out", sounds.ToString());
+    }
+
+    [Fact]
     public void TheTutorialModelFindsPopupsAndKeepsItsProgress()
     {
         const string json = "{\"goals\":[{\"identifier\":\"Explore\",\"title\":\"Explore\"},{\"identifier\":\"OpenDoor\",\"title\":\"Open a door\"}],\"initialGoals\":[\"Explore\"],"

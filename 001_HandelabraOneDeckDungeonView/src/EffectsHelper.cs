@@ -5,14 +5,14 @@ namespace Handelabra.OneDeckDungeon.View
 {
     /// <summary>
     /// Plays the sound effects of the screens. The host has no sound device, so a played effect
-    /// is written to the log and no sound object is returned.
+    /// is written to the log; the sound object returned plays on until it ends or is faded out.
     /// </summary>
     public static class EffectsHelper
     {
         public static AudioObject PlayEffect(string effectName, bool waitForLoad = false, float volume = 1f, float delay = 0f)
         {
             Debug.Log($"Sound: {effectName}");
-            return null;
+            return new GameObject(effectName).AddComponent<AudioObject>();
         }
     }
 }

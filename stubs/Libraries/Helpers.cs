@@ -1,17 +1,36 @@
 // Stand-in for the game-engine helpers and the dice library that the screens import: a silent sound, a screen-rect helper, a die view and a namespace placeholder.
 using System;
+using System.Collections;
 using UnityEngine;
 
 namespace Handelabra.Unity
 {
-    // A sound being played: nothing is heard; it plays until faded out or its duration has passed.
+    // A sound being played: nothing is heard; it plays until faded out or its duration has passed, and then its object is gone.
+    // A fade of a playing sound is written to the console.
     public class AudioObject : MonoBehaviour
     {
         public float Duration = 1;
         [NonSerialized] float startTime = Time.time, fadeEnd = float.MaxValue;
 
         public bool IsPlaying() => this != null && Time.time < Math.Min(startTime + Duration, fadeEnd);
-        public void FadeOut(float seconds) => fadeEnd = Math.Min(fadeEnd, Time.time + seconds);
+
+        public void FadeOut(float seconds)
+        {
+            if (IsPlaying())
+            {
+                Debug.Log($"Sound: {name} fades out");
+            }
+            fadeEnd = Math.Min(fadeEnd, Time.time + seconds);
+        }
+
+        IEnumerator Start()
+        {
+            while (IsPlaying())
+            {
+                yield return null;
+            }
+            Destroy(gameObject);
+        }
     }
 
     public static class CameraExtensions
