@@ -6,6 +6,7 @@ using System.Linq;
 using DiceMaster;
 using Handelabra.OneDeckDungeon.View;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -60,6 +61,7 @@ public static class Program
         dungeon.ShowFullCard = dungeon.gameObject.AddComponent<ShowFullCard>();
         dungeon.Toggle = dungeon.gameObject.AddComponent<DoubleClickToggle>();
         SetUpCardPrefabs(newGame.FullCardPanel);
+        AddCloseButtons(newGame.FullCardPanel).onClick.AddListener(newGame.UpdateAllHeroProgression);
         AddPointerSounds(newGame);
         newGame.HeroProgressionToggle.onValueChanged.AddListener(on => newGame.UpdateAllHeroProgression());
         Hide(newGame.FullCardPanel.CardGridPanel.gameObject, newGame.HintPopup, newGame.PurchasePanel.gameObject, newGame.CampaignDifficultyWarningPanel, newGame.SwapChecklistsButton.gameObject, newGame.FullCardPanel.gameObject);
@@ -121,6 +123,23 @@ public static class Program
         prefabs.DungeonCardFrontPrefab = prefabs.DungeonCardBackPrefab = Host.CreatePrefab<DungeonCardView>(panel);
         prefabs.HeroCardPrefab = Host.CreatePrefab<HeroCardView>(panel);
         prefabs.BasicSkillCardPrefab = Host.CreatePrefab<BasicSkillCardView>(panel);
+    }
+
+    // The card grid lies in its panel; the grid and the full card close by a button each, the full card's returned.
+    private static Button AddCloseButtons(FullCardPanel panel)
+    {
+        CardGridPanel grid = panel.CardGridPanel;
+        grid.CardGrid.transform.SetParent(grid.transform);
+        AddButton(grid, "CloseButton", () => grid.gameObject.SetActive(false));
+        return AddButton(panel, "CloseButton", panel.Close);
+    }
+
+    private static Button AddButton(Component parent, string name, UnityAction clicked)
+    {
+        var button = new GameObject(name).AddComponent<Button>();
+        button.transform.SetParent(parent.transform);
+        button.onClick.AddListener(clicked);
+        return button;
     }
 
     private static void Hide(params GameObject[] objects)

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Handelabra.OneDeckDungeon.Engine;
@@ -49,20 +50,46 @@ public class ProgressionScreenTests
     }
 
     [Fact]
-    public void TheHeroChecklistIsMarkedAndItsFocusAndBasicSkillChosenAndSaved()
+    public void TheHeroChecklistIsMarkedAndItsFocusAndBasicSkillChosenByClicksAndSaved()
     {
-        NewGameScreen("toggle HeroProgressionToggle on", "call Warrior:DoubleClickToggle.DoubleClick");
-        var talents = Find<FullCardPanel>("NewGame").GetComponentsInChildren<TalentView>();
-        for (int i = 0; i < 3; i++)
-        {
-            talents[1].MarkCheckbox();
-            talents[2].MarkCheckbox();
-        }
-        talents[1].ToggleBasicSkill();
-        string screen = ViewTests.Start("NewGame", "toggle HeroProgressionToggle on", "call Warrior:DoubleClickToggle.DoubleClick", "call Might:FocusView.FocusButtonClicked", "list");
-        Assert.Contains("ProgressionLabel \"Focus: none, talents earned: 1\"", screen);
+        var clicks = Enumerable.Repeat("click Training/MarkCheckboxButton", 3).Concat(Enumerable.Repeat("click PowerStrike/MarkCheckboxButton", 3))
+            .Concat(Enumerable.Repeat("click Training/BasicSkillView", 4));
+        string screen = NewGameScreen(clicks.Prepend("call Warrior:DoubleClickToggle.DoubleClick").Prepend("toggle HeroProgressionToggle on")
+            .Append("list").Append("click FullCardPanel/CloseButton").Append("list").ToArray());
+        Assert.Contains("BasicSkillView [button]\n              TitleLabel \"\"\n              BodyLabel \"\"", screen);
+        Assert.Contains("ProgressionLabel \"Focus: none, talents earned: 1\"", screen.Substring(screen.LastIndexOf("ok\n")));
+        screen = ViewTests.Start("NewGame", "toggle HeroProgressionToggle on", "call Warrior:DoubleClickToggle.DoubleClick",
+            "click Might/ChooseFocusButton", "click Training/BasicSkillView", "click FullCardPanel/CloseButton", "list");
+        Assert.Contains("ProgressionLabel \"Focus: Might, talents earned: 2\"", screen);
         Checklist saved = GameSerializer.LoadOrCreateChecklist("Warrior", "BaseGameChecklist");
         Assert.Equal(("Might", "Strike", 2), (saved.ChosenFocus.Identifier, saved.ChosenBasicSkill.Identifier, saved.ActiveTalents.Count()));
+    }
+
+    [Fact]
+    public void ACompletedChecklistCountsTowardTheCoreHeroesChecklists()
+    {
+        var clicks = new Checklist("BaseGameChecklist").Focuses.SelectMany(f => f.Talents)
+            .SelectMany(t => t.Checkboxes.Select(c => $"click {t.Identifier}/MarkCheckboxButton"));
+        NewGameScreen(clicks.Prepend("call Rogue:DoubleClickToggle.DoubleClick").Prepend("toggle HeroProgressionToggle on").ToArray());
+        Assert.Equal(1, Platform.Achievements.GetProgress("CompleteCoreChecklists"));
+    }
+
+    [Fact]
+    public void ChecklistsAreSavedInTheHomeFolderOnANewMachine()
+    {
+        string home = Directory.CreateTempSubdirectory().FullName;
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll") + " NewGame")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        start.Environment["HOME"] = home;
+        start.Environment["HOST_DATA_DIR"] = Path.Combine(home, "data");
+        using var program = Process.Start(start);
+        program.StandardInput.Write("toggle HeroProgressionToggle on\ncall Mage:DoubleClickToggle.DoubleClick\n");
+        program.StandardInput.Write("click Hardy/MarkCheckboxButton\nquit\n");
+        program.StandardOutput.ReadToEnd();
+        Assert.True(File.Exists(Path.Combine(home, ".local", "share", "dungeon-checklists", "Mage.BaseGameChecklist.json")));
     }
 
     [Fact]

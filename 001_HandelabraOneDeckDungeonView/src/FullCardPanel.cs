@@ -8,7 +8,8 @@ namespace Handelabra.OneDeckDungeon.View
 {
     /// <summary>
     /// One card at full size; the cards shown with it can be stepped through. A hero's checklist is
-    /// shown as its focuses, and the hero's items and skills open in the card grid.
+    /// shown as its focuses, with a button to choose each focus, to mark each talent and to pick the
+    /// basic skill; the hero's items and skills open in the card grid.
     /// </summary>
     public class FullCardPanel : MonoBehaviour
     {
@@ -56,6 +57,14 @@ namespace Handelabra.OneDeckDungeon.View
                     view.gameObject.SetActive(true);
                     view.name = focus.Identifier;
                     view.Configure(_checklist, focus);
+                    view.ChooseFocusButton.onClick.AddListener(view.FocusButtonClicked);
+                    foreach (var (talentView, talent) in view.GetComponentsInChildren<TalentView>().Zip(focus.Talents))
+                    {
+                        talentView.name = talent.Identifier;
+                        talentView.MarkCheckboxButton.onClick.AddListener(talentView.MarkCheckbox);
+                        // The basic skill picker is clicked to choose the next skill.
+                        talentView.BasicSkillView.gameObject.AddComponent<MultiImageButton>().onClick.AddListener(talentView.ToggleBasicSkill);
+                    }
                 }
             }
         }

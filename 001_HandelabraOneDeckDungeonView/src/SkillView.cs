@@ -46,12 +46,17 @@ namespace Handelabra.OneDeckDungeon.View
         }
 
         /// <summary>
-        /// A view without a controller, such as a basic skill not yet chosen, stays blank.
+        /// A view without a controller, such as a basic skill not yet chosen, is blank.
         /// </summary>
         public void RefreshText()
         {
-            if (PreventRefreshing || Controller == null)
+            if (PreventRefreshing)
             {
+                return;
+            }
+            if (Controller == null)
+            {
+                TitleLabel.text = BodyLabel.text = MagicCostLabel.text = "";
                 return;
             }
             EffectController effect = Controller as EffectController ?? (Controller as SkillController)?.EffectController ?? (Controller as PotionController)?.EffectController;

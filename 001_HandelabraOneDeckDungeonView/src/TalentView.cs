@@ -101,6 +101,10 @@ namespace Handelabra.OneDeckDungeon.View
 		public void MarkCheckbox()
 		{
 			_controller.MarkCheckbox(_talent, true);
+			if (_controller.Checklist.IsComplete)
+			{
+				ODDSocialHelper.CheckForCoreGameCompletedChecklists(_controller.HeroIdentifier);
+			}
 		}
 
 		public void ToggleBasicSkill()

@@ -10,7 +10,9 @@ namespace Handelabra.OneDeckDungeon.Engine
     /// </summary>
     public static class GameSerializer
     {
-        public static string Folder { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "dungeon-checklists");
+        public static string Folder { get; set; } = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
+            "dungeon-checklists");
 
         private static string ChecklistPath(string heroIdentifier, string checklistIdentifier) => Path.Combine(Folder, heroIdentifier + "." + checklistIdentifier + ".json");
 
