@@ -22,7 +22,7 @@ public static class Program
     {
         Host.LeaveEmpty(typeof(DoorView), nameof(DoorView.CardView));
         Host.LeaveEmpty(typeof(CardView), nameof(CardView.ShowFullCard));
-        Host.LeaveEmpty(typeof(ShowFullCard), nameof(ShowFullCard.CardView));
+        Host.LeaveEmpty(typeof(ShowFullCard), nameof(ShowFullCard.CardView), nameof(ShowFullCard.FullCardPanel));
         Host.LeaveEmpty(typeof(NewGameHeroItemView), nameof(NewGameHeroItemView.ShowFullCard), nameof(NewGameHeroItemView.Toggle));
         Host.LeaveEmpty(typeof(NewGameDungeonItemView), nameof(NewGameDungeonItemView.ShowFullCard), nameof(NewGameDungeonItemView.Toggle));
         Host.RegisterScene("NewGame", scene => SetUpNewGame(Root<NewGameViewController>(scene)), typeof(NewGameViewController));
@@ -96,6 +96,8 @@ public static class Program
         {
             panel.PoisonTokenPrefab.AddComponent<Image>();
             panel.PopoutItemViewPrefab.gameObject.AddComponent<Canvas>();
+            panel.ShowFullCard = panel.gameObject.AddComponent<ShowFullCard>();
+            panel.ShowFullCard.CardView = panel;
         }
         foreach (DiceBox box in game.DiceBoxes)
         {
@@ -104,6 +106,11 @@ public static class Program
         var menu = new GameObject("MenuPanel").AddComponent<MenuPanel>();
         menu.transform.SetParent(game.transform);
         SetUpCardPrefabs(game.PotionPanel.FullCardPanel);
+        AddCloseButtons(game.PotionPanel.FullCardPanel);
+        foreach (ShowFullCard show in game.GetComponentsInChildren<ShowFullCard>(true))
+        {
+            show.FullCardPanel = game.PotionPanel.FullCardPanel;
+        }
         AddPointerSounds(game);
         Hide(game.PotionPanel.FullCardPanel.CardGridPanel.gameObject, game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
             game.ExplorationPanel.HourglassView.DescendButton.gameObject, continueView.ContinueButton.gameObject, continueView.EndEncounterWarning,

@@ -93,17 +93,18 @@ public class ProgressionScreenTests
     }
 
     [Fact]
-    public void TheCardGridShowsAHeroItemsFromItsFullCard()
+    public void AHeroPanelOpensTheHeroFullCardAndItsItemsGridWhoseCardsOpenAndWhichCloses()
     {
         ViewTests.Run("Loading");
         GameController gc = Find<GameViewController>("Loading").GameController;
         gc.MoveCard(EffectTests.Card(gc, "Ogre"), gc.OnePlayerHero.ItemLocation);
         var panel = Find<PotionPanel>("Loading").FullCardPanel;
-        panel.gameObject.SetActive(true);
-        panel.ShowCard(gc.OnePlayerHero);
-        string screen = ViewTests.Commands("click GameViewController/FullCardPanel/ItemsButton", "list");
+        Assert.All(panel.transform.parent.GetComponentsInChildren<ShowFullCard>(true), show => Assert.Same(panel, show.FullCardPanel));
+        string screen = ViewTests.Commands("call HeroPanels0:ShowFullCard.Show", "click ItemsButton", "list", "click Ogre/Ogre",
+            "click CardGridPanel/CloseButton", "list");
         Assert.Contains($"TitleLabel \"{gc.OnePlayerHero.Title} Items\"", screen);
         Assert.Contains("TitleLabel \"Ogre\"", screen.Substring(screen.IndexOf("CardGridPanel")));
+        Assert.Contains("FullCardPanel\n    CardParent\n      Warrior", screen.Substring(screen.LastIndexOf("ok\n")));
     }
 
     [Fact]

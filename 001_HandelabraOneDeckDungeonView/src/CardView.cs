@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using Handelabra.OneDeckDungeon.Engine;
 using Handelabra.OneDeckDungeon.Engine.Controller;
@@ -39,12 +40,13 @@ namespace Handelabra.OneDeckDungeon.View
         }
 
         /// <summary>
-        /// A card shown only to be looked at: its buttons and skills do nothing.
+        /// A card shown only to be looked at: its buttons and skills do nothing. A button on the card
+        /// itself, which shows it at full size, stays.
         /// </summary>
         public void DisableControls()
         {
             ShowSkillAvailability = false;
-            foreach (Button button in GetComponentsInChildren<Button>())
+            foreach (Button button in GetComponentsInChildren<Button>().Where(b => b.gameObject != gameObject))
             {
                 button.interactable = false;
             }
