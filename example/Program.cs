@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using DiceMaster;
+using Handelabra.OneDeckDungeon.Engine.Model;
 using Handelabra.OneDeckDungeon.View;
 using UnityEngine;
 using UnityEngine.Events;
@@ -14,12 +15,22 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Start(args.FirstOrDefault() ?? "NewGame");
+        Start(args);
         Host.RunCommands(Console.In, Console.Out);
     }
 
-    public static void Start(string screen)
+    // Shows the screen named first; "campaign" and a number of heroes after it start a campaign for them.
+    public static void Start(params string[] args)
     {
+        if (args.ElementAtOrDefault(1) == "campaign")
+        {
+            int heroes = int.Parse(args[2]);
+            NewGameDataContainer.CreateInstance().Campaign = new Campaign
+            {
+                NumberOfHeroes = heroes,
+                Checklists = Enumerable.Range(0, heroes).Select(i => new Checklist("BaseGameChecklist")).ToList(),
+            };
+        }
         Host.LeaveEmpty(typeof(DoorView), nameof(DoorView.CardView));
         Host.LeaveEmpty(typeof(CardView), nameof(CardView.ShowFullCard));
         Host.LeaveEmpty(typeof(ShowFullCard), nameof(ShowFullCard.CardView), nameof(ShowFullCard.FullCardPanel));
@@ -39,7 +50,7 @@ public static class Program
             PlayerPrefsX.SetBool("EnableHints", true);
             PlayerPrefsX.SetBool("ShowNewGameHint", true);
         }
-        MenuController.PushViewController(screen);
+        MenuController.PushViewController(args.FirstOrDefault() ?? "NewGame");
     }
 
     private static T Root<T>(Scene scene) where T : Component => scene.GetRootGameObjects()[0].GetComponent<T>();
@@ -62,6 +73,9 @@ public static class Program
         dungeon.Toggle = dungeon.gameObject.AddComponent<DoubleClickToggle>();
         SetUpCardPrefabs(newGame.FullCardPanel);
         AddCloseButtons(newGame.FullCardPanel).onClick.AddListener(newGame.UpdateAllHeroProgression);
+        newGame.SwapChecklistsButton.onClick.AddListener(newGame.SwapChecklists);
+        newGame.CampaignDifficultyWarningLabel.transform.SetParent(newGame.CampaignDifficultyWarningPanel.transform);
+        AddButton(newGame.CampaignDifficultyWarningLabel.transform.parent, "ConfirmButton", newGame.ActuallyStartGame);
         AddPointerSounds(newGame);
         newGame.HeroProgressionToggle.onValueChanged.AddListener(on => newGame.UpdateAllHeroProgression());
         Hide(newGame.FullCardPanel.CardGridPanel.gameObject, newGame.HintPopup, newGame.PurchasePanel.gameObject, newGame.CampaignDifficultyWarningPanel, newGame.SwapChecklistsButton.gameObject, newGame.FullCardPanel.gameObject);

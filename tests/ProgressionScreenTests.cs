@@ -38,15 +38,23 @@ public class ProgressionScreenTests
     }
 
     [Fact]
-    public void ACampaignLinksItsChecklistsToTheHeroesAndWarnsOfAnEasierGame()
+    public void ACampaignStartedByItsArgumentLinksItsChecklistsRecordsItsGamesAndWarnsOfAnEasierGame()
     {
-        var campaign = new Campaign { NumberOfHeroes = 2, LowestDifficulty = Difficulty.PointTwo, Checklists = { new Checklist("BaseGameChecklist"), new Checklist("BaseGameChecklist") } };
         ViewTests.Fresh();
         PlayerPrefsX.SetBool("EnableHints", false);
-        NewGameDataContainer.Instance.Campaign = campaign;
-        string screen = ViewTests.Start("NewGame", "toggle Warrior on", "toggle Mage on", "toggle DragonsCave on", "call NewGameViewController.SwapChecklists", "call NewGameViewController.StartGame", "list");
-        Assert.Same(campaign.Checklists[1], NewGameDataContainer.Instance.Checklists["Warrior"]);
-        Assert.Contains("reduce your gauntlet run's scoring level from Level 2", screen);
+        Program.Start("NewGame", "campaign", "2");
+        Campaign campaign = NewGameDataContainer.Instance.Campaign;
+        string[] choose = { "toggle Rogue on", "toggle Archer on", "toggle DragonsCave on" };
+        ViewTests.Commands(choose.Append("click SwapChecklistsButton").Append("call NewGameViewController.StartGame").ToArray());
+        Assert.Same(campaign.Checklists[1], NewGameDataContainer.Instance.Checklists["Rogue"]);
+        GameController gc = Find<GameViewController>("Loading").GameController;
+        campaign.WonDungeons.AddRange(GameConstants.CoreGameDungeons.Where(d => d != "DragonsCave"));
+        gc.DoAction(new GameOverAction(gc, gc.Game, gc, EndingResult.WonGame));
+        Assert.Equal((1, Difficulty.Normal, true), (campaign.NumberOfGames, campaign.LowestDifficulty, campaign.IsCampaignOver));
+        Assert.True(Platform.Achievements.IsAwarded("CoreCampaignWin"));
+        NewGameDataContainer.Instance.Difficulty = Difficulty.Easy;
+        string screen = ViewTests.Start("NewGame", choose.Append("call NewGameViewController.StartGame").Append("list").ToArray());
+        Assert.Contains("reduce your gauntlet run's scoring level from Normal", screen);
     }
 
     [Fact]

@@ -245,9 +245,30 @@ namespace Handelabra.OneDeckDungeon.View
                 case TakeDamageAction a: ODDSocialHelper.CheckTakeDamageAction(a); break;
                 case GameOverAction a:
                     ODDSocialHelper.CheckGameOverAction(a);
+                    RecordCampaignGame(GameController.Game);
                     ODDSocialHelper.RecordEndGame(GameController, GameController.Game.Campaign);
                     break;
             }
+        }
+
+        /// <summary>
+        /// A campaign counts its games and keeps the lowest difficulty played; it is over once every
+        /// dungeon it offers has been won.
+        /// </summary>
+        private static void RecordCampaignGame(Game game)
+        {
+            Campaign campaign = game.Campaign;
+            if (campaign == null)
+            {
+                return;
+            }
+            campaign.NumberOfGames++;
+            campaign.LowestDifficulty = campaign.LowestDifficulty < game.Difficulty ? campaign.LowestDifficulty : game.Difficulty;
+            if (game.GameOverEndingResult == EndingResult.WonGame)
+            {
+                campaign.WonDungeons.Add(game.DungeonCard.Identifier);
+            }
+            campaign.IsCampaignOver = GameConstants.CoreGameDungeons.All(campaign.WonDungeons.Contains);
         }
 
         /// <summary>

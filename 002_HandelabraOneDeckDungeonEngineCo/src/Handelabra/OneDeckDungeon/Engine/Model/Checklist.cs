@@ -111,5 +111,6 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public List<Checklist> Checklists { get; set; } = new List<Checklist>();
         public Difficulty? LowestDifficulty { get; set; }
         public bool IsCampaignOver { get; set; }
+        public List<string> WonDungeons { get; set; } = new List<string>();
     }
 }
