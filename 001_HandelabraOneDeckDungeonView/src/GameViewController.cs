@@ -86,7 +86,7 @@ namespace Handelabra.OneDeckDungeon.View
                     return (hero, checklist);
                 }).ToDictionary(p => p.hero, p => p.checklist);
             }
-            Game game = new Game(debug.Dungeon, debug.Heroes, potion, null, debug.Difficulty, checklists);
+            Game game = new Game(debug.Dungeon, debug.Heroes, potion, NewGameDataContainer.Instance.Campaign, debug.Difficulty, checklists);
             if (debug.RandomSeed != 0)
             {
                 game.Seed = debug.RandomSeed;
