@@ -59,7 +59,7 @@ public static class Program
     {
         foreach (Button button in root.GetComponentsInChildren<Button>(true))
         {
-            button.gameObject.AddComponent<PointerSFX>();
+            Host.WireListener(button.onClick, button.gameObject.AddComponent<PointerSFX>().OnClick);
         }
     }
 
@@ -126,6 +126,7 @@ public static class Program
             show.FullCardPanel = game.PotionPanel.FullCardPanel;
         }
         AddPointerSounds(game);
+        WireButtons(game, activationViews);
         Hide(game.PotionPanel.FullCardPanel.CardGridPanel.gameObject, game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
             game.ExplorationPanel.HourglassView.DescendButton.gameObject, continueView.ContinueButton.gameObject, continueView.EndEncounterWarning,
             activationViews.GetComponent<RollDiceActivationView>().RollButton.gameObject, activationViews.GetComponent<SelectDiceActivationView>().DoneButton.gameObject,
@@ -134,6 +135,39 @@ public static class Program
         foreach (HeroPanel panel in game.HeroesPanel.HeroPanels)
         {
             Hide(panel.SelectButton.gameObject, panel.PopoutParent.gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Each button calls the handler that its scene file wires it to.
+    /// </summary>
+    private static void WireButtons(GameViewController game, GameObject activationViews)
+    {
+        ExplorationPanel exploration = game.ExplorationPanel;
+        Host.WireListener(exploration.ExploreButton.onClick, exploration.ExploreClicked);
+        foreach (DoorView door in exploration.DoorViews)
+        {
+            Host.WireListener(door.Button.onClick, () => exploration.DoorClicked(door));
+        }
+        Host.WireListener(game.EncounterPanel.EnterRoomButton.onClick, game.EncounterPanel.EnterRoomClicked);
+        Host.WireListener(game.EncounterPanel.FleeButton.onClick, game.EncounterPanel.FleeClicked);
+        Host.WireListener(exploration.HourglassView.DescendButton.onClick, exploration.HourglassView.DescendClicked);
+        Host.WireListener(game.LevelPanel.ConvertButton.onClick, game.LevelPanel.ConvertClicked);
+        var roll = activationViews.GetComponent<RollDiceActivationView>();
+        Host.WireListener(roll.RollButton.onClick, roll.RollClicked);
+        var select = activationViews.GetComponent<SelectDiceActivationView>();
+        Host.WireListener(select.DoneButton.onClick, select.DoneClicked);
+        LootPanel loot = activationViews.GetComponent<ClaimLootActivationView>().LootPanel;
+        Host.WireListener(loot.ItemButton.onClick, loot.ItemClicked);
+        Host.WireListener(loot.SkillButton.onClick, loot.SkillClicked);
+        Host.WireListener(loot.ExperienceButton.onClick, loot.ExperienceClicked);
+        foreach (HeroPanel panel in game.HeroesPanel.HeroPanels)
+        {
+            Host.WireListener(panel.SelectButton.onClick, panel.SelectClicked);
+        }
+        foreach (SkillView view in game.GetComponentsInChildren<SkillView>(true))
+        {
+            Host.WireListener(view.Button.onClick, view.Clicked);
         }
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for the game engine's events (UnityEngine.Events) and pointer interfaces (UnityEngine.EventSystems): listeners are added in code only.
+// Stand-in for the game engine's events (UnityEngine.Events) and pointer interfaces (UnityEngine.EventSystems): listeners are added in code,
+// or wired by the host as a scene file wires them (those stay through RemoveAllListeners and are copied with their object).
 using System;
 using System.Collections.Generic;
 
@@ -11,12 +12,18 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> calls = new();
+        internal readonly List<Delegate> persistent = new();
 
-        public void RemoveAllListeners() => calls.Clear();
+        public void RemoveAllListeners() => calls.RemoveRange(persistent.Count, calls.Count - persistent.Count);
 
-        // No listener is wired in a scene file here, so there are none of those.
-        public int GetPersistentEventCount() => 0;
-        public Object GetPersistentTarget(int index) => null;
+        public int GetPersistentEventCount() => persistent.Count;
+        public Object GetPersistentTarget(int index) => persistent[index].Target as Object;
+
+        internal void AddPersistent(Delegate call)
+        {
+            persistent.Add(call);
+            calls.Insert(persistent.Count - 1, call);
+        }
     }
 
     public class UnityEvent : UnityEventBase

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using DG.Tweening;
 using TMPro;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -122,6 +123,10 @@ namespace UnityEngine
                 }
             }
         }
+
+        // For a scene's setup: a listener wired as a scene file wires it; it stays through RemoveAllListeners and a copy of a prefab
+        // calls the copy.
+        public static void WireListener(UnityEvent e, UnityAction call) => e.AddPersistent(call);
 
         // For a scene's setup: an inactive prefab template under the owner, with its own fields wired.
         public static T CreatePrefab<T>(Component owner) where T : Component => (T)Make(typeof(T), typeof(T).Name, owner, true, false, new(), 0);
@@ -351,18 +356,25 @@ namespace UnityEngine
             }
         }
 
-        // Steps at least one frame, and on until no coroutine or tween is left.
+        // Steps at least one frame, and on until no coroutine or tween is left and a frame changes nothing on the screen
+        // (an Update may show what waited for the last animation).
         public static void RunUntilIdle(int maxFrames = 6000)
         {
             var frames = 0;
+            string screen = null, last;
             do
             {
+                last = screen;
                 Step();
+                screen = coroutines.Count + tweens.Count > 0 ? null : Listing();
             }
-            while (++frames < maxFrames && coroutines.Count + tweens.Count > 0);
+            while (++frames < maxFrames && (screen == null || screen != last));
         }
 
-        // One command a line until the end or "quit": list, call, click, toggle, step.
+        // The screen's visible objects with their texts, buttons and toggles, one a line.
+        static string Listing() => string.Concat(Roots().SelectMany(Active).Select(g => new string(' ', 2 * Depth(g)) + g.name + string.Concat(g.components.Select(Describe)) + "\n"));
+
+        // One command a line until the end or "quit": list, call, click, point, toggle, step.
         public static void RunCommands(TextReader input, TextWriter output)
         {
             RunUntilIdle();
@@ -390,10 +402,7 @@ namespace UnityEngine
             switch (words[0])
             {
                 case "list":
-                    foreach (var g in Roots().SelectMany(Active))
-                    {
-                        output.WriteLine(new string(' ', 2 * Depth(g)) + g.name + string.Concat(g.components.Select(Describe)));
-                    }
+                    output.Write(Listing());
                     return;
                 case "call":
                     Call(words[1], words[2..]);
@@ -405,6 +414,9 @@ namespace UnityEngine
                         throw new InvalidOperationException($"{words[1]} is not interactable");
                     }
                     button.onClick.Invoke();
+                    break;
+                case "point":
+                    Find(words[1]).components.OfType<EventSystems.IPointerEnterHandler>().ToList().ForEach(h => h.OnPointerEnter(new()));
                     break;
                 case "toggle":
                     (Find(words[1]).GetComponent<Toggle>() ?? throw new InvalidOperationException($"{words[1]} has no toggle")).isOn = words[2] == "on";

@@ -94,7 +94,10 @@ namespace UnityEngine
                 case Object o:
                     return map.GetValueOrDefault(o, o);
                 case UnityEventBase e:
-                    return Activator.CreateInstance(e.GetType());
+                    // The copy keeps the listeners wired as in a scene file, a listener on the copied hierarchy calling the copy.
+                    var events = (UnityEventBase)Activator.CreateInstance(e.GetType());
+                    e.persistent.ForEach(d => events.AddPersistent(d.Target is Object t ? Delegate.CreateDelegate(d.GetType(), map.GetValueOrDefault(t, t), d.Method) : d));
+                    return events;
                 case Array a when typeof(Object).IsAssignableFrom(a.GetType().GetElementType()):
                     var copy = (Array)a.Clone();
                     for (var i = 0; i < a.Length; i++)
