@@ -183,8 +183,16 @@ namespace Handelabra.OneDeckDungeon.View
         {
         }
 
+        /// <summary>
+        /// An answer that no action is shown for (a fled door entered again, a door discarded)
+        /// shows the game as it stands.
+        /// </summary>
         public void ProceededWithActivation(Activation activation)
         {
+            if (!_processingActions.Any())
+            {
+                RefreshPanels();
+            }
             UpdateActivationViewDisplays();
             ShowWaitingActivations();
         }
