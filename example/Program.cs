@@ -104,6 +104,17 @@ public static class Program
         }
         var continueView = activationViews.GetComponent<ContinueActivationView>();
         continueView.ConfirmEndButton.transform.SetParent(continueView.EndEncounterWarning.transform);
+        continueView.ContinueButtonLabel.transform.SetParent(continueView.ContinueButton.transform);
+        var perilOptions = activationViews.GetComponent<PerilOptionsActivationView>();
+        foreach (var label in perilOptions.OptionLabels)
+        {
+            label.transform.SetParent(perilOptions.OptionsPanel.transform);
+        }
+        // The encounter and the boss fight each show their own consequences.
+        encounter.ConsequencesPanel.transform.SetParent(encounter.transform);
+        ConsequencesPanel bossConsequences = UnityEngine.Object.Instantiate(encounter.ConsequencesPanel, game.BossFightPanel.transform);
+        bossConsequences.name = encounter.ConsequencesPanel.name;
+        game.BossFightPanel.ConsequencesPanel = actionViews.GetComponent<MovePoisonTokensActionView>().BossConsequencesPanel = bossConsequences;
         game.TutorialController.PopupLabel.transform.SetParent(game.TutorialController.PopupPanel.transform);
         Hide(game.TutorialController.PopupPanel);
         foreach (HeroPanel panel in game.HeroesPanel.HeroPanels)
@@ -130,7 +141,7 @@ public static class Program
         Hide(game.PotionPanel.FullCardPanel.CardGridPanel.gameObject, game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
             game.ExplorationPanel.HourglassView.DescendButton.gameObject, continueView.ContinueButton.gameObject, continueView.EndEncounterWarning,
             activationViews.GetComponent<RollDiceActivationView>().RollButton.gameObject, activationViews.GetComponent<SelectDiceActivationView>().DoneButton.gameObject,
-            activationViews.GetComponent<PerilOptionsActivationView>().OptionsPanel, activationViews.GetComponent<ClaimLootActivationView>().LootPanel.gameObject,
+            perilOptions.OptionsPanel, activationViews.GetComponent<ClaimLootActivationView>().LootPanel.gameObject,
             activationViews.GetComponent<ConvertDiceToHeroicDieActivationView>().HeroicDieConverter.gameObject, activationViews.GetComponent<SkillActivationView>().DimmingPanel.gameObject);
         foreach (HeroPanel panel in game.HeroesPanel.HeroPanels)
         {
@@ -139,7 +150,7 @@ public static class Program
     }
 
     /// <summary>
-    /// Each button calls the handler that its scene file wires it to.
+    /// Each button calls the handler that its scene file wires it to; the doors wait for a door to be chosen.
     /// </summary>
     private static void WireButtons(GameViewController game, GameObject activationViews)
     {
@@ -148,6 +159,7 @@ public static class Program
         foreach (DoorView door in exploration.DoorViews)
         {
             Host.WireListener(door.Button.onClick, () => exploration.DoorClicked(door));
+            door.Button.interactable = false;
         }
         Host.WireListener(game.EncounterPanel.EnterRoomButton.onClick, game.EncounterPanel.EnterRoomClicked);
         Host.WireListener(game.EncounterPanel.FleeButton.onClick, game.EncounterPanel.FleeClicked);

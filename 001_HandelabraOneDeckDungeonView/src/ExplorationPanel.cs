@@ -252,11 +252,12 @@ namespace Handelabra.OneDeckDungeon.View
         }
 
         /// <summary>
-        /// Also hides the door indicators until the next explore activation.
+        /// Also disables the button and hides the door indicators until the next explore activation.
         /// </summary>
         public void Deactivate(ExploreActivation activation)
         {
             _exploreCompletionHandler = null;
+            ExploreButton.interactable = false;
 
             foreach (var box in ExploreButtonIndicators)
             {

@@ -42,7 +42,7 @@ namespace Handelabra.OneDeckDungeon.View
             Controller = controller;
             RefreshText();
             SetHighlighted(false);
-            Button.interactable = showAvailability;
+            Button.interactable = showAvailability && _activation?.IsEnabled == true;
         }
 
         /// <summary>
@@ -77,6 +77,7 @@ namespace Handelabra.OneDeckDungeon.View
             _activation = null;
             _activationDone = null;
             SetHighlighted(false);
+            Button.interactable = false;
         }
 
         public void SetActivationEnabled(Activation activation, bool enabled, DiceBox box)
