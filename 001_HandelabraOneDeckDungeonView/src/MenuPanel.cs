@@ -9,9 +9,17 @@ namespace Handelabra.OneDeckDungeon.View
 		/// </summary>
 		public GameViewController GameViewController;
 
+		/// <summary>
+		/// A game quit before its end is recorded as abandoned.
+		/// </summary>
 		public void QuitClicked()
 		{
 			AnalyticsHelper.LogEvent("Quit", true, true);
+
+			if (!GameViewController.GameController.IsGameOver)
+			{
+				ODDSocialHelper.RecordAbandonedGame(GameViewController.GameController.Game);
+			}
 
 			MenuController.PopToRootViewController();
 		}
