@@ -75,7 +75,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void TheMenuOpensHelpAndQuitsToTheFirstScreen()
+    public void TheMenuOpensHelpAndQuitsAGameAsLostToTheFirstScreen()
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll") + " NewGame") { RedirectStandardInput = true, RedirectStandardOutput = true };
         start.Environment["HOST_DATA_DIR"] = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -83,36 +83,61 @@ public class ScreenTests
         program.StandardInput.Write("toggle Warrior on\ntoggle DragonsCave on\ncall NewGameViewController.StartGame\ncall MenuPanel.HelpClicked\nlist\ncall HelpViewController.CloseClicked\ncall MenuPanel.QuitClicked\nlist\nquit\n");
         string output = program.StandardOutput.ReadToEnd();
         Assert.Contains("BodyLabel \"Explore to add doors", output);
+        Assert.Contains("stat Losses_Warrior += 1", output);
         Assert.StartsWith("NewGameViewController", output.Substring(output.LastIndexOf("ok\n") + 3));
     }
 
-    [Fact]
-    public void PointerSoundsPlayOnHoverAndClick()
-    {
-        var sounds = new StringWriter();
-        Console.SetOut(sounds);
-        ViewTests.Run("Loading", "click ExploreButton");
-        SceneManager.GetSceneByName("Loading").GetRootGameObjects()[0].GetComponentsInChildren<PointerSFX>().First(p => p.name == "ExploreButton").OnPointerEnter(null);
-        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-        Assert.Contains("Sound: PointerDown", sounds.ToString());
-        Assert.Contains("Sound: PointerEnter", sounds.ToString());
-    }
-
-    [Fact]
-    public void ASkillIsUsedAndItsChoicesMadeOnItsView()
+    /// <summary>
+    /// Starts the game screen in the setup of a DebugSettings file and types the commands; the file is removed after.
+    /// </summary>
+    private static string RunInSetup(string settings, params string[] commands)
     {
         string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
-        File.WriteAllText(file, "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Mage\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedMagicDice\": [2]}");
+        File.WriteAllText(file, settings);
         try
         {
-            string screen = ViewTests.Run("Loading", "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked", "call RollDiceActivationView.RollClicked",
-                "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button", "call RollDiceActivationView.RollClicked", "list");
-            Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
-            Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
+            return ViewTests.Run("Loading", commands);
         }
         finally
         {
             File.Delete(file);
         }
+    }
+
+    private const string GoblinDoor = "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Warrior\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedStrengthDice\": [6]}";
+
+    [Fact]
+    public void PointerSoundsPlayOnHoverAndOnEveryClick()
+    {
+        var sounds = new StringWriter();
+        Console.SetOut(sounds);
+        RunInSetup(GoblinDoor, "point ExploreButton", "click ContinueButton", "click Goblin/Button", "click FleeButton", "click ContinueButton");
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.Contains("Sound: PointerEnter", sounds.ToString());
+        Assert.Equal(4, sounds.ToString().Split("Sound: PointerDown").Length - 1);
+    }
+
+    [Fact]
+    public void ClickedButtonsPlayAnEncounter()
+    {
+        string screen = RunInSetup(GoblinDoor, "click ContinueButton", "click Goblin/Button", "click EnterRoomButton", "click RollButton", "list");
+        Assert.Contains("Label \"Warrior: Strength 6", screen);
+    }
+
+    [Fact]
+    public void AFledDoorIsEnteredAgain()
+    {
+        string screen = RunInSetup(GoblinDoor, "click ContinueButton", "click Goblin/Button", "click FleeButton", "click ContinueButton", "click Goblin/Button", "list");
+        Assert.Contains("EnterRoomButton [button]", screen.Substring(screen.LastIndexOf("ok\n")));
+    }
+
+    [Fact]
+    public void ASkillIsUsedAndItsChoicesMadeOnItsView()
+    {
+        string screen = RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Mage\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedMagicDice\": [2]}",
+            "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked", "call RollDiceActivationView.RollClicked",
+            "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button", "call RollDiceActivationView.RollClicked", "list");
+        Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
+        Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
     }
 }
