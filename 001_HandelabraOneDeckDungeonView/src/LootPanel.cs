@@ -51,6 +51,7 @@ namespace Handelabra.OneDeckDungeon.View
             _takeNewLoot = activation;
             _done = done;
             gameObject.SetActive(true);
+            ItemButton.interactable = SkillButton.interactable = ExperienceButton.interactable = false;
             var cards = (activation.LootType == LootType.Item ? activation.Hero.ItemLocation : activation.Hero.SkillLocation).CardControllers;
             Label.text = $"{activation.Hero.Title} is at the limit; replace one of: {string.Join(", ", cards.Select((c, i) => $"{i}: {c.Title}"))}";
         }
