@@ -8,13 +8,15 @@ using UnityEngine;
 namespace Handelabra.OneDeckDungeon.View
 {
     /// <summary>
-    /// Lists the dice that can be clicked for a choice; a die is clicked by its place in the list.
+    /// Lists the dice that can be clicked for a choice, the picked ones marked; a die is clicked by
+    /// its place in the list.
     /// </summary>
     public class DiceUIPanel : MonoBehaviour
     {
         public TextMeshProUGUI Label;
 
         private Dictionary<Die, Action<Die>> _highlighted = new Dictionary<Die, Action<Die>>();
+        private HashSet<Die> _picked = new HashSet<Die>();
 
         public void HighlightDie(Die die, bool highlighted, Action<Die> onClicked = null)
         {
@@ -25,8 +27,22 @@ namespace Handelabra.OneDeckDungeon.View
             else
             {
                 _highlighted.Remove(die);
+                _picked.Remove(die);
             }
-            Label.text = string.Join(", ", _highlighted.Keys.Select((d, i) => $"{i}: {d}"));
+            Label.text = string.Join(", ", _highlighted.Keys.Select((d, i) => $"{i}: {d}{(_picked.Contains(d) ? " (picked)" : "")}"));
+        }
+
+        public void SetPicked(Die die, bool picked)
+        {
+            if (picked)
+            {
+                _picked.Add(die);
+            }
+            else
+            {
+                _picked.Remove(die);
+            }
+            HighlightDie(die, true, _highlighted[die]);
         }
 
         public void ClickDie(int index)

@@ -29,6 +29,7 @@ namespace Handelabra.OneDeckDungeon.View
                     {
                         _selected.Add(clicked);
                     }
+                    DiceUIPanel.SetPicked(clicked, _selected.Contains(clicked));
                 });
             }
             DoneButton.gameObject.SetActive(true);
