@@ -132,6 +132,14 @@ public class ScreenTests
     }
 
     [Fact]
+    public void ADoorDiscardedBySneakLeavesTheScreen()
+    {
+        string screen = RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Rogue\"], \"InitialEncounters\": [\"Goblin\", \"Slime\"]}", "click ContinueButton", "click Goblin/Button",
+            "click FleeButton", "click ContinueButton", "click Slime/Button", "click FleeButton", "click Sneak/Button", "click Goblin/Button", "list");
+        Assert.DoesNotContain("Goblin", screen.Substring(screen.LastIndexOf("ok\n")));
+    }
+
+    [Fact]
     public void ASkillIsUsedAndItsChoicesMadeOnItsView()
     {
         string screen = RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Mage\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedMagicDice\": [2]}",

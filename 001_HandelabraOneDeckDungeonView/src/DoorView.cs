@@ -62,6 +62,12 @@ namespace Handelabra.OneDeckDungeon.View
 			if (card.IsDoorOpen)
 			{
 				DoorImage.color = Color.clear;
+				if (this.CardView != null && this.CardView.Card != card)
+				{
+					// A door discarded before this one leaves its card view behind here.
+					Destroy(this.CardView.gameObject);
+					this.CardView = null;
+				}
 				if (this.CardView == null)
 				{
 					// The card view is built once and kept while the door stays open; later calls
