@@ -104,7 +104,8 @@ public class ScreenTests
         }
     }
 
-    private const string GoblinDoor = "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Warrior\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedStrengthDice\": [6]}";
+    private const string GoblinDoor =
+        "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Warrior\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedStrengthDice\": [6]}";
 
     [Fact]
     public void PointerSoundsPlayOnHoverAndOnEveryClick()
@@ -127,24 +128,28 @@ public class ScreenTests
     [Fact]
     public void AFledDoorIsEnteredAgain()
     {
-        string screen = RunInSetup(GoblinDoor, "click ContinueButton", "click Goblin/Button", "click FleeButton", "click ContinueButton", "click Goblin/Button", "list");
+        string screen = RunInSetup(GoblinDoor,
+            "click ContinueButton", "click Goblin/Button", "click FleeButton", "click ContinueButton", "click Goblin/Button", "list");
         Assert.Contains("EnterRoomButton [button]", screen.Substring(screen.LastIndexOf("ok\n")));
     }
 
     [Fact]
     public void ADoorDiscardedBySneakLeavesTheScreen()
     {
-        string screen = RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Rogue\"], \"InitialEncounters\": [\"Goblin\", \"Slime\"]}", "click ContinueButton", "click Goblin/Button",
-            "click FleeButton", "click ContinueButton", "click Slime/Button", "click FleeButton", "click Sneak/Button", "click Goblin/Button", "list");
+        string screen = RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Rogue\"], \"InitialEncounters\": [\"Goblin\", \"Slime\"]}",
+            "click ContinueButton", "click Goblin/Button", "click FleeButton", "click ContinueButton", "click Slime/Button", "click FleeButton",
+            "click Sneak/Button", "click Goblin/Button", "list");
         Assert.DoesNotContain("Goblin", screen.Substring(screen.LastIndexOf("ok\n")));
     }
 
     [Fact]
     public void ASkillIsUsedAndItsChoicesMadeOnItsView()
     {
-        string screen = RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Mage\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedMagicDice\": [2]}",
-            "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked", "call RollDiceActivationView.RollClicked",
-            "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button", "call RollDiceActivationView.RollClicked", "list");
+        string screen = RunInSetup(
+            "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Mage\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedMagicDice\": [2]}",
+            "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked",
+            "call RollDiceActivationView.RollClicked", "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button",
+            "call RollDiceActivationView.RollClicked", "list");
         Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
         Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
     }

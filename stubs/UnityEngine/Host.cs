@@ -372,7 +372,8 @@ namespace UnityEngine
         }
 
         // The screen's visible objects with their texts, buttons and toggles, one a line.
-        static string Listing() => string.Concat(Roots().SelectMany(Active).Select(g => new string(' ', 2 * Depth(g)) + g.name + string.Concat(g.components.Select(Describe)) + "\n"));
+        static string Listing() => string.Concat(Roots().SelectMany(Active).Select(g =>
+            new string(' ', 2 * Depth(g)) + g.name + string.Concat(g.components.Select(Describe)) + "\n"));
 
         // One command a line until the end or "quit": list, call, click, point, toggle, step.
         public static void RunCommands(TextReader input, TextWriter output)

@@ -96,7 +96,8 @@ namespace UnityEngine
                 case UnityEventBase e:
                     // The copy keeps the listeners wired as in a scene file, a listener on the copied hierarchy calling the copy.
                     var events = (UnityEventBase)Activator.CreateInstance(e.GetType());
-                    e.persistent.ForEach(d => events.AddPersistent(d.Target is Object t ? Delegate.CreateDelegate(d.GetType(), map.GetValueOrDefault(t, t), d.Method) : d));
+                    e.persistent.ForEach(d => events.AddPersistent(
+                        d.Target is Object t ? Delegate.CreateDelegate(d.GetType(), map.GetValueOrDefault(t, t), d.Method) : d));
                     return events;
                 case Array a when typeof(Object).IsAssignableFrom(a.GetType().GetElementType()):
                     var copy = (Array)a.Clone();
