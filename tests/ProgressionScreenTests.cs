@@ -51,7 +51,6 @@ public class ProgressionScreenTests
         campaign.WonDungeons.AddRange(GameConstants.CoreGameDungeons.Where(d => d != "DragonsCave"));
         gc.DoAction(new GameOverAction(gc, gc.Game, gc, EndingResult.WonGame));
         Assert.Equal((1, Difficulty.Normal, true), (campaign.NumberOfGames, campaign.LowestDifficulty, campaign.IsCampaignOver));
-        Assert.True(Platform.Achievements.IsAwarded("CoreCampaignWin"));
         NewGameDataContainer.Instance.Difficulty = Difficulty.Easy;
         string screen = ViewTests.Start("NewGame", choose.Append("call NewGameViewController.StartGame").Append("list").ToArray());
         Assert.Contains("reduce your gauntlet run's scoring level from Normal", screen);

@@ -26,7 +26,7 @@ namespace Handelabra.OneDeckDungeon.View
 
         public static float GetAnimationDuration(float baseSeconds) => baseSeconds / AnimationSpeedFactor;
 
-        public static string[] AvailableHeroes => Content.Load().Heroes.Select(h => h.Identifier).ToArray();
+        public static string[] AvailableHeroes => Constants.CanonicalHeroIdentifiers.ToArray();
         public static string[] AvailableDungeons => Content.Load().Dungeons.Select(d => d.Identifier).ToArray();
         public static string[] CoreGameDungeons => Content.Load().Dungeons.Where(d => d.ExpansionIdentifier == "BaseGame").Select(d => d.Identifier).ToArray();
         public static IEnumerable<string> CoreGameHeroes => Content.Load().Heroes.Where(h => h.ExpansionIdentifier == "BaseGame").Select(h => h.Identifier).ToArray();

@@ -12,7 +12,6 @@ namespace Handelabra.OneDeckDungeon.View
     {
         protected static bool _initialized;
         protected static IDictionary<string, ulong> _steamLeaderboardMap = new Dictionary<string, ulong>();
-        private static Dictionary<string, string> _googlePlayMap = new Dictionary<string, string>();
 
         public void Initialize()
         {
@@ -34,7 +33,13 @@ namespace Handelabra.OneDeckDungeon.View
         {
         }
 
-        public static void AddGooglePlayMapping(string googlePlayId, string key) => _googlePlayMap[key] = googlePlayId;
+        /// <summary>
+        /// The platform's service here knows the achievements by their keys, so no mapping is kept.
+        /// </summary>
+        public static void AddGooglePlayMapping(string googlePlayId, string key)
+        {
+        }
+
         public static bool IsAuthenticated() => Platform.Achievements.IsAuthenticated;
         public static void AwardAchievement(string id) => Platform.Achievements.Award(id);
 

@@ -25,8 +25,6 @@ namespace DG.Tweening
         internal bool dead;
         Action<float> apply;
 
-        public void Kill() => dead = true;
-
         // Reads the start value once the delay has passed; a tween whose target was destroyed dies.
         internal void Advance(float deltaTime)
         {

@@ -16,8 +16,8 @@ namespace Rotorz.Extras.Collections
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class EditableEntryAttribute : Attribute
     {
-        public EditableEntryAttribute(Type entryType) => EntryType = entryType;
-
-        public Type EntryType { get; }
+        public EditableEntryAttribute(Type entryType)
+        {
+        }
     }
 }

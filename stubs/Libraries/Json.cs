@@ -16,7 +16,6 @@ namespace Boomlagoon.JSON
         internal static JSONObject From(JsonElement e) => e.ValueKind == JsonValueKind.Object ? new(e) : null;
         public bool ContainsKey(string key) => element.TryGetProperty(key, out _);
         public string GetString(string key) => Get(key)?.Str;
-        public double GetNumber(string key) => element.TryGetProperty(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetDouble() : double.NaN;
         public JSONArray GetArray(string key) => element.TryGetProperty(key, out var v) && v.ValueKind == JsonValueKind.Array ? new JSONArray(v) : null;
         JSONValue Get(string key) => element.TryGetProperty(key, out var v) ? new JSONValue(v) : null;
     }

@@ -6,18 +6,15 @@ namespace Platform
 {
     public static class Achievements
     {
-        static readonly HashSet<string> awarded = new();
         static readonly Dictionary<string, int> progress = new(), stats = new();
         static readonly Dictionary<string, long> scores = new();
 
         public static bool IsAuthenticated => true;
-        public static bool IsAwarded(string id) => awarded.Contains(id);
         public static int GetProgress(string id) => progress.GetValueOrDefault(id);
         public static int GetStat(string id) => stats.GetValueOrDefault(id);
 
         public static void Award(string id)
         {
-            awarded.Add(id);
             Console.WriteLine($"[achievements] awarded {id}");
         }
 

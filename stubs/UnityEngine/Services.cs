@@ -37,7 +37,6 @@ namespace UnityEngine
         sealed class Data
         {
             public Dictionary<string, int> Ints { get; set; } = new();
-            public Dictionary<string, float> Floats { get; set; } = new();
             public Dictionary<string, string> Strings { get; set; } = new();
         }
 
@@ -49,19 +48,11 @@ namespace UnityEngine
         static Data Values => data != null && dataPath == FilePath ? data : data = (dataPath = FilePath) is var path && File.Exists(path) ? JsonSerializer.Deserialize<Data>(File.ReadAllText(path)) : new Data();
 
         public static int GetInt(string key, int defaultValue = 0) => Values.Ints.GetValueOrDefault(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0) => Values.Floats.GetValueOrDefault(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Values.Strings.GetValueOrDefault(key, defaultValue);
         public static void SetInt(string key, int value) => Set(Values.Ints, key, value);
-        public static void SetFloat(string key, float value) => Set(Values.Floats, key, value);
         public static void SetString(string key, string value) => Set(Values.Strings, key, value);
-        public static bool HasKey(string key) => Values.Ints.ContainsKey(key) || Values.Floats.ContainsKey(key) || Values.Strings.ContainsKey(key);
+        public static bool HasKey(string key) => Values.Ints.ContainsKey(key) || Values.Strings.ContainsKey(key);
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
 
         static void Set<T>(Dictionary<string, T> values, string key, T value)
         {
@@ -73,7 +64,6 @@ namespace UnityEngine
         static void Remove(string key)
         {
             Values.Ints.Remove(key);
-            Values.Floats.Remove(key);
             Values.Strings.Remove(key);
         }
     }
