@@ -419,6 +419,6 @@ public class EffectTests
         gc.TakeDamage(caliana, 3, TakeDamageReason.Consequences);
         Assert.False(gc.IsGameOver);
         gc.TakeDamage(caliana, 1, TakeDamageReason.Consequences);
-        Assert.Equal((1, EndingResult.LoseHeroesDefeated), (caliana.Wounds, gc.Game.GameOverEndingResult));
+        Assert.Equal((1, false), (caliana.Wounds, gc.IsGameOver));
     }
 }

@@ -81,12 +81,6 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                         SpendTime(preventAmount, SpendTimeReason.Effect);
                     }
                 }
-
-                // Any damage still left after prevention ends the game as a loss.
-                if(tda.AmountOfDamage > 0)
-                {
-                    GameOver(EndingResult.LoseHeroesDefeated);
-                }
             }
         }
 
