@@ -110,11 +110,17 @@ public class EffectTests
 
         gc = NewGame("DragonsCave", "Rogue");
         gc.StartGame();
-        gc.Explore();
-        gc.DoorArea.CardControllers.Take(2).ToList().ForEach(door => gc.DoAction(new OpenDoorAction(gc, gc.Game, gc, door.ToEncounter())));
-        EngineCoreTests.RunFrom(gc, StateType.ChooseDungeonOption);
-        Use(gc, "Sneak");
-        var select = gc.Activations.OfType<SelectCardActivation>().Single(a => a.SelectCardsReason == SelectCardsReason.DiscardingDoor);
+        SelectCardActivation OpenTwoDoorsAndSneak()
+        {
+            gc.Explore();
+            gc.DoorArea.CardControllers.Take(2).ToList().ForEach(door => gc.DoAction(new OpenDoorAction(gc, gc.Game, gc, door.ToEncounter())));
+            EngineCoreTests.RunFrom(gc, StateType.ChooseDungeonOption);
+            Use(gc, "Sneak");
+            return gc.Activations.OfType<SelectCardActivation>().Single(a => a.SelectCardsReason == SelectCardsReason.DiscardingDoor);
+        }
+        OpenTwoDoorsAndSneak().Proceed();
+        gc.DoAction(new DescendAction(gc, gc.Game, gc));
+        var select = OpenTwoDoorsAndSneak();
         Assert.Equal(2, select.CardChoices.Count());
         select.GiveInfo(select.CardChoices.Last());
         select.Proceed();

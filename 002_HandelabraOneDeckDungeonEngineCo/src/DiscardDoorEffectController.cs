@@ -11,8 +11,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     {
         private bool IsInEffect
         {
-            get;
-            set;
+            get
+            {
+                return IsActivated<SelectCardActivation>(a => a.SelectCardsReason == SelectCardsReason.DiscardingDoor);
+            }
         }
 
         public DiscardDoorEffectController(GameController gameController, Effect effect) : base(gameController, effect)
@@ -49,16 +51,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             }
             else
             {
-                // Cleared only in DiscardDoorResponse. The selection allows cancelling, and no
-                // path shown clears the flag on cancel.
-                IsInEffect = true;
                 ActivateSelectCard(doors.Select((EncounterCardController ecc) => ecc), SelectCardsReason.DiscardingDoor, (SelectCardActivation a) => DiscardDoorResponse(a.SelectedCard.ToEncounter()), allowCancel: true);
             }
         }
 
         private void DiscardDoorResponse(EncounterCardController door)
         {
-            IsInEffect = false;
             MoveCard(door, Discard);
         }
     }
