@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json;
 using Handelabra.OneDeckDungeon.Engine;
 using Handelabra.OneDeckDungeon.Engine.Controller;
 using Handelabra.OneDeckDungeon.Engine.Model;
@@ -179,6 +180,27 @@ public class EffectTests
         var armor = gc.ActiveChallengeBoxesForCurrentChallenge.First(b => b.IsArmor);
         Use(gc, "ShieldBash", Give(gc, warrior, DieType.Strength, 1));
         Assert.Equal(3, armor.Dice.Single().CurrentValue);
+    }
+
+    [Fact]
+    public void GainingOneOfTwoTypesOffersATypeTheSupplyLacksOnlyWhenTheOwnerCanDiscardOneOfIt()
+    {
+        var gc = NewGame("DragonsCave", "Warrior");
+        var warrior = gc.OnePlayerHero;
+        var gain = EffectController.Create(gc, JsonSerializer.Deserialize<Effect>("{\"Controller\":\"GainDiceEffect\",\"dieCombosToGain\":[{\"DieType\":\"Strength\","
+            + "\"DieValue\":3},{\"DieType\":\"Magic\",\"DieValue\":3}],\"quantity\":{\"NumberType\":\"Exactly\",\"MaximumNumber\":1}}", Content.Options), warrior)!;
+        gc.MoveDice(gc.GeneralSupply.FindMagicDice().ToList(), warrior.DicePool, MoveDieReason.Effect);
+        gain.DoEffect();
+        Choose(gc, 1);
+        var discard = Pending<SelectDiceActivation>(gc);
+        discard.GiveInfo(discard.DiceChoices.Take(1));
+        discard.Proceed();
+        Assert.Contains(warrior.DicePool.Dice, d => d.IsMagic() && d.CurrentValue == 3);
+
+        gc.MoveDice(warrior.DicePool.FindMagicDice().ToList(), gc.OutOfGame, MoveDieReason.Effect);
+        Give(gc, warrior, DieType.Strength, 1);
+        gain.DoEffect();
+        Assert.DoesNotContain(gc.Activations, a => a is SelectEffectActivation);
     }
 
     [Fact]

@@ -89,14 +89,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                         if (dieCombo.DieType != null)
                         {
                             Die foundDie = this.GeneralSupply.FindDieAtLocation(d => d.DieType == dieCombo.DieType.Value);
-                            // if not found, check whether the owner can discard a strength die this turn
+                            // if not found, check whether the owner can discard a die of that type this turn
                             if (foundDie == null)
                             {
-                                if (this.FindDiscardableDice(d => d.IsStrength() && this.OwnerHeroCardController.IsDieOwner(d)).Count() > 0)
+                                if (this.FindDiscardableDice(d => d.IsDieType(dieCombo.DieType.Value) && this.OwnerHeroCardController.IsDieOwner(d)).Count() > 0)
                                 {
                                     // The stored die is null here; the entry only records that
-                                    // this combo can be offered because an owned strength die can
-                                    // be discarded.
+                                    // this combo can be offered because an owned die of its type
+                                    // can be discarded.
                                     diceThatCanBeGained.Add(dieCombo, foundDie);
                                 }
                             }
