@@ -91,6 +91,7 @@ public class ViewTests
         Assert.Equal("Pick", model.GetPopup(activation: "SelectCardActivation").Text);
 
         var restored = new TutorialDataModel(json);
+        restored.LoadSaveState(new TutorialDataModel(json).GetSaveState());
         restored.LoadSaveState(model.GetSaveState());
         Assert.Null(restored.GetPopup(action: "ExploreAction", variant: "First"));
         Assert.Equal(TutorialDataModel.Goal.OpenDoor, restored.ActiveGoals.Single().Identifier);

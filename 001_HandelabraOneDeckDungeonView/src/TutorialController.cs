@@ -31,11 +31,7 @@ namespace Handelabra.OneDeckDungeon.View
         {
             _gameController = gameController;
             Model = new TutorialDataModel(Resources.Load<TextAsset>("Tutorial").text);
-            string progress = PlayerPrefs.GetString(ProgressKey, "");
-            if (progress != "")
-            {
-                Model.LoadSaveState(progress);
-            }
+            Model.LoadSaveState(PlayerPrefs.GetString(ProgressKey, ""));
             gameController.ActionPerformed += ActionPerformed;
             gameController.ActivationAdded += a => ShowPopup(Model.GetPopup(activation: a.GetType().Name));
             ShowGoals();

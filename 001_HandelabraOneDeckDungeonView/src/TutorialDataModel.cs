@@ -171,9 +171,9 @@ namespace Handelabra.OneDeckDungeon.View
 
 		public void LoadSaveState(string state)
 		{
-			// Numbers restore popups, anything else is read as a goal name; an unknown name throws
-			// from Enum.Parse.
-			var briefVariables = state.Split(',');
+			// Numbers restore popups, anything else is read as a goal name; empty entries are
+			// skipped, and an unknown name throws from Enum.Parse.
+			var briefVariables = state.Split(',', StringSplitOptions.RemoveEmptyEntries);
 			foreach (var briefVariable in briefVariables)
 			{
 				var index = 0;
