@@ -30,6 +30,19 @@ public class EffectTests
         }
     }
 
+    /// <summary>
+    /// Enters the pit trap, chooses its agility option and rolls.
+    /// </summary>
+    internal static void LeapOverThePitTrap(GameController gc)
+    {
+        gc.DoAction(new EnterRoomAction(gc, gc.Game, gc, Card(gc, "PitTrap")));
+        EngineCoreTests.RunFrom(gc, StateType.BeforeEncounter);
+        var peril = Pending<PerilOptionsActivation>(gc);
+        peril.GiveInfo(peril.PerilController.PerilOptionControllers.Last());
+        peril.Proceed();
+        RollAll(gc);
+    }
+
     internal static Die Give(GameController gc, HeroCardController hero, DieType dieType, int value)
     {
         var die = gc.GeneralSupply.FindDieAtLocation(d => d.IsDieType(dieType));
@@ -332,12 +345,7 @@ public class EffectTests
     {
         var gc = NewGame("DragonsCave", "Warrior");
         Learn(gc, gc.OnePlayerHero, "Ogre");
-        gc.DoAction(new EnterRoomAction(gc, gc.Game, gc, Card(gc, "PitTrap")));
-        EngineCoreTests.RunFrom(gc, StateType.BeforeEncounter);
-        var peril = Pending<PerilOptionsActivation>(gc);
-        peril.GiveInfo(peril.PerilController.PerilOptionControllers.Last());
-        peril.Proceed();
-        RollAll(gc);
+        LeapOverThePitTrap(gc);
         Assert.DoesNotContain(gc.DiceInDicePools, d => d.IsStrength());
         Give(gc, gc.OnePlayerHero, DieType.Strength, 1);
         gc.UpdateActivations();
@@ -433,6 +441,13 @@ public class EffectTests
         Pending<RollDiceActivation>(gc).Proceed();
         Assert.Equal(time - 3, gc.TimeRemaining);
         Assert.Equal(agility + 2, gc.OnePlayerHero.DicePool.FindAgilityDice().Count());
+
+        gc = NewGame("DragonsCave", "Fanatic", "Rogue");
+        LeapOverThePitTrap(gc);
+        gc.Activations.OfType<HeroicFeatActivation>().First(a => a.HeroicFeatController.Identifier == "Transformation").Proceed();
+        Assert.DoesNotContain(gc.Activations, a => a is SelectEffectActivation);
+        Pending<RollDiceActivation>(gc).Proceed();
+        Assert.DoesNotContain(gc.DiceInDicePools, d => d.IsStrength());
     }
 
     [Fact]

@@ -79,15 +79,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 }
             }
 
-            // Several options go to the decision makers; exactly one goes straight to the
-            // one-time, one-die type prompt; none does nothing.
+            // Several options go to the decision makers; exactly one is taken straight away, so
+            // it rolls the type its flags allow; none does nothing.
             if ( choices.Count () > 1 )
             {
                 ActivateSelectEffect ( this, choices, DecisionMakers );
             }
             else if ( choices.Count () == 1 )
             {
-                SelectDieTypeResponse ( 1, 1 );
+                choices.First ().Action ();
             }
         }
 
