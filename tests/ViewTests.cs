@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using Handelabra.OneDeckDungeon.Engine;
+using Handelabra.OneDeckDungeon.Engine.Controller;
 using Handelabra.OneDeckDungeon.View;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -75,6 +77,19 @@ public class ViewTests
         Run("Loading", "call ExplorationPanel.ExploreClicked");
         Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
         Assert.Contains("Sound: TorchWave\nSound: TorchWave fades out", sounds.ToString());
+    }
+
+    [Fact]
+    public void AReplacedSkillsSlotFadesBackInShowingTheNewSkill()
+    {
+        Run("Loading");
+        var game = SceneManager.GetSceneByName("Loading").GetRootGameObjects()[0].GetComponent<GameViewController>();
+        var gc = game.GameController;
+        EffectTests.Learn(gc, gc.OnePlayerHero, "Skeleton");
+        Host.RunUntilIdle();
+        gc.DoAction(new ReplaceSkillAction(gc, gc.Game, gc, gc.OnePlayerHero, EffectTests.Card(gc, "Skeleton"), EffectTests.Card(gc, "Goblin")));
+        Host.Step(70);
+        Assert.Equal("Bolster", game.HeroesPanel.FindSkillView(EffectTests.Card(gc, "Goblin").SkillController)?.TitleLabel.text);
     }
 
     [Fact]

@@ -81,7 +81,7 @@ namespace Handelabra.OneDeckDungeon.View
                 // Refreshing was blocked in WillPerformAction; it is re-enabled only now, while
                 // the graphics are fully faded.
                 view.PreventRefreshing = false;
-                view.Configure(replace.SkillControllerBeingReplaced, true);
+                view.Configure(replace.NewCard.SkillController, true);
 
                 foreach(Graphic graphic in fadeGraphics)
                 {
