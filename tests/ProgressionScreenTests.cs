@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Handelabra.OneDeckDungeon.Engine;
@@ -85,17 +84,7 @@ public class ProgressionScreenTests
     public void ChecklistsAreSavedInTheHomeFolderOnANewMachine()
     {
         string home = Directory.CreateTempSubdirectory().FullName;
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll") + " NewGame")
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-        };
-        start.Environment["HOME"] = home;
-        start.Environment["HOST_DATA_DIR"] = Path.Combine(home, "data");
-        using var program = Process.Start(start);
-        program.StandardInput.Write("toggle HeroProgressionToggle on\ncall Mage:DoubleClickToggle.DoubleClick\n");
-        program.StandardInput.Write("click Hardy/MarkCheckboxButton\nquit\n");
-        program.StandardOutput.ReadToEnd();
+        ViewTests.RunProgram(home, "toggle HeroProgressionToggle on\ncall Mage:DoubleClickToggle.DoubleClick\nclick Hardy/MarkCheckboxButton\nquit\n");
         Assert.True(File.Exists(Path.Combine(home, ".local", "share", "dungeon-checklists", "Mage.BaseGameChecklist.json")));
     }
 
@@ -135,45 +124,24 @@ public class ProgressionScreenTests
     }
 
     [Fact]
-    public void DebugSettingsStartTheGameInTheirSetup()
+    public void DebugSettingsStartTheGameInTheirSetupWithPlayableHeroesOnly()
     {
-        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
-        File.WriteAllText(file, "{\"RandomSeed\": 5, \"Dungeon\": \"LichsTomb\", \"Heroes\": [\"Mage\"], \"Difficulty\": \"PointOne\", \"InitialEncounters\": [\"Ogre\"], \"InitialItems\": [\"Goblin\"], "
-            + "\"InitialSkills\": [\"Wraith\"], \"InitialPotions\": [\"Giant\"], \"InitialDamage\": [2], \"InitialPoison\": [1], \"InitialLevel\": 2, \"InitialFloor\": 2, \"EnableProgression\": true, "
+        ViewTests.RunInSetup("{\"RandomSeed\": 5, \"Dungeon\": \"LichsTomb\", \"Heroes\": [\"Mage\"], \"Difficulty\": \"PointOne\", "
+            + "\"InitialEncounters\": [\"Ogre\"], \"InitialItems\": [\"Goblin\"], \"InitialSkills\": [\"Wraith\"], \"InitialPotions\": [\"Giant\"], "
+            + "\"InitialDamage\": [2], \"InitialPoison\": [1], \"InitialLevel\": 2, \"InitialFloor\": 2, \"EnableProgression\": true, "
             + "\"EarnedTalents\": [\"PowerStrike\"], \"FocusIdentifier\": \"Might\", \"BasicSkill\": \"Strike\", \"FixDice\": true, \"FixedStrengthDice\": [6, 5]}");
-        try
-        {
-            ViewTests.Run("Loading");
-            GameController gc = Find<GameViewController>("Loading").GameController;
-            HeroCardController mage = gc.OnePlayerHero;
-            Assert.Equal(("LichsTomb", "Mage", Difficulty.PointOne, 5), (gc.DungeonCardController.Identifier, mage.Identifier, gc.Game.Difficulty, gc.Game.Seed));
-            Assert.Equal((2, 1, 2, 2), (mage.Wounds, mage.NumberOfPoisonTokens, gc.CurrentLevelNumber, gc.CurrentDungeonFloorNumber));
-            Assert.Equal(new[] { "Ogre" }, gc.DoorArea.CardControllers.Select(c => c.Identifier));
-            Assert.Equal(new[] { "Channel", "PowerStrike", "Strike", "Banish" }, mage.SkillControllers.Select(s => s.Identifier));
-            Assert.True(mage.ItemLocation.FindCardControllerAtLocation("Goblin") != null && gc.IsPotionIdentified("Giant"));
-            var dice = gc.GeneralSupply.FindStrengthDice().Take(3).ToList();
-            gc.RollDice(new FlowInfo(null, dice));
-            Assert.Equal(new int?[] { 6, 5, 6 }, dice.Select(d => d.CurrentValue));
-        }
-        finally
-        {
-            File.Delete(file);
-        }
-    }
+        GameController gc = Find<GameViewController>("Loading").GameController;
+        HeroCardController mage = gc.OnePlayerHero;
+        Assert.Equal(("LichsTomb", "Mage", Difficulty.PointOne, 5), (gc.DungeonCardController.Identifier, mage.Identifier, gc.Game.Difficulty, gc.Game.Seed));
+        Assert.Equal((2, 1, 2, 2), (mage.Wounds, mage.NumberOfPoisonTokens, gc.CurrentLevelNumber, gc.CurrentDungeonFloorNumber));
+        Assert.Equal(new[] { "Ogre" }, gc.DoorArea.CardControllers.Select(c => c.Identifier));
+        Assert.Equal(new[] { "Channel", "PowerStrike", "Strike", "Banish" }, mage.SkillControllers.Select(s => s.Identifier));
+        Assert.True(mage.ItemLocation.FindCardControllerAtLocation("Goblin") != null && gc.IsPotionIdentified("Giant"));
+        var dice = gc.GeneralSupply.FindStrengthDice().Take(3).ToList();
+        gc.RollDice(new FlowInfo(null, dice));
+        Assert.Equal(new int?[] { 6, 5, 6 }, dice.Select(d => d.CurrentValue));
 
-    [Fact]
-    public void DebugSettingsDoNotStartAHeroThatHasNotBeenBought()
-    {
-        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
-        File.WriteAllText(file, "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Witch\"]}");
-        try
-        {
-            ViewTests.Run("Loading");
-            Assert.Null(Find<GameViewController>("Loading").GameController);
-        }
-        finally
-        {
-            File.Delete(file);
-        }
+        ViewTests.RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Witch\"]}");
+        Assert.Null(Find<GameViewController>("Loading").GameController);
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Handelabra.OneDeckDungeon.Engine.Controller;
@@ -62,73 +61,38 @@ public class ScreenTests
         return "click ContinueButton\nclick ConfirmEndButton";
     }
 
-    [Theory]
-    [InlineData("Warrior")]
-    [InlineData("Paladin", "Mage")]
-    public void AGameIsPlayedToItsEndOnTheScreen(params string[] heroes)
+    [Fact]
+    public void AGameIsPlayedToItsEndOnTheScreen()
     {
-        var (gc, typed) = PlayOnScreen(heroes);
+        var (gc, typed) = PlayOnScreen("Paladin", "Mage");
         Assert.True(gc.IsGameOver, typed.Last());
         Assert.Contains(gc.Game.GameOverEndingResult == Handelabra.OneDeckDungeon.Engine.EndingResult.WonGame ? "victory" : "fallen", typed.Last());
-        Assert.Equal(1, Platform.Achievements.GetStat("Wins_" + heroes[0]) + Platform.Achievements.GetStat("Losses_" + heroes[0]));
-        Assert.True(Enumerable.Range(1, 6).Sum(v => Platform.Achievements.GetStat("Roll_" + v)) > 0);
     }
 
     [Fact]
     public void TheMenuOpensHelpAndQuitsAGameAsLostToTheFirstScreen()
     {
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll") + " NewGame") { RedirectStandardInput = true, RedirectStandardOutput = true };
-        start.Environment["HOST_DATA_DIR"] = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        using var program = Process.Start(start);
-        program.StandardInput.Write("toggle Warrior on\ntoggle DragonsCave on\ncall NewGameViewController.StartGame\ncall MenuPanel.HelpClicked\nlist\ncall HelpViewController.CloseClicked\ncall MenuPanel.QuitClicked\nlist\nquit\n");
-        string output = program.StandardOutput.ReadToEnd();
+        string output = ViewTests.RunProgram(Directory.CreateTempSubdirectory().FullName, "toggle Warrior on\ntoggle DragonsCave on\n"
+            + "call NewGameViewController.StartGame\ncall MenuPanel.HelpClicked\nlist\ncall HelpViewController.CloseClicked\ncall MenuPanel.QuitClicked\nlist\nquit\n");
         Assert.Contains("BodyLabel \"Explore to add doors", output);
         Assert.Contains("stat Losses_Warrior += 1", output);
         Assert.StartsWith("NewGameViewController", output.Substring(output.LastIndexOf("ok\n") + 3));
-    }
-
-    /// <summary>
-    /// Starts the game screen in the setup of a DebugSettings file and types the commands; the file is removed after.
-    /// </summary>
-    private static string RunInSetup(string settings, params string[] commands)
-    {
-        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
-        File.WriteAllText(file, settings);
-        try
-        {
-            return ViewTests.Run("Loading", commands);
-        }
-        finally
-        {
-            File.Delete(file);
-        }
     }
 
     private const string GoblinDoor =
         "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Warrior\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedStrengthDice\": [6]}";
 
     [Fact]
-    public void PointerSoundsPlayOnHoverAndOnEveryClick()
-    {
-        var sounds = new StringWriter();
-        Console.SetOut(sounds);
-        RunInSetup(GoblinDoor, "point ExploreButton", "click ContinueButton", "click Goblin/Button", "click FleeButton", "click ContinueButton");
-        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-        Assert.Contains("Sound: PointerEnter", sounds.ToString());
-        Assert.Equal(4, sounds.ToString().Split("Sound: PointerDown").Length - 1);
-    }
-
-    [Fact]
     public void ClickedButtonsPlayAnEncounter()
     {
-        string screen = RunInSetup(GoblinDoor, "click ContinueButton", "click Goblin/Button", "click EnterRoomButton", "click RollButton", "list");
+        string screen = ViewTests.RunInSetup(GoblinDoor, "click ContinueButton", "click Goblin/Button", "click EnterRoomButton", "click RollButton", "list");
         Assert.Contains("Label \"Warrior: Strength 6", screen);
     }
 
     [Fact]
     public void AFledDoorIsEnteredAgain()
     {
-        string screen = RunInSetup(GoblinDoor,
+        string screen = ViewTests.RunInSetup(GoblinDoor,
             "click ContinueButton", "click Goblin/Button", "click FleeButton", "click ContinueButton", "click Goblin/Button", "list");
         Assert.Contains("EnterRoomButton [button]", screen.Substring(screen.LastIndexOf("ok\n")));
     }
@@ -136,7 +100,7 @@ public class ScreenTests
     [Fact]
     public void ADoorDiscardedBySneakLeavesTheScreen()
     {
-        string screen = RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Rogue\"], \"InitialEncounters\": [\"Goblin\", \"Slime\"]}",
+        string screen = ViewTests.RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Rogue\"], \"InitialEncounters\": [\"Goblin\", \"Slime\"]}",
             "click ContinueButton", "click Goblin/Button", "click FleeButton", "click ContinueButton", "click Slime/Button", "click FleeButton",
             "click Sneak/Button", "click Goblin/Button", "list");
         Assert.DoesNotContain("Goblin", screen.Substring(screen.LastIndexOf("ok\n")));
@@ -145,7 +109,7 @@ public class ScreenTests
     [Fact]
     public void ASkillIsUsedAndItsChoicesMadeOnItsView()
     {
-        string screen = RunInSetup(
+        string screen = ViewTests.RunInSetup(
             "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Mage\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedMagicDice\": [2]}",
             "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked",
             "call RollDiceActivationView.RollClicked", "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button",

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Handelabra.OneDeckDungeon.Engine;
@@ -44,6 +45,42 @@ public class ViewTests
         return output.ToString();
     }
 
+    /// <summary>
+    /// Starts the game screen in the setup of a DebugSettings file and types the commands; the file is removed after.
+    /// </summary>
+    internal static string RunInSetup(string settings, params string[] commands)
+    {
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
+        File.WriteAllText(file, settings);
+        try
+        {
+            return ViewTests.Run("Loading", commands);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    /// <summary>
+    /// Runs the program as a process, with its home and settings in the folder, on the typed input; returns what it printed.
+    /// </summary>
+    internal static string RunProgram(string home, string input)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll") + " NewGame")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        start.Environment["HOME"] = home;
+        start.Environment["HOST_DATA_DIR"] = Path.Combine(home, "data");
+        using var program = Process.Start(start);
+        program.StandardInput.Write(input);
+        var output = program.StandardOutput.ReadToEndAsync();
+        Assert.True(output.Wait(TimeSpan.FromMinutes(1)), "The program did not end.");
+        return output.Result;
+    }
+
     [Fact]
     public void TheNewGameScreenListsEveryHeroAndDungeon()
     {
@@ -72,10 +109,17 @@ public class ViewTests
     [Fact]
     public void TheTorchSoundOfAnExploreFadesOutWhileItPlays()
     {
+        TextWriter console = Console.Out;
         var sounds = new StringWriter();
         Console.SetOut(sounds);
-        Run("Loading", "call ExplorationPanel.ExploreClicked");
-        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        try
+        {
+            Run("Loading", "call ExplorationPanel.ExploreClicked");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
         Assert.Contains("Sound: TorchWave\nSound: TorchWave fades out", sounds.ToString());
     }
 
