@@ -98,21 +98,39 @@ public class ScreenTests
         Assert.Contains("Sound: PointerEnter", sounds.ToString());
     }
 
-    [Fact]
-    public void ASkillIsUsedAndItsChoicesMadeOnItsView()
+    /// <summary>
+    /// Starts the game screen in a DebugSettings.json setup (the fields given, against a Goblin in the
+    /// Dragon's Cave with fixed dice), rolls for the Goblin, then types the commands.
+    /// </summary>
+    internal static string FightGoblin(string settings, params string[] commands)
     {
         string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
-        File.WriteAllText(file, "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Mage\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedMagicDice\": [2]}");
+        File.WriteAllText(file, "{\"Dungeon\": \"DragonsCave\", \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, " + settings + "}");
         try
         {
-            string screen = ViewTests.Run("Loading", "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked", "call RollDiceActivationView.RollClicked",
-                "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button", "call RollDiceActivationView.RollClicked", "list");
-            Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
-            Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
+            return ViewTests.Run("Loading", new[] { "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked",
+                "call RollDiceActivationView.RollClicked" }.Concat(commands).ToArray());
         }
         finally
         {
             File.Delete(file);
         }
+    }
+
+    [Fact]
+    public void ASkillIsUsedAndItsChoicesMadeOnItsView()
+    {
+        string screen = FightGoblin("\"Heroes\": [\"Mage\"], \"FixedMagicDice\": [2]",
+            "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button", "call RollDiceActivationView.RollClicked", "list");
+        Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
+        Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
+    }
+
+    [Fact]
+    public void AimsBoxChoiceIsShownWhileDiceArePlaced()
+    {
+        string screen = FightGoblin("\"Heroes\": [\"Archer\"], \"FixedStrengthDice\": [3]",
+            "call Aim:SkillView.Clicked", "call Box0:ChallengeBoxView.Select", "call Box0:ChallengeBoxView.PlaceDie", "list");
+        Assert.Contains("Label \"Strength 4 [3]\"", screen);
     }
 }

@@ -13,5 +13,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         public ContinueReason ContinueReason { get; private set; }
+
+        /// <summary>
+        /// Ending the encounter is offered all through placing dice, so it stays beside the choices
+        /// raised meanwhile; the game still waits for it, as for every continue.
+        /// </summary>
+        public override bool IsPersistent => this.ContinueReason == ContinueReason.EndEncounter;
     }
 }

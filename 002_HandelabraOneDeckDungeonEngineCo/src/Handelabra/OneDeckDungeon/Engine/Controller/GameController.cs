@@ -267,7 +267,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         /// <summary>
         /// Runs the answer to an activation, then lets the game go on. A persistent activation
-        /// stays to be used again.
+        /// other than a continue stays to be used again.
         /// </summary>
         public void Proceed(Activation activation)
         {
@@ -275,7 +275,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             {
                 return;
             }
-            if (!activation.IsPersistent)
+            if (!activation.IsPersistent || activation is ContinueActivation)
             {
                 RemoveActivation(activation);
             }
@@ -301,12 +301,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         /// <summary>
-        /// Moves from state to state until the players must decide something, there is no next
-        /// state, or the game is over.
+        /// Moves from state to state until the players must decide something (a non-persistent
+        /// activation or a continue is left), there is no next state, or the game is over.
         /// </summary>
         public void Continue()
         {
-            while (!this.IsGameOver && !this._activations.Any(a => !a.IsPersistent))
+            while (!this.IsGameOver && !this._activations.Any(a => !a.IsPersistent || a is ContinueActivation))
             {
                 StateController? current = this.CurrentStateController;
                 StateController? next = this.NextStateType.HasValue ? FindStateController(this.NextStateType.Value) : current?.GetNextStateController();
