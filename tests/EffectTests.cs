@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Handelabra.OneDeckDungeon.Engine;
 using Handelabra.OneDeckDungeon.Engine.Controller;
@@ -144,6 +145,21 @@ public class EffectTests
         Pending<RollDiceActivation>(gc).Proceed();
         Assert.Equal(6, gc.OnePlayerHero.NumberOfPoisonTokens);
         Assert.Equal(1, gc.OnePlayerHero.Wounds);
+    }
+
+    [Fact]
+    public void ThePoisonDieRollsAfreshForEachResistWhereDiceCannotBeRerolled()
+    {
+        var gc = NewGame("CinderPlains", "Paladin");
+        gc.DoAction(new DescendAction(gc, gc.Game, gc));
+        gc.Game.FixedDiceValues[DieType.Poison] = new Queue<int>(new[] { 1, 6 });
+        gc.MovePoisonTokens(null, gc.OnePlayerHero.Tokens, 3, MovePoisonTokensReason.Poison);
+        for (int resist = 0; resist < 2; resist++)
+        {
+            EngineCoreTests.RunFrom(gc, StateType.ResistPoison);
+            Pending<RollDiceActivation>(gc).Proceed();
+        }
+        Assert.Equal((1, 1), (gc.OnePlayerHero.Wounds, gc.OnePlayerHero.NumberOfPoisonTokens));
     }
 
     [Fact]

@@ -20,12 +20,19 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public bool IsRemovingDieFromChallengeBox => this.FromLocationController is ChallengeBoxController;
         public DungeonFloorController? SourceDungeonFloorController => (this.Source as EffectController)?.OwnerController as DungeonFloorController;
 
+        /// <summary>
+        /// A die that comes back from out of the game comes without its old value, to be rolled afresh.
+        /// </summary>
         public override void DoAction()
         {
             ((Location)this.ToLocationController.BaseModel).AddDie(this.DieBeingMoved);
             if (this.ToLocationController.IsDicePool)
             {
                 this.DieBeingMoved.OwnerHeroCard = ((Location)this.ToLocationController.BaseModel).OwnerHeroCard;
+            }
+            if (this.FromLocationController?.IsOutOfGame == true)
+            {
+                this.DieBeingMoved.CurrentValue = null;
             }
         }
 
