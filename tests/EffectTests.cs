@@ -301,6 +301,19 @@ public class EffectTests
     }
 
     [Fact]
+    public void SmashRollsItsDiceOnceWithTwoHeroes()
+    {
+        var gc = NewGame("DragonsCave", "Warrior", "Paladin");
+        Learn(gc, gc.OnePlayerHero, "Ogre");
+        Fight(gc, "Goblin");
+        int rolls = 0;
+        gc.ActionPerformed += a => rolls += a is RollDiceAction ? 1 : 0;
+        Use(gc, "Smash", gc.OnePlayerHero.DicePool.FindStrengthDice().First());
+        Pending<RollDiceActivation>(gc).Proceed();
+        Assert.Equal(1, rolls);
+    }
+
+    [Fact]
     public void ChannelRollsAsManyDiceAsTheMagicPaid()
     {
         var gc = NewGame("DragonsCave", "Mage");

@@ -18,5 +18,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public BaseModel? Source { get; private set; }
         public IEnumerable<Die> Dice { get; private set; }
         public bool IsRollDice => this.Dice != null;
+
+        /// <summary>
+        /// Set once the flow's dice are rolled, so that they are not rolled again for it.
+        /// </summary>
+        public bool HasRolled { get; set; }
     }
 }

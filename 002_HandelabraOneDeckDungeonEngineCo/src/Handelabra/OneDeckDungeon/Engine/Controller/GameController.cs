@@ -119,11 +119,16 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         private List<EffectController> WatchersInPlay() => this.Watchers.Where(w => w.IsInPlay).OrderBy(w => w.EffectPriority).ToList();
 
         /// <summary>
-        /// Rolls the flow's dice for whoever asked; a die that already shows a value is rolled
-        /// again only if rerolls are allowed.
+        /// Rolls the flow's dice for whoever asked, once a flow; a die that already shows a value
+        /// is rolled again only if rerolls are allowed.
         /// </summary>
         public void RollDice(FlowInfo flowInfo)
         {
+            if (flowInfo.HasRolled)
+            {
+                return;
+            }
+            flowInfo.HasRolled = true;
             bool canReroll = AskIfDiceCanBeRerolled() != false;
             DoAction(new RollDiceAction(this, this.Game, FindController(flowInfo.Source) ?? this, flowInfo.Dice.Where(d => canReroll || !d.HasCurrentValue)));
         }
