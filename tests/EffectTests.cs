@@ -407,6 +407,20 @@ public class EffectTests
     }
 
     [Fact]
+    public void TheElixirIsNotDrunkAloneButHealsBesideAnotherPotion()
+    {
+        var gc = NewGame("DragonsCave", "Warrior");
+        gc.Game.ActivePotions.Add(gc.Game.Potions.First(p => p.Identifier == "Elixir"));
+        gc.TakeDamage(gc.OnePlayerHero, 4, TakeDamageReason.Poison);
+        gc.AdjustPotionTokens(1);
+        Fight(gc, "Goblin");
+        var potions = gc.Activations.OfType<PotionActivation>().ToDictionary(p => p.PotionController.Identifier);
+        Assert.Equal((true, false), (potions["Healing"].IsEnabled, potions["Elixir"].IsEnabled));
+        potions["Healing"].Proceed();
+        Assert.Equal(1, gc.OnePlayerHero.Wounds);
+    }
+
+    [Fact]
     public void OpeningShotSpendsTimeToPlaceAHeroicDie()
     {
         var gc = NewGame("DragonsCave", "Archer");

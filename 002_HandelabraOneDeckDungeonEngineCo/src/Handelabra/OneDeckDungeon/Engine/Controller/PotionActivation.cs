@@ -18,7 +18,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public PotionController PotionController { get; private set; }
         public override bool IsPersistent => this._isPersistent;
 
+        /// <summary>
+        /// A potion whose effect waits for a condition (the Elixir, on another potion) is not drunk on its own.
+        /// </summary>
         public override bool CanBeEnabledNow() => (this.GameController.NumberOfPotionTokens > 0 || this.GameController.HeroCardControllers.Any(h => h.HeroicFeatController.HeroicFeat.PotionTokens > 0))
+            && this.PotionController.EffectController.IsConditionMet()
             && this.PotionController.EffectController.CanBeActivatedNow() && this.PotionController.EffectController.CanBeEnabledNow();
 
         public override void Complete()
