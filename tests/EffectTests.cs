@@ -367,6 +367,7 @@ public class EffectTests
         Fight(gc, "Goblin");
         Use(gc, "Hex", Give(gc, witch, DieType.Magic, 1));
         var select = Pending<SelectSkillActivation>(gc);
+        Assert.Equal(new[] { "StandFirm" }, select.SkillChoices.Select(s => s.Identifier));
         select.GiveInfo(select.SkillChoices.First(s => s.Identifier == "StandFirm"));
         select.Proceed();
         Assert.Equal(0, witch.Wounds);

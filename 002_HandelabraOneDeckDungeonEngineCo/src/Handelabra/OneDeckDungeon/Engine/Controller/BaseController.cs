@@ -424,10 +424,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         /// <summary>
-        /// With no skill to choose, the response gets no skill at once.
+        /// The skill whose effect asks (Hex) is not offered itself. With no skill to choose, the
+        /// response gets no skill at once.
         /// </summary>
         public void ActivateSelectSkill(IEnumerable<SkillController> choices, SelectSkillReason reason, Action<SelectSkillActivation> response, IEnumerable<HeroCardController> decisionMakers)
         {
+            choices = choices.Where(s => s.EffectController != this).ToList();
             var activation = new SelectSkillActivation(this.GameController, this, choices, reason, response, decisionMakers);
             if (choices.Any())
             {
