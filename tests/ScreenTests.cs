@@ -99,17 +99,16 @@ public class ScreenTests
     }
 
     /// <summary>
-    /// Starts the game screen in a DebugSettings.json setup (the fields given, against a Goblin in the
-    /// Dragon's Cave with fixed dice), rolls for the Goblin, then types the commands.
+    /// Starts the game screen in a DebugSettings.json setup (the fields given, with fixed dice and
+    /// the door in the Dragon's Cave), enters the door's room, then types the commands.
     /// </summary>
-    internal static string FightGoblin(string settings, params string[] commands)
+    internal static string Enter(string door, string settings, params string[] commands)
     {
         string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
-        File.WriteAllText(file, "{\"Dungeon\": \"DragonsCave\", \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, " + settings + "}");
+        File.WriteAllText(file, $"{{\"Dungeon\": \"DragonsCave\", \"InitialEncounters\": [\"{door}\"], \"FixDice\": true, {settings}}}");
         try
         {
-            return ViewTests.Run("Loading", new[] { "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked",
-                "call RollDiceActivationView.RollClicked" }.Concat(commands).ToArray());
+            return ViewTests.Run("Loading", new[] { "click ContinueButton", "call ExplorationPanel.DoorClicked " + door, "call EncounterPanel.EnterRoomClicked" }.Concat(commands).ToArray());
         }
         finally
         {
@@ -120,7 +119,7 @@ public class ScreenTests
     [Fact]
     public void ASkillIsUsedAndItsChoicesMadeOnItsView()
     {
-        string screen = FightGoblin("\"Heroes\": [\"Mage\"], \"FixedMagicDice\": [2]",
+        string screen = Enter("Goblin", "\"Heroes\": [\"Mage\"], \"FixedMagicDice\": [2]", "call RollDiceActivationView.RollClicked",
             "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button", "call RollDiceActivationView.RollClicked", "list");
         Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
         Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
@@ -129,8 +128,16 @@ public class ScreenTests
     [Fact]
     public void AimsBoxChoiceIsShownWhileDiceArePlaced()
     {
-        string screen = FightGoblin("\"Heroes\": [\"Archer\"], \"FixedStrengthDice\": [3]",
+        string screen = Enter("Goblin", "\"Heroes\": [\"Archer\"], \"FixedStrengthDice\": [3]", "call RollDiceActivationView.RollClicked",
             "call Aim:SkillView.Clicked", "call Box0:ChallengeBoxView.Select", "call Box0:ChallengeBoxView.PlaceDie", "list");
         Assert.Contains("Label \"Strength 4 [3]\"", screen);
+    }
+
+    [Fact]
+    public void ASkillEnabledMidFightIsPaidWithTheDieThatEnabledIt()
+    {
+        string screen = Enter("PitTrap", "\"Heroes\": [\"Warrior\"], \"InitialSkills\": [\"Bandit\"]", "call PerilOptionsActivationView.ChooseOption 1", "step",
+            "call RollDiceActivationView.RollClicked", "call Ambush:SkillView.Clicked", "click Choice0/Button", "call Cleave:SkillView.Clicked", "list");
+        Assert.Contains("Label \"Warrior: \"", screen);
     }
 }

@@ -74,10 +74,17 @@ namespace Handelabra.OneDeckDungeon.View
             SetHighlighted(false);
         }
 
+        /// <summary>
+        /// An enabled skill pays from the dice box given, also when it is enabled after it was shown.
+        /// </summary>
         public void SetActivationEnabled(Activation activation, bool enabled, DiceBox box)
         {
             SetHighlighted(enabled);
             Button.interactable = enabled;
+            if (enabled && box != null)
+            {
+                ObserveDiceBox(box);
+            }
         }
 
         public void ObserveDiceBox(DiceBox box) => _observedDiceBox = box;
