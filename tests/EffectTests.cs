@@ -403,7 +403,8 @@ public class EffectTests
         var healing = gc.ActivePotionControllers.Single();
         gc.DoAction(new UsePotionAction(gc, gc.Game, gc, healing, false));
         Assert.Equal((1, 0, 1), (witch.Wounds, gc.NumberOfPotionTokens, witch.HeroicFeatController.HeroicFeat.PotionTokens));
-        gc.DoAction(new UsePotionAction(gc, gc.Game, gc, healing, false));
+        EngineCoreTests.RunFrom(gc, StateType.EndOfEncounter);
+        Pending<PotionActivation>(gc).Proceed();
         Assert.Equal((1, 0), (witch.Wounds, witch.HeroicFeatController.HeroicFeat.PotionTokens));
     }
 

@@ -134,6 +134,32 @@ public class ScreenTests
     }
 
     [Fact]
+    public void AStoredHeroicDieShowsWithItsHero()
+    {
+        ViewTests.Fresh();
+        NewGameDataContainer.Instance.Heroes.Add("Mage");
+        string screen = ViewTests.Start("Loading", "call ExplorationPanel.ExploreClicked", "list");
+        Assert.Contains("Mage Dice\n    Label \"Mage: \"\n    HeroicDie", screen);
+    }
+
+    [Fact]
+    public void MixShowsThePotionTokenItHolds()
+    {
+        Platform.Store.SetPurchased("Witch");
+        try
+        {
+            string screen = Enter("Bandit", "\"Heroes\": [\"Witch\"], \"InitialDamage\": [3], \"FixedStrengthDice\": [6], \"FixedAgilityDice\": [6]",
+                "call RollDiceActivationView.RollClicked", "call Box0:ChallengeBoxView.PlaceDie", "call Box1:ChallengeBoxView.PlaceDie", "click ContinueButton",
+                "call LootPanel.ExperienceClicked", "call Healing:SkillView.Clicked", "list");
+            Assert.Contains("heal nothing. Potion tokens held: 1.\"", screen);
+        }
+        finally
+        {
+            Platform.Store.ClearPurchases();
+        }
+    }
+
+    [Fact]
     public void ASkillEnabledMidFightIsPaidWithTheDieThatEnabledIt()
     {
         string screen = Enter("PitTrap", "\"Heroes\": [\"Warrior\"], \"InitialSkills\": [\"Bandit\"]", "call PerilOptionsActivationView.ChooseOption 1", "step",

@@ -60,6 +60,10 @@ namespace Handelabra.OneDeckDungeon.View
             {
                 HeroicFeatView.Configure(hero.HeroicFeatController, true);
             }
+            else
+            {
+                HeroicFeatView.RefreshText();
+            }
             _itemViews.ForEach(v => Destroy(v.gameObject));
             _itemViews = hero.ItemLocation.EncounterCardControllers.SelectMany(e => e.Items).Select(item =>
             {

@@ -18,5 +18,8 @@ namespace Platform
 
         // Only for a test's own call: nothing in the game can set a purchase.
         public static void SetPurchased(string productId) => purchased.Add(productId);
+
+        // Only for a test's own call, to leave the store unpaid again after it.
+        public static void ClearPurchases() => purchased.Clear();
     }
 }

@@ -20,7 +20,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             {
                 this.GameController.DoAction(new LeaveRoomAction(this.GameController, this.GameController.Game, this, this.CurrentEncounterCardController));
             }
-            if (this.NumberOfPotionTokens > 0 && this.HeroCardControllers.Any(h => h.Wounds > 0))
+            if (this.HasPotionTokenToSpend && this.HeroCardControllers.Any(h => h.Wounds > 0))
             {
                 foreach (PotionController potion in this.GameController.ActivePotionControllers)
                 {

@@ -14,5 +14,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         public HeroicFeat HeroicFeat { get; private set; }
         public virtual bool IsUsableInBossFight => false;
+
+        /// <summary>
+        /// A feat that holds potion tokens (Mix) tells how many.
+        /// </summary>
+        public override string ToOutputString() => base.ToOutputString() + (this.HeroicFeat.PotionTokens > 0 ? $" Potion tokens held: {this.HeroicFeat.PotionTokens}." : "");
     }
 }

@@ -21,12 +21,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public DungeonFloorController? SourceDungeonFloorController => (this.Source as EffectController)?.OwnerController as DungeonFloorController;
 
         /// <summary>
-        /// A die that comes back from out of the game comes without its old value, to be rolled afresh.
+        /// A die in a hero's pool or stored on the hero's heroic feat belongs to that hero. A die that
+        /// comes back from out of the game comes without its old value, to be rolled afresh.
         /// </summary>
         public override void DoAction()
         {
             ((Location)this.ToLocationController.BaseModel).AddDie(this.DieBeingMoved);
-            if (this.ToLocationController.IsDicePool)
+            if (this.ToLocationController.IsDicePool || this.ToLocationController.IsHeroicFeatStorage)
             {
                 this.DieBeingMoved.OwnerHeroCard = ((Location)this.ToLocationController.BaseModel).OwnerHeroCard;
             }

@@ -1,5 +1,3 @@
-using System.Linq;
-
 namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     /// <summary>
@@ -21,7 +19,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// <summary>
         /// A potion whose effect waits for a condition (the Elixir, on another potion) is not drunk on its own.
         /// </summary>
-        public override bool CanBeEnabledNow() => (this.GameController.NumberOfPotionTokens > 0 || this.GameController.HeroCardControllers.Any(h => h.HeroicFeatController.HeroicFeat.PotionTokens > 0))
+        public override bool CanBeEnabledNow() => this.GameController.HasPotionTokenToSpend
             && this.PotionController.EffectController.IsConditionMet()
             && this.PotionController.EffectController.CanBeActivatedNow() && this.PotionController.EffectController.CanBeEnabledNow();
 
