@@ -67,11 +67,13 @@ public class ScreenTests
     [InlineData("Paladin", "Mage")]
     public void AGameIsPlayedToItsEndOnTheScreen(params string[] heroes)
     {
+        int survived = Platform.Achievements.GetStat("EncountersSurvived");
         var (gc, typed) = PlayOnScreen(heroes);
         Assert.True(gc.IsGameOver, typed.Last());
         Assert.Contains(gc.Game.GameOverEndingResult == Handelabra.OneDeckDungeon.Engine.EndingResult.WonGame ? "victory" : "fallen", typed.Last());
         Assert.Equal(1, Platform.Achievements.GetStat("Wins_" + heroes[0]) + Platform.Achievements.GetStat("Losses_" + heroes[0]));
         Assert.True(Enumerable.Range(1, 6).Sum(v => Platform.Achievements.GetStat("Roll_" + v)) > 0);
+        Assert.True(Platform.Achievements.GetStat("EncountersSurvived") > survived);
     }
 
     [Fact]

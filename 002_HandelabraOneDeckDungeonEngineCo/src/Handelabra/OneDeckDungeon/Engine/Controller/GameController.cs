@@ -54,6 +54,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             Add(new GatherDiceStateController(this, GetState(StateType.GatherDice)));
             Add(new UseSkillsPlaceDiceStateController(this, GetState(StateType.UseSkillsPlaceDice)));
             Add(new SufferConsequencesStateController(this, GetState(StateType.SufferConsequences)));
+            Add(new ConfirmNextThreatStateController(this, GetState(StateType.ConfirmNextThreat)));
             Add(new LootStateController(this, GetState(StateType.Loot)));
             Add(new EndOfEncounterStateController(this, GetState(StateType.EndOfEncounter)));
             Add(new EndOfRoundStateController(this, GetState(StateType.EndOfRound)));
