@@ -103,7 +103,13 @@ public class GameTests
         var might = controller.Checklist.Focuses.First(f => f.Identifier == "Might");
         var training = controller.Checklist.Focuses.First().Talents.Single(t => t.TalentType == TalentType.BasicSkill);
         controller.ChooseFocus(might);
-        for (int i = 0; i < 3; i++)
+        controller.Checklist.SetChosenBasicSkill("Strike");
+        var unearned = new Dictionary<string, Checklist> { { "Mage", controller.Checklist } };
+        Assert.Null(new GameController(new Game("DragonsCave", new[] { "Mage" }, "Healing", checklistsByHero: unearned)).OnePlayerHero.BasicSkillController);
+        controller.Checklist.SetChosenBasicSkill(null);
+        controller.ToggleChosenBasicSkill();
+        Assert.Null(controller.Checklist.ChosenBasicSkill);
+        for (int i = 0; i < 4; i++)
         {
             controller.MarkCheckbox(might.Talents.First(), true);
             controller.MarkCheckbox(training, true);

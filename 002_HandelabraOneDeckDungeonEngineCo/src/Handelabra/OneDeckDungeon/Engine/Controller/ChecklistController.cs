@@ -42,8 +42,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// </summary>
         public bool CanMarkCheckbox(Talent talent) => this.HeroIdentifier != null && !talent.IsEarned;
 
+        /// <summary>
+        /// A box that can't be marked (the talent is earned) is refused.
+        /// </summary>
         public void MarkCheckbox(Talent talent, bool save)
         {
+            if (!CanMarkCheckbox(talent))
+            {
+                return;
+            }
             Checkbox checkbox = talent.Checkboxes.First(c => !c.IsChecked);
             this.Checklist.CheckCheckboxes(talent, CheckboxColor.Green, 1);
             if (save)
@@ -54,10 +61,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         /// <summary>
-        /// Moves the chosen basic skill on to the next one; after the last, none is chosen.
+        /// Moves the chosen basic skill on to the next one; after the last, none is chosen. Refused
+        /// until the basic-skill talent is earned.
         /// </summary>
         public void ToggleChosenBasicSkill()
         {
+            if (!this.Checklist.HasEarnedBasicSkill)
+            {
+                return;
+            }
             var definitions = this.Checklist.BasicSkillCardDefinitions;
             BasicSkillCardDefinition? next = definitions.ElementAtOrDefault(definitions.IndexOf(this.Checklist.ChosenBasicSkill) + 1);
             this.Checklist.SetChosenBasicSkill(next?.Identifier);

@@ -35,6 +35,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         public IEnumerable<Talent> ActiveTalents => this.Focuses.Where(f => f.IsBasic || f == this.ChosenFocus).SelectMany(f => f.Talents).Where(t => t.IsEarned);
         public bool IsComplete => this.Focuses.SelectMany(f => f.Talents).All(t => t.IsEarned);
 
+        /// <summary>
+        /// A basic skill is taken into a game only once the basic-skill talent is earned.
+        /// </summary>
+        public bool HasEarnedBasicSkill => this.ActiveTalents.Any(t => t.TalentType == TalentType.BasicSkill);
+
         public void CheckCheckboxes(Talent talent, CheckboxColor color, int count)
         {
             foreach (Checkbox checkbox in talent.Checkboxes.Where(c => !c.IsChecked).Take(count))

@@ -15,8 +15,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
 
         /// <summary>
         /// The deck is built from the given deck types, by default the base game's and the
-        /// dungeon's. A hero with a checklist takes the skills of its earned talents and its
-        /// chosen basic skill.
+        /// dungeon's. A hero with a checklist takes the skills of its earned talents and, once its
+        /// basic-skill talent is earned, its chosen basic skill.
         /// </summary>
         public Game(string dungeonIdentifier, string[] heroIdentifiers, string? potionIdentifier = null, Campaign? campaign = null, Difficulty difficulty = Difficulty.Normal, Dictionary<string, Checklist>? checklistsByHero = null, DeckType[]? deckTypes = null)
         {
@@ -65,7 +65,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
                     Checklist definition = content.Checklists.First(c => c.Identifier == checklist.Identifier);
                     var talents = definition.Focuses.SelectMany(f => f.Talents).ToList();
                     hero.TalentSkills = checklist.ActiveTalents.Where(t => t.HasSkill).Select(t => talents.First(d => d.Identifier == t.Identifier).SkillDefinition).ToList();
-                    hero.BasicSkillCard = definition.BasicSkillCardDefinitions.FirstOrDefault(b => b.Identifier == checklist.ChosenBasicSkillIdentifier);
+                    hero.BasicSkillCard = checklist.HasEarnedBasicSkill ? definition.BasicSkillCardDefinitions.FirstOrDefault(b => b.Identifier == checklist.ChosenBasicSkillIdentifier) : null;
                 }
                 hero.Skills.ForEach(s => s.OwnerHeroCard = hero);
             }
