@@ -46,7 +46,9 @@ public class GameTests
         return seen;
     }
 
-    private static readonly string[] WholeGame = { "ExploreAction", "OpenDoorAction", "FleeAction", "EnterRoomAction", "RollDiceAction", "ChallengeBoxActivation", "UseSkillAction", "UsePotionAction", "HeroicFeatActivation", "SufferConsequencesAction", "GainSkillAction", "GainExperiencePointsAction", "ConvertExperienceToPotionAction", "DescendAction", "RevealDungeonBossAction", "EndOfRound" };
+    private static readonly string[] WholeGame = { "ExploreAction", "OpenDoorAction", "FleeAction", "EnterRoomAction", "RollDiceAction",
+        "ChallengeBoxActivation", "UseSkillAction", "UsePotionAction", "HeroicFeatActivation", "SufferConsequencesAction", "ConfirmNextThreat",
+        "GainSkillAction", "GainExperiencePointsAction", "ConvertExperienceToPotionAction", "DescendAction", "RevealDungeonBossAction", "EndOfRound" };
 
     [Theory]
     [InlineData(1, "Paladin")]
@@ -105,7 +107,8 @@ public class GameTests
         controller.ChooseFocus(might);
         controller.Checklist.SetChosenBasicSkill("Strike");
         var unearned = new Dictionary<string, Checklist> { { "Mage", controller.Checklist } };
-        Assert.Null(new GameController(new Game("DragonsCave", new[] { "Mage" }, "Healing", checklistsByHero: unearned)).OnePlayerHero.BasicSkillController);
+        Assert.Null(new GameController(
+            new Game("DragonsCave", new[] { "Mage" }, "Healing", checklistsByHero: unearned)).OnePlayerHero.BasicSkillController);
         controller.Checklist.SetChosenBasicSkill(null);
         controller.ToggleChosenBasicSkill();
         Assert.Null(controller.Checklist.ChosenBasicSkill);

@@ -104,7 +104,8 @@ public class ProgressionScreenTests
         string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
         File.WriteAllText(file, "{\"RandomSeed\": 5, \"Dungeon\": \"LichsTomb\", \"Heroes\": [\"Mage\"], \"Difficulty\": \"PointOne\", \"InitialEncounters\": [\"Ogre\"], \"InitialItems\": [\"Goblin\"], "
             + "\"InitialSkills\": [\"Wraith\"], \"InitialPotions\": [\"Giant\"], \"InitialDamage\": [2], \"InitialPoison\": [1], \"InitialLevel\": 2, \"InitialFloor\": 2, \"EnableProgression\": true, "
-            + "\"EarnedTalents\": [\"PowerStrike\", \"Training\"], \"FocusIdentifier\": \"Might\", \"BasicSkill\": \"Strike\", \"FixDice\": true, \"FixedStrengthDice\": [6, 5]}");
+            + "\"EarnedTalents\": [\"PowerStrike\", \"Training\"], "
+            + "\"FocusIdentifier\": \"Might\", \"BasicSkill\": \"Strike\", \"FixDice\": true, \"FixedStrengthDice\": [6, 5]}");
         try
         {
             ViewTests.Run("Loading");

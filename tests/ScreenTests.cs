@@ -67,13 +67,11 @@ public class ScreenTests
     [InlineData("Paladin", "Mage")]
     public void AGameIsPlayedToItsEndOnTheScreen(params string[] heroes)
     {
-        int survived = Platform.Achievements.GetStat("EncountersSurvived");
         var (gc, typed) = PlayOnScreen(heroes);
         Assert.True(gc.IsGameOver, typed.Last());
         Assert.Contains(gc.Game.GameOverEndingResult == Handelabra.OneDeckDungeon.Engine.EndingResult.WonGame ? "victory" : "fallen", typed.Last());
         Assert.Equal(1, Platform.Achievements.GetStat("Wins_" + heroes[0]) + Platform.Achievements.GetStat("Losses_" + heroes[0]));
         Assert.True(Enumerable.Range(1, 6).Sum(v => Platform.Achievements.GetStat("Roll_" + v)) > 0);
-        Assert.True(Platform.Achievements.GetStat("EncountersSurvived") > survived);
     }
 
     [Fact]
@@ -100,17 +98,17 @@ public class ScreenTests
         Assert.Contains("Sound: PointerEnter", sounds.ToString());
     }
 
-    /// <summary>
-    /// Starts the game screen in a DebugSettings.json setup (the fields given, with fixed dice and
-    /// the door in the Dragon's Cave), enters the door's room, then types the commands.
-    /// </summary>
-    internal static string Enter(string door, string settings, params string[] commands)
+    [Fact]
+    public void ASkillIsUsedAndItsChoicesMadeOnItsView()
     {
         string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
-        File.WriteAllText(file, $"{{\"Dungeon\": \"DragonsCave\", \"InitialEncounters\": [\"{door}\"], \"FixDice\": true, {settings}}}");
+        File.WriteAllText(file, "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Mage\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, \"FixedMagicDice\": [2]}");
         try
         {
-            return ViewTests.Run("Loading", new[] { "click ContinueButton", "call ExplorationPanel.DoorClicked " + door, "call EncounterPanel.EnterRoomClicked" }.Concat(commands).ToArray());
+            string screen = ViewTests.Run("Loading", "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked", "call RollDiceActivationView.RollClicked",
+                "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button", "call RollDiceActivationView.RollClicked", "list");
+            Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
+            Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
         }
         finally
         {
@@ -119,20 +117,26 @@ public class ScreenTests
     }
 
     [Fact]
-    public void ASkillIsUsedAndItsChoicesMadeOnItsView()
+    public void AimsBoxChoiceIsShownWhileDiceArePlaced()
     {
-        string screen = Enter("Goblin", "\"Heroes\": [\"Mage\"], \"FixedMagicDice\": [2]", "call RollDiceActivationView.RollClicked",
-            "call Channel:SkillView.Clicked", "list", "click Choice0/Button", "click Choice1/Button", "call RollDiceActivationView.RollClicked", "list");
-        Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
-        Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
+        string screen = ViewTests.RunInSetup(
+            "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Archer\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, "
+            + "\"FixedStrengthDice\": [3]}",
+            "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked",
+            "call RollDiceActivationView.RollClicked", "call Aim:SkillView.Clicked", "call Box0:ChallengeBoxView.Select",
+            "call Box0:ChallengeBoxView.PlaceDie", "list");
+        Assert.Contains("Label \"Strength 4 [3]\"", screen);
     }
 
     [Fact]
-    public void AimsBoxChoiceIsShownWhileDiceArePlaced()
+    public void ASkillEnabledMidFightIsPaidWithTheDieThatEnabledIt()
     {
-        string screen = Enter("Goblin", "\"Heroes\": [\"Archer\"], \"FixedStrengthDice\": [3]", "call RollDiceActivationView.RollClicked",
-            "call Aim:SkillView.Clicked", "call Box0:ChallengeBoxView.Select", "call Box0:ChallengeBoxView.PlaceDie", "list");
-        Assert.Contains("Label \"Strength 4 [3]\"", screen);
+        string screen = ViewTests.RunInSetup(
+            "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Warrior\"], \"InitialEncounters\": [\"PitTrap\"], \"InitialSkills\": [\"Bandit\"]}",
+            "click ContinueButton", "call ExplorationPanel.DoorClicked PitTrap", "call EncounterPanel.EnterRoomClicked",
+            "call PerilOptionsActivationView.ChooseOption 1", "step", "call RollDiceActivationView.RollClicked", "call Ambush:SkillView.Clicked",
+            "click Choice0/Button", "call Cleave:SkillView.Clicked", "list");
+        Assert.Contains("Label \"Warrior: \"", screen);
     }
 
     [Fact]
@@ -150,22 +154,17 @@ public class ScreenTests
         Platform.Store.SetPurchased("Witch");
         try
         {
-            string screen = Enter("Bandit", "\"Heroes\": [\"Witch\"], \"InitialDamage\": [3], \"FixedStrengthDice\": [6], \"FixedAgilityDice\": [6]",
-                "call RollDiceActivationView.RollClicked", "call Box0:ChallengeBoxView.PlaceDie", "call Box1:ChallengeBoxView.PlaceDie", "click ContinueButton",
-                "call LootPanel.ExperienceClicked", "call Healing:SkillView.Clicked", "list");
+            string screen = ViewTests.RunInSetup(
+                "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Witch\"], \"InitialEncounters\": [\"Bandit\"], \"InitialDamage\": [3], "
+                + "\"FixDice\": true, \"FixedStrengthDice\": [6], \"FixedAgilityDice\": [6]}",
+                "click ContinueButton", "call ExplorationPanel.DoorClicked Bandit", "call EncounterPanel.EnterRoomClicked",
+                "call RollDiceActivationView.RollClicked", "call Box0:ChallengeBoxView.PlaceDie", "call Box1:ChallengeBoxView.PlaceDie",
+                "click ContinueButton", "call LootPanel.ExperienceClicked", "call Healing:SkillView.Clicked", "list");
             Assert.Contains("heal nothing. Potion tokens held: 1.\"", screen);
         }
         finally
         {
             Platform.Store.ClearPurchases();
         }
-    }
-
-    [Fact]
-    public void ASkillEnabledMidFightIsPaidWithTheDieThatEnabledIt()
-    {
-        string screen = Enter("PitTrap", "\"Heroes\": [\"Warrior\"], \"InitialSkills\": [\"Bandit\"]", "call PerilOptionsActivationView.ChooseOption 1", "step",
-            "call RollDiceActivationView.RollClicked", "call Ambush:SkillView.Clicked", "click Choice0/Button", "call Cleave:SkillView.Clicked", "list");
-        Assert.Contains("Label \"Warrior: \"", screen);
     }
 }

@@ -42,6 +42,23 @@ public class ViewTests
         return output.ToString();
     }
 
+    /// <summary>
+    /// Starts the game screen in the setup of a DebugSettings file and types the commands; the file is removed after.
+    /// </summary>
+    internal static string RunInSetup(string settings, params string[] commands)
+    {
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DebugSettings.json");
+        File.WriteAllText(file, settings);
+        try
+        {
+            return ViewTests.Run("Loading", commands);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
     [Fact]
     public void TheNewGameScreenListsEveryHeroAndDungeon()
     {

@@ -69,7 +69,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// <summary>
         /// A potion is paid with a token of the party's or one that a heroic feat holds (Mix).
         /// </summary>
-        public bool HasPotionTokenToSpend => this.NumberOfPotionTokens > 0 || this.HeroCardControllers.Any(h => h.HeroicFeatController.HeroicFeat.PotionTokens > 0);
+        public bool HasPotionTokenToSpend => this.NumberOfPotionTokens > 0
+            || this.HeroCardControllers.Any(h => h.HeroicFeatController.HeroicFeat.PotionTokens > 0);
         public LevelController CurrentLevelController => FindLevelController(this.GameController.Game.Levels[this.GameController.Game.CurrentLevelNumber - 1]);
         public bool IsCurrentState(StateType stateType) => this.CurrentStateController?.StateType == stateType;
         public bool IsGameOver => this.GameController.Game.GameOverEndingResult.HasValue;

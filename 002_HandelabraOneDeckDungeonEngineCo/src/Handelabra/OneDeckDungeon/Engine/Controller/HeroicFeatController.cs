@@ -18,6 +18,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// <summary>
         /// A feat that holds potion tokens (Mix) tells how many.
         /// </summary>
-        public override string ToOutputString() => base.ToOutputString() + (this.HeroicFeat.PotionTokens > 0 ? $" Potion tokens held: {this.HeroicFeat.PotionTokens}." : "");
+        public override string ToOutputString() => base.ToOutputString()
+            + (this.HeroicFeat.PotionTokens > 0 ? $" Potion tokens held: {this.HeroicFeat.PotionTokens}." : "");
     }
 }

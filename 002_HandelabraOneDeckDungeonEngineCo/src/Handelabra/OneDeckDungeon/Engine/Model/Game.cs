@@ -65,7 +65,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
                     Checklist definition = content.Checklists.First(c => c.Identifier == checklist.Identifier);
                     var talents = definition.Focuses.SelectMany(f => f.Talents).ToList();
                     hero.TalentSkills = checklist.ActiveTalents.Where(t => t.HasSkill).Select(t => talents.First(d => d.Identifier == t.Identifier).SkillDefinition).ToList();
-                    hero.BasicSkillCard = checklist.HasEarnedBasicSkill ? definition.BasicSkillCardDefinitions.FirstOrDefault(b => b.Identifier == checklist.ChosenBasicSkillIdentifier) : null;
+                    hero.BasicSkillCard = checklist.HasEarnedBasicSkill
+                        ? definition.BasicSkillCardDefinitions.FirstOrDefault(b => b.Identifier == checklist.ChosenBasicSkillIdentifier)
+                        : null;
                 }
                 hero.Skills.ForEach(s => s.OwnerHeroCard = hero);
             }
