@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using Handelabra.OneDeckDungeon.Engine;
@@ -167,6 +168,21 @@ public class EffectTests
     }
 
     [Fact]
+    public void ThePoisonDieRollsAfreshForEachResistWhereDiceCannotBeRerolled()
+    {
+        var gc = NewGame("CinderPlains", "Paladin");
+        gc.DoAction(new DescendAction(gc, gc.Game, gc));
+        gc.Game.FixedDiceValues[DieType.Poison] = new Queue<int>(new[] { 1, 6 });
+        gc.MovePoisonTokens(null, gc.OnePlayerHero.Tokens, 3, MovePoisonTokensReason.Poison);
+        for (int resist = 0; resist < 2; resist++)
+        {
+            EngineCoreTests.RunFrom(gc, StateType.ResistPoison);
+            Pending<RollDiceActivation>(gc).Proceed();
+        }
+        Assert.Equal((1, 1), (gc.OnePlayerHero.Wounds, gc.OnePlayerHero.NumberOfPoisonTokens));
+    }
+
+    [Fact]
     public void GainingDiceFixedChosenPaidWoundedForAPartnerOrOnArmor()
     {
         var gc = NewGame("DragonsCave", "Warrior", "Paladin");
@@ -326,6 +342,19 @@ public class EffectTests
     }
 
     [Fact]
+    public void SmashRollsItsDiceOnceWithTwoHeroes()
+    {
+        var gc = NewGame("DragonsCave", "Warrior", "Paladin");
+        Learn(gc, gc.OnePlayerHero, "Ogre");
+        Fight(gc, "Goblin");
+        int rolls = 0;
+        gc.ActionPerformed += a => rolls += a is RollDiceAction ? 1 : 0;
+        Use(gc, "Smash", gc.OnePlayerHero.DicePool.FindStrengthDice().First());
+        Pending<RollDiceActivation>(gc).Proceed();
+        Assert.Equal(1, rolls);
+    }
+
+    [Fact]
     public void ChannelRollsAsManyDiceAsTheMagicPaid()
     {
         var gc = NewGame("DragonsCave", "Mage");
@@ -374,6 +403,7 @@ public class EffectTests
         Fight(gc, "Goblin");
         Use(gc, "Hex", Give(gc, witch, DieType.Magic, 1));
         var select = Pending<SelectSkillActivation>(gc);
+        Assert.Equal(new[] { "StandFirm" }, select.SkillChoices.Select(s => s.Identifier));
         select.GiveInfo(select.SkillChoices.First(s => s.Identifier == "StandFirm"));
         select.Proceed();
         Assert.Equal(0, witch.Wounds);
@@ -409,8 +439,23 @@ public class EffectTests
         var healing = gc.ActivePotionControllers.Single();
         gc.DoAction(new UsePotionAction(gc, gc.Game, gc, healing, false));
         Assert.Equal((1, 0, 1), (witch.Wounds, gc.NumberOfPotionTokens, witch.HeroicFeatController.HeroicFeat.PotionTokens));
-        gc.DoAction(new UsePotionAction(gc, gc.Game, gc, healing, false));
+        EngineCoreTests.RunFrom(gc, StateType.EndOfEncounter);
+        Pending<PotionActivation>(gc).Proceed();
         Assert.Equal((1, 0), (witch.Wounds, witch.HeroicFeatController.HeroicFeat.PotionTokens));
+    }
+
+    [Fact]
+    public void TheElixirIsNotDrunkAloneButHealsBesideAnotherPotion()
+    {
+        var gc = NewGame("DragonsCave", "Warrior");
+        gc.Game.ActivePotions.Add(gc.Game.Potions.First(p => p.Identifier == "Elixir"));
+        gc.TakeDamage(gc.OnePlayerHero, 4, TakeDamageReason.Poison);
+        gc.AdjustPotionTokens(1);
+        Fight(gc, "Goblin");
+        var potions = gc.Activations.OfType<PotionActivation>().ToDictionary(p => p.PotionController.Identifier);
+        Assert.Equal((true, false), (potions["Healing"].IsEnabled, potions["Elixir"].IsEnabled));
+        potions["Healing"].Proceed();
+        Assert.Equal(1, gc.OnePlayerHero.Wounds);
     }
 
     [Fact]

@@ -129,7 +129,7 @@ public class ProgressionScreenTests
         ViewTests.RunInSetup("{\"RandomSeed\": 5, \"Dungeon\": \"LichsTomb\", \"Heroes\": [\"Mage\"], \"Difficulty\": \"PointOne\", "
             + "\"InitialEncounters\": [\"Ogre\"], \"InitialItems\": [\"Goblin\"], \"InitialSkills\": [\"Wraith\"], \"InitialPotions\": [\"Giant\"], "
             + "\"InitialDamage\": [2], \"InitialPoison\": [1], \"InitialLevel\": 2, \"InitialFloor\": 2, \"EnableProgression\": true, "
-            + "\"EarnedTalents\": [\"PowerStrike\"], \"FocusIdentifier\": \"Might\", \"BasicSkill\": \"Strike\", \"FixDice\": true, \"FixedStrengthDice\": [6, 5]}");
+            + "\"EarnedTalents\": [\"PowerStrike\", \"Training\"], \"FocusIdentifier\": \"Might\", \"BasicSkill\": \"Strike\", \"FixDice\": true, \"FixedStrengthDice\": [6, 5]}");
         GameController gc = Find<GameViewController>("Loading").GameController;
         HeroCardController mage = gc.OnePlayerHero;
         Assert.Equal(("LichsTomb", "Mage", Difficulty.PointOne, 5), (gc.DungeonCardController.Identifier, mage.Identifier, gc.Game.Difficulty, gc.Game.Seed));
@@ -141,7 +141,7 @@ public class ProgressionScreenTests
         gc.RollDice(new FlowInfo(null, dice));
         Assert.Equal(new int?[] { 6, 5, 6 }, dice.Select(d => d.CurrentValue));
 
-        ViewTests.RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Witch\"]}");
+        ViewTests.RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Caliana\"]}");
         Assert.Null(Find<GameViewController>("Loading").GameController);
     }
 }

@@ -117,4 +117,56 @@ public class ScreenTests
         Assert.Contains("Choice0\n              Button [button]\n              Label \"<sprite name=\"RollStrength\">\"", screen);
         Assert.Matches("Label \"Mage: Strength \\d Agility \\d Magic 2 Magic 2 Strength \\d Agility \\d\"", screen);
     }
+
+    [Fact]
+    public void AimsBoxChoiceIsShownWhileDiceArePlaced()
+    {
+        string screen = ViewTests.RunInSetup(
+            "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Archer\"], \"InitialEncounters\": [\"Goblin\"], \"FixDice\": true, "
+            + "\"FixedStrengthDice\": [3]}",
+            "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.EnterRoomClicked",
+            "call RollDiceActivationView.RollClicked", "call Aim:SkillView.Clicked", "call Box0:ChallengeBoxView.Select",
+            "call Box0:ChallengeBoxView.PlaceDie", "list");
+        Assert.Contains("Label \"Strength 4 [3]\"", screen);
+    }
+
+    [Fact]
+    public void ASkillEnabledMidFightIsPaidWithTheDieThatEnabledIt()
+    {
+        string screen = ViewTests.RunInSetup(
+            "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Warrior\"], \"InitialEncounters\": [\"PitTrap\"], \"InitialSkills\": [\"Bandit\"]}",
+            "click ContinueButton", "call ExplorationPanel.DoorClicked PitTrap", "call EncounterPanel.EnterRoomClicked",
+            "call PerilOptionsActivationView.ChooseOption 1", "step", "call RollDiceActivationView.RollClicked", "call Ambush:SkillView.Clicked",
+            "click Choice0/Button", "call Cleave:SkillView.Clicked", "list");
+        Assert.Contains("Label \"Warrior: \"", screen);
+    }
+
+    [Fact]
+    public void AStoredHeroicDieShowsWithItsHero()
+    {
+        ViewTests.Fresh();
+        NewGameDataContainer.Instance.Heroes.Add("Mage");
+        string screen = ViewTests.Start("Loading", "call ExplorationPanel.ExploreClicked", "list");
+        Assert.Contains("Mage Dice\n    Label \"Mage: \"\n    HeroicDie", screen);
+    }
+
+    [Fact]
+    public void MixShowsThePotionTokenItHolds()
+    {
+        Platform.Store.SetPurchased("Witch");
+        try
+        {
+            string screen = ViewTests.RunInSetup(
+                "{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Witch\"], \"InitialEncounters\": [\"Bandit\"], \"InitialDamage\": [3], "
+                + "\"FixDice\": true, \"FixedStrengthDice\": [6], \"FixedAgilityDice\": [6]}",
+                "click ContinueButton", "call ExplorationPanel.DoorClicked Bandit", "call EncounterPanel.EnterRoomClicked",
+                "call RollDiceActivationView.RollClicked", "call Box0:ChallengeBoxView.PlaceDie", "call Box1:ChallengeBoxView.PlaceDie",
+                "click ContinueButton", "call LootPanel.ExperienceClicked", "call Healing:SkillView.Clicked", "list");
+            Assert.Contains("heal nothing. Potion tokens held: 1.\"", screen);
+        }
+        finally
+        {
+            Platform.Store.ClearPurchases();
+        }
+    }
 }

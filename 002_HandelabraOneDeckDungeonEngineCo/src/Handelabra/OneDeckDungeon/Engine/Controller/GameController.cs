@@ -54,6 +54,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             Add(new GatherDiceStateController(this, GetState(StateType.GatherDice)));
             Add(new UseSkillsPlaceDiceStateController(this, GetState(StateType.UseSkillsPlaceDice)));
             Add(new SufferConsequencesStateController(this, GetState(StateType.SufferConsequences)));
+            Add(new ConfirmNextThreatStateController(this, GetState(StateType.ConfirmNextThreat)));
             Add(new LootStateController(this, GetState(StateType.Loot)));
             Add(new EndOfEncounterStateController(this, GetState(StateType.EndOfEncounter)));
             Add(new EndOfRoundStateController(this, GetState(StateType.EndOfRound)));
@@ -119,11 +120,16 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         private List<EffectController> WatchersInPlay() => this.Watchers.Where(w => w.IsInPlay).OrderBy(w => w.EffectPriority).ToList();
 
         /// <summary>
-        /// Rolls the flow's dice for whoever asked; a die that already shows a value is rolled
-        /// again only if rerolls are allowed.
+        /// Rolls the flow's dice for whoever asked, once a flow; a die that already shows a value
+        /// is rolled again only if rerolls are allowed.
         /// </summary>
         public void RollDice(FlowInfo flowInfo)
         {
+            if (flowInfo.HasRolled)
+            {
+                return;
+            }
+            flowInfo.HasRolled = true;
             bool canReroll = AskIfDiceCanBeRerolled() != false;
             DoAction(new RollDiceAction(this, this.Game, FindController(flowInfo.Source) ?? this, flowInfo.Dice.Where(d => canReroll || !d.HasCurrentValue)));
         }
@@ -267,7 +273,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         /// <summary>
         /// Runs the answer to an activation, then lets the game go on. A persistent activation
-        /// stays to be used again.
+        /// other than a continue stays to be used again.
         /// </summary>
         public void Proceed(Activation activation)
         {
@@ -275,7 +281,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             {
                 return;
             }
-            if (!activation.IsPersistent)
+            if (!activation.IsPersistent || activation is ContinueActivation)
             {
                 RemoveActivation(activation);
             }
@@ -301,12 +307,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         /// <summary>
-        /// Moves from state to state until the players must decide something, there is no next
-        /// state, or the game is over.
+        /// Moves from state to state until the players must decide something (a non-persistent
+        /// activation or a continue is left), there is no next state, or the game is over.
         /// </summary>
         public void Continue()
         {
-            while (!this.IsGameOver && !this._activations.Any(a => !a.IsPersistent))
+            while (!this.IsGameOver && !this._activations.Any(a => !a.IsPersistent || a is ContinueActivation))
             {
                 StateController? current = this.CurrentStateController;
                 StateController? next = this.NextStateType.HasValue ? FindStateController(this.NextStateType.Value) : current?.GetNextStateController();
