@@ -97,14 +97,9 @@ public class EffectTests
     }
 
     [Fact]
-    public void DrainAndFlamesStopIncreasesAndRerollsWhileTheirFoeIsFought()
+    public void FlamesStopRerollsWhileItsFoeIsFought()
     {
         var gc = NewGame("DragonsCave", "Warrior");
-        Assert.Null(gc.AskIfDieValuesCanBeIncreased());
-        Fight(gc, "Ogre");
-        Assert.False(gc.AskIfDieValuesCanBeIncreased());
-
-        gc = NewGame("DragonsCave", "Warrior");
         Fight(gc, "Wraith");
         var rolled = gc.DiceInDicePools.Select(d => d.CurrentValue).ToList();
         gc.RollDice(new FlowInfo(null, gc.DiceInDicePools));

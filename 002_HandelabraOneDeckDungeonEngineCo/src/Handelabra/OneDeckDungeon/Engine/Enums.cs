@@ -11,7 +11,7 @@ namespace Handelabra.OneDeckDungeon.Engine
 
     public enum Beneficiary { Self, Partner, SelfOrPartner }
 
-    public enum EffectPriority { High, Normal, Low }
+    public enum EffectPriority { Normal, Low }
 
     public enum SpendTimeReason { Explore, Effect, SufferingConsequences, PerilPayment }
 
@@ -23,7 +23,7 @@ namespace Handelabra.OneDeckDungeon.Engine
 
     public enum RollDiceReason { Effect, ResistPoison, Encounter }
 
-    public enum SelectCardsReason { DiscardingDoor, HeroToHeal, HeroToRollDice, DoorToOpen, HeroToTakeDamage, HeroToTakeLoot, ItemToReplace, SkillToReplace }
+    public enum SelectCardsReason { DiscardingDoor, HeroToHeal, HeroToRollDice, DoorToOpen, HeroToTakeDamage, HeroToTakeLoot }
 
     public enum TakeDamageReason { StairsTokens, Poison, Consequences }
 
@@ -39,7 +39,7 @@ namespace Handelabra.OneDeckDungeon.Engine
 
     public enum ChildEffectPolicy { ParentCallsChild, ParentOrChild }
 
-    public enum ActionTiming { Before, After }
+    public enum ActionTiming { After }
 
     public enum EncounterType { Foe, Peril, Boss }
 

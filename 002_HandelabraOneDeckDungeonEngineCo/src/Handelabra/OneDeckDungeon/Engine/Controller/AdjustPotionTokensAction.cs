@@ -28,7 +28,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 this.Game.PotionTokens += this.PotionTokensAdjustment;
             }
         }
-
-        public override string ToFriendlyString() => $"Potion tokens changed by {this.PotionTokensAdjustment}.";
     }
 }

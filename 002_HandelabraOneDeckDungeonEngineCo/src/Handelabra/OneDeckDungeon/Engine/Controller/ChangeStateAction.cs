@@ -17,7 +17,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             this.Game.CurrentState = (State)this.ToStateController.BaseModel;
         }
-
-        public override string ToFriendlyString() => this.ToStateController.ToFriendlyString();
     }
 }

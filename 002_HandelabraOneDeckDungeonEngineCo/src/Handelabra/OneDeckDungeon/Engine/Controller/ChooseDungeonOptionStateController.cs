@@ -83,7 +83,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             DeactivateAll(true);
         }
-
-        public override string ToFriendlyString() => "The party chooses where to go.";
     }
 }

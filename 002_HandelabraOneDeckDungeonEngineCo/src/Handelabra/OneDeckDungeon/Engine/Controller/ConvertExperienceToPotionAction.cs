@@ -16,7 +16,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             MoveCards(this.CurrentLevelController.ExperienceLocation.CardControllers, this.Discard);
             AdjustPotionTokens(1);
         }
-
-        public override string ToFriendlyString() => "Experience became a potion token.";
     }
 }

@@ -31,7 +31,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         public override StateController GetNextStateController() => FindStateController(this.IsForestOfShadowsMode ? StateType.ResistPoison : StateType.EndOfTurn);
-
-        public override string ToFriendlyString() => "The encounter ends.";
     }
 }

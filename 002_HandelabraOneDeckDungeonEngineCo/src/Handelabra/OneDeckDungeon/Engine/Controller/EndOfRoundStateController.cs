@@ -19,7 +19,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         public override StateController GetNextStateController() => FindStateController(this.IsForestOfShadowsMode ? StateType.ResistPoison : StateType.GatherDice);
-
-        public override string ToFriendlyString() => "The round ends.";
     }
 }

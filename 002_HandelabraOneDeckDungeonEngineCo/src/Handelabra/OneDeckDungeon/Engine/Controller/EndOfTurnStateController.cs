@@ -17,10 +17,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             return FindStateController(StateType.ChooseDungeonOption);
         }
-
-        public override string ToFriendlyString()
-        {
-            return "The turn ends.";
-        }
     }
 }

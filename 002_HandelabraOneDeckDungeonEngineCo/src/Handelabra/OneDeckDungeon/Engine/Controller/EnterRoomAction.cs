@@ -18,7 +18,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             this.Game.SetCurrentChallenge(card.Challenge);
             this.Game.RoomsEntered.Add(card);
         }
-
-        public override string ToFriendlyString() => $"The party enters the room: {this.RoomBeingEntered.Title}.";
     }
 }

@@ -27,7 +27,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             }
             this.DoorsExplored = doors;
         }
-
-        public override string ToFriendlyString() => $"The party explores and finds {((List<EncounterCardController>)this.DoorsExplored).Count} doors.";
     }
 }

@@ -18,7 +18,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             this.Game.CurrentEncounterCard = null;
         }
-
-        public override string ToFriendlyString() => $"The party flees from {this.RoomBeingFled.Title}.";
     }
 }

@@ -19,7 +19,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             MoveCard(this.Encounter, this.CurrentLevelController.ExperienceLocation);
         }
-
-        public override string ToFriendlyString() => $"The party gains {this.ExperiencePoints} experience.";
     }
 }

@@ -19,7 +19,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             MoveCard(this.EncounterCardWithSkill, this.Hero.SkillLocation);
             this.SkillBeingGained.Skill.OwnerHeroCard = (HeroCard)this.Hero.Card;
         }
-
-        public override string ToFriendlyString() => $"{this.Hero.Title} gains the skill {this.SkillBeingGained.Title}.";
     }
 }

@@ -248,11 +248,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public int? AskForChallengeBoxValueAdjustments(ChallengeBoxController box) => Sum(Ask(AskType.ChallengeBoxValueIsAdjusted).Select(e => e.AskForChallengeBoxValueAdjustments(box)));
         public int? AskForChallengeBoxDiceCapacity(ChallengeBoxController box) => First(AskType.ChallengeBoxDiceCapacity, e => e.AskForChallengeBoxDiceCapacity(box));
         public bool? AskIfChallengeBoxIsArmor(ChallengeBoxController box) => First(AskType.ChallengeBoxIsArmor, e => e.AskIfChallengeBoxIsArmor(box));
-        public bool? AskIfDieValuesCanBeIncreased() => First(AskType.DieValuesCanBeIncreased, e => e.AskIfDieValuesCanBeIncreased());
         public bool? AskIfDiceCanBeRerolled() => First(AskType.DiceCanBeRerolled, e => e.AskIfDiceCanBeRerolled());
         public bool? AskIfHeroesMustSplitDamageEqually() => First(AskType.HeroesMustSplitDamageEqually, e => e.AskIfHeroesMustSplitDamageEqually());
         public bool? AskIfPoisonTokenIsRemovedWhenResistingPoison(bool wasSuccessful) => First(AskType.PoisonTokenIsRemovedWhenResistingPoison, e => e.AskIfPoisonTokenIsRemovedWhenResistingPoison(wasSuccessful));
-        public int? AskForAmountOfDamageHealed() => Sum(Ask(AskType.AmountOfDamageHealed).Select(e => e.AskForAmountOfDamageHealed()));
 
         #endregion ASKS
 

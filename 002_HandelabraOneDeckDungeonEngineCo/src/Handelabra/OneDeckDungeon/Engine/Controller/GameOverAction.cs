@@ -15,7 +15,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             this.Game.GameOverEndingResult = this.EndingResult;
         }
-
-        public override string ToFriendlyString() => "The game is over: " + this.EndingResult + ".";
     }
 }

@@ -31,7 +31,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         public override StateController GetNextStateController() => FindStateController(StateType.UseSkillsPlaceDice);
-
-        public override string ToFriendlyString() => "The heroes gather and roll their dice.";
     }
 }

@@ -28,7 +28,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 MovePoisonTokens(this.HeroBeingHealed.Tokens, null, this.AmountOfHealing - healed, MovePoisonTokensReason.RemoveFromHero);
             }
         }
-
-        public override string ToFriendlyString() => $"{this.HeroBeingHealed.Title} heals {this.AmountOfHealing}.";
     }
 }

@@ -26,7 +26,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             this.Game.SetCurrentChallenge(null);
             this.Game.CurrentEncounterCard = null;
         }
-
-        public override string ToFriendlyString() => $"The party leaves the room: {this.RoomBeingLeft.Title}.";
     }
 }

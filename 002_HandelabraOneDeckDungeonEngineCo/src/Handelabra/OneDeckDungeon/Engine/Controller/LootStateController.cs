@@ -124,7 +124,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         public override StateController GetNextStateController() => FindStateController(StateType.EndOfEncounter);
-
-        public override string ToFriendlyString() => "The party claims the loot.";
     }
 }

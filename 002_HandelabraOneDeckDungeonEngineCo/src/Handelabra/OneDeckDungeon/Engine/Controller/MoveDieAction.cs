@@ -36,7 +36,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 this.DieBeingMoved.CurrentValue = null;
             }
         }
-
-        public override string ToFriendlyString() => $"{this.DieBeingMoved.DieType} die moved from {this.FromLocationController?.Name} to {this.ToLocationController.Name}.";
     }
 }

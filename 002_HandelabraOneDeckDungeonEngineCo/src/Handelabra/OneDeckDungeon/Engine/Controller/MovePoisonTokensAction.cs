@@ -32,7 +32,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 ((Location)this.ToLocationController.BaseModel).PoisonTokens += this.PoisonTokensActuallyMoved;
             }
         }
-
-        public override string ToFriendlyString() => $"{this.PoisonTokensActuallyMoved} poison tokens moved ({this.MovePoisonTokensReason}).";
     }
 }

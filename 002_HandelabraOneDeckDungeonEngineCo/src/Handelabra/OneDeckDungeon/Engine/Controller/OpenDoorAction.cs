@@ -15,7 +15,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             ((EncounterCard)this.DoorBeingOpened.Card).IsDoorOpen = true;
         }
-
-        public override string ToFriendlyString() => $"The party opens a door: {this.DoorBeingOpened.Title}.";
     }
 }

@@ -23,7 +23,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             this.TakeDamageAction.AmountOfDamage -= this.NumberOfWoundsPrevented;
             this.Journal.Entries.Add(new PreventWoundsJournalEntry(this.Game, this.NumberOfWoundsPrevented, this.Source.BaseModel));
         }
-
-        public override string ToFriendlyString() => $"{this.NumberOfWoundsPrevented} wounds prevented.";
     }
 }

@@ -26,7 +26,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             MoveCard(this.NewCard, this.Hero.SkillLocation);
             this.NewCard.SkillController.Skill.OwnerHeroCard = (HeroCard)this.Hero.Card;
         }
-
-        public override string ToFriendlyString() => $"{this.Hero.Title} replaces {this.SkillControllerBeingReplaced.Title} with {this.NewCard.SkillController.Title}.";
     }
 }

@@ -28,7 +28,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 }
             }
         }
-
-        public override string ToFriendlyString() => "Rolled " + string.Join(", ", this.DiceBeingRolled) + ".";
     }
 }

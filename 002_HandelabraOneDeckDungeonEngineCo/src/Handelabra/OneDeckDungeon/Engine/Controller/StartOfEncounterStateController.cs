@@ -31,10 +31,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             return FindStateController(StateType.GatherDice);
         }
-
-        public override string ToFriendlyString()
-        {
-            return "The encounter begins.";
-        }
     }
 }

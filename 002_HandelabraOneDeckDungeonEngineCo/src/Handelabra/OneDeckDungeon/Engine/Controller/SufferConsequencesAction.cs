@@ -41,7 +41,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 MovePoisonTokens(null, this.HeroCardControllers.OrderBy(h => h.NumberOfPoisonTokens).First().Tokens, poison, MovePoisonTokensReason.Poison);
             }
         }
-
-        public override string ToFriendlyString() => $"{this.ChallengeBoxesCausingConsequences.Count()} boxes were left uncovered.";
     }
 }

@@ -23,7 +23,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         public override StateController GetNextStateController()
             => FindStateController(IsCurrentChallengeBoss() ? StateType.EndOfRound : StateType.ConfirmNextThreat);
-
-        public override string ToFriendlyString() => "The party suffers the consequences.";
     }
 }

@@ -35,7 +35,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 GameOver(EndingResult.LoseHeroesDefeated);
             }
         }
-
-        public override string ToFriendlyString() => $"{this.HeroTakingDamage?.Title} takes {this.AmountOfDamage} damage.";
     }
 }

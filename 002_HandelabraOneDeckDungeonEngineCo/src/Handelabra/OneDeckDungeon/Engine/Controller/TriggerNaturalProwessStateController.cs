@@ -26,7 +26,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         public override StateController GetNextStateController() => FindStateController(StateType.GatherDice);
-
-        public override string ToFriendlyString() => "The boss fight begins.";
     }
 }

@@ -30,7 +30,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             this.PotionBeingUsed.EffectController.SourceUsePotionAction = this;
             this.PotionBeingUsed.EffectController.DoEffect();
         }
-
-        public override string ToFriendlyString() => $"The party uses {this.PotionBeingUsed.Title}.";
     }
 }

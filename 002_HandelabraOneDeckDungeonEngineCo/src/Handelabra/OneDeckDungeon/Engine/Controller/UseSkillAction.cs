@@ -25,7 +25,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             DiscardDice(this.PaymentDice);
             this.SkillBeingUsed.EffectController.DoEffect();
         }
-
-        public override string ToFriendlyString() => $"{this.SkillBeingUsed.OwnerHeroCardController?.Title} uses {this.SkillBeingUsed.Title}.";
     }
 }

@@ -38,7 +38,5 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             DeactivateAll(true);
         }
-
-        public override string ToFriendlyString() => "The heroes use skills and place dice.";
     }
 }
