@@ -78,7 +78,8 @@ public static class Program
         AddButton(newGame.CampaignDifficultyWarningLabel.transform.parent, "ConfirmButton", newGame.ActuallyStartGame);
         AddPointerSounds(newGame);
         newGame.HeroProgressionToggle.onValueChanged.AddListener(on => newGame.UpdateAllHeroProgression());
-        Hide(newGame.FullCardPanel.CardGridPanel.gameObject, newGame.HintPopup, newGame.PurchasePanel.gameObject, newGame.CampaignDifficultyWarningPanel, newGame.SwapChecklistsButton.gameObject, newGame.FullCardPanel.gameObject);
+        Hide(newGame.FullCardPanel.CardGridPanel.gameObject, newGame.HintPopup, newGame.PurchasePanel.gameObject,
+            newGame.CampaignDifficultyWarningPanel, newGame.SwapChecklistsButton.gameObject, newGame.FullCardPanel.gameObject);
     }
 
     private static void SetUpGame(GameViewController game)
@@ -138,7 +139,8 @@ public static class Program
         }
         AddPointerSounds(game);
         WireButtons(game, activationViews);
-        Hide(game.PotionPanel.FullCardPanel.CardGridPanel.gameObject, game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject, game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
+        Hide(game.PotionPanel.FullCardPanel.CardGridPanel.gameObject, game.PotionPanel.FullCardPanel.gameObject, game.EncounterPanel.gameObject,
+            game.BossFightPanel.gameObject, game.LevelPanel.ConvertButton.gameObject,
             game.ExplorationPanel.HourglassView.DescendButton.gameObject, continueView.ContinueButton.gameObject, continueView.EndEncounterWarning,
             activationViews.GetComponent<RollDiceActivationView>().RollButton.gameObject, activationViews.GetComponent<SelectDiceActivationView>().DoneButton.gameObject,
             perilOptions.OptionsPanel, activationViews.GetComponent<ClaimLootActivationView>().LootPanel.gameObject,

@@ -34,7 +34,10 @@ public class ScreenTests
     private static string NextCommand(GameController gc)
     {
         var shown = gc.Activations.ToList();
-        var box = gc.ActiveChallengeBoxesForCurrentChallenge.Select((b, i) => (b, i)).FirstOrDefault(x => shown.OfType<ChallengeBoxActivation>().Any(a => a.ChallengeBoxController == x.b) && gc.DiceInDicePools.Any(d => gc.CanDieBePlacedInChallengeBox(d, x.b)));
+        var box = gc.ActiveChallengeBoxesForCurrentChallenge
+            .Select((b, i) => (b, i))
+            .FirstOrDefault(x => shown.OfType<ChallengeBoxActivation>().Any(a => a.ChallengeBoxController == x.b)
+                && gc.DiceInDicePools.Any(d => gc.CanDieBePlacedInChallengeBox(d, x.b)));
         switch (shown.FirstOrDefault(a => !a.IsPersistent && a is not ContinueActivation && a is not ExploreActivation))
         {
             case SelectCardActivation select when select.CardChoices.All(c => c.IsHero): return "call HeroPanels0:HeroPanel.SelectClicked";

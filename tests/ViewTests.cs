@@ -140,7 +140,9 @@ public class ViewTests
     public void TheTutorialModelFindsPopupsAndKeepsItsProgress()
     {
         const string json = "{\"goals\":[{\"identifier\":\"Explore\",\"title\":\"Explore\"},{\"identifier\":\"OpenDoor\",\"title\":\"Open a door\"}],\"initialGoals\":[\"Explore\"],"
-            + "\"popups\":[{\"text\":\"Choose\",\"state\":\"ChooseDungeonOption\"},{\"text\":\"Doors!\",\"action\":\"ExploreAction\",\"variant\":\"First\"},{\"text\":\"Pick\",\"activation\":\"SelectCardActivation\"}]}";
+            + "\"popups\":[{\"text\":\"Choose\",\"state\":\"ChooseDungeonOption\"},"
+            + "{\"text\":\"Doors!\",\"action\":\"ExploreAction\",\"variant\":\"First\"},"
+            + "{\"text\":\"Pick\",\"activation\":\"SelectCardActivation\"}]}";
         var model = new TutorialDataModel(json);
         Assert.Equal("Choose", model.GetPopup(StateType.ChooseDungeonOption).Text);
         Assert.Null(model.GetPopup(action: "ExploreAction"));

@@ -111,7 +111,14 @@ namespace Handelabra.OneDeckDungeon.View
             gc.MoveCards(gc.Deck.CardControllers.Take(debug.DiscardExtraCards), gc.Discard);
             if (debug.FixDice)
             {
-                var fixedDice = new Dictionary<DieType, int[]> { { DieType.Strength, debug.FixedStrengthDice }, { DieType.Agility, debug.FixedAgilityDice }, { DieType.Magic, debug.FixedMagicDice }, { DieType.Heroic, debug.FixedHeroicDice }, { DieType.Poison, debug.FixedPoisonDice } };
+                var fixedDice = new Dictionary<DieType, int[]>
+                {
+                    { DieType.Strength, debug.FixedStrengthDice },
+                    { DieType.Agility, debug.FixedAgilityDice },
+                    { DieType.Magic, debug.FixedMagicDice },
+                    { DieType.Heroic, debug.FixedHeroicDice },
+                    { DieType.Poison, debug.FixedPoisonDice }
+                };
                 foreach (var dice in fixedDice.Where(d => d.Value?.Length > 0))
                 {
                     game.FixedDiceValues[dice.Key] = new Queue<int>(dice.Value);
@@ -323,7 +330,9 @@ namespace Handelabra.OneDeckDungeon.View
             };
         }
 
-        public ChallengeBoxView FindChallengeBoxView(ChallengeBoxController box) => GameController.IsCurrentChallengeBoss() ? BossFightPanel.FindChallengeBoxView(box) : EncounterPanel.FindChallengeBoxView(box);
+        public ChallengeBoxView FindChallengeBoxView(ChallengeBoxController box) => GameController.IsCurrentChallengeBoss()
+            ? BossFightPanel.FindChallengeBoxView(box)
+            : EncounterPanel.FindChallengeBoxView(box);
         public DiceBox FindDiceBox(HeroCardController hero) => ActiveDiceBoxes[hero];
         public DiceBox FindDiceBox(Die die) => GameController.FindDieOwner(die) is HeroCardController hero ? ActiveDiceBoxes[hero] : null;
         public Button FindReturnDiceButton() => GameController.IsCurrentChallengeBoss() ? BossFightPanel.ReturnDiceButton : EncounterPanel.ReturnDiceButton;

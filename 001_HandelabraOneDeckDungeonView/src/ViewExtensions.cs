@@ -14,7 +14,10 @@ namespace Handelabra.OneDeckDungeon.View
             }
         }
 
-        public static string ToRecursiveString<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items.Select(i => i is System.Collections.IEnumerable e && !(i is string) ? e.Cast<object>().ToRecursiveString(separator) : i?.ToString()));
+        public static string ToRecursiveString<T>(this IEnumerable<T> items, string separator)
+            => string.Join(separator, items.Select(i => i is System.Collections.IEnumerable e && !(i is string)
+                ? e.Cast<object>().ToRecursiveString(separator)
+                : i?.ToString()));
 
         public static void Replace<T>(this List<T> list, T oldItem, T newItem)
         {

@@ -59,9 +59,11 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         public static Tweener DOColor(this Graphic target, Color endValue, float duration) => To(target, duration, () => target.color, c => target.color = c, endValue, Lerp);
-        public static Tweener DOFade(this Graphic target, float endValue, float duration) => To(target, duration, () => target.color.a, a => target.color = target.color with { a = a }, endValue, Lerp);
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+            => To(target, duration, () => target.color.a, a => target.color = target.color with { a = a }, endValue, Lerp);
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) => To(target, duration, () => target.alpha, a => target.alpha = a, endValue, Lerp);
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration) => To(target, duration, () => target.localPosition.y, y => target.localPosition = target.localPosition with { y = y }, endValue, Lerp);
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
+            => To(target, duration, () => target.localPosition.y, y => target.localPosition = target.localPosition with { y = y }, endValue, Lerp);
         public static Tweener DOScale(this Transform target, float endValue, float duration) => To(target, duration, () => target.localScale, s => target.localScale = s, Vector3.one * endValue, Lerp);
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) => To(target, duration, () => target.position, p => target.position = p, endValue, Lerp);
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) => To(target, duration, () => target.localPosition, p => target.localPosition = p, endValue, Lerp);

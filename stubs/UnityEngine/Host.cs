@@ -97,7 +97,10 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(Declared))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || leftEmpty.Contains((f.DeclaringType, f.Name)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(target) is { } value && !(value is Object o && o == null))
+                    if (f.IsDefined(typeof(NonSerializedAttribute))
+                        || leftEmpty.Contains((f.DeclaringType, f.Name))
+                        || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))
+                        || f.GetValue(target) is { } value && !(value is Object o && o == null))
                     {
                         continue;
                     }

@@ -28,7 +28,10 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string persistentDataPath => Directory.CreateDirectory(Environment.GetEnvironmentVariable("HOST_DATA_DIR") is { Length: > 0 } dir ? dir : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "dungeon-host")).FullName;
+        public static string persistentDataPath => Directory.CreateDirectory(
+            Environment.GetEnvironmentVariable("HOST_DATA_DIR") is { Length: > 0 } dir
+                ? dir
+                : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "dungeon-host")).FullName;
     }
 
     // Kept in playerprefs.json under Application.persistentDataPath, written on every change.
@@ -45,7 +48,11 @@ namespace UnityEngine
         static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
 
         // Read again when the host's data folder changes.
-        static Data Values => data != null && dataPath == FilePath ? data : data = (dataPath = FilePath) is var path && File.Exists(path) ? JsonSerializer.Deserialize<Data>(File.ReadAllText(path)) : new Data();
+        static Data Values => data != null && dataPath == FilePath
+            ? data
+            : data = (dataPath = FilePath) is var path && File.Exists(path)
+                ? JsonSerializer.Deserialize<Data>(File.ReadAllText(path))
+                : new Data();
 
         public static int GetInt(string key, int defaultValue = 0) => Values.Ints.GetValueOrDefault(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Values.Strings.GetValueOrDefault(key, defaultValue);

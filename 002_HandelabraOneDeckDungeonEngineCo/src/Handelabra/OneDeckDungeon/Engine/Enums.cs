@@ -1,6 +1,26 @@
 namespace Handelabra.OneDeckDungeon.Engine
 {
-    public enum StateType { Default, ChooseDungeonOption, Explore, ResistPoison, EndOfTurn, BeforeEncounter, StartOfEncounter, GatherDice, UseSkillsPlaceDice, SufferConsequences, Loot, EndOfEncounter, EndOfRound, TriggerNaturalProwess, ConfirmNextThreat, PerformBoss1, PerformBoss2, InStageEffect }
+    public enum StateType
+    {
+        Default,
+        ChooseDungeonOption,
+        Explore,
+        ResistPoison,
+        EndOfTurn,
+        BeforeEncounter,
+        StartOfEncounter,
+        GatherDice,
+        UseSkillsPlaceDice,
+        SufferConsequences,
+        Loot,
+        EndOfEncounter,
+        EndOfRound,
+        TriggerNaturalProwess,
+        ConfirmNextThreat,
+        PerformBoss1,
+        PerformBoss2,
+        InStageEffect
+    }
 
     /// <summary>
     /// Strength, Agility and Magic share their values with Item.
@@ -15,11 +35,41 @@ namespace Handelabra.OneDeckDungeon.Engine
 
     public enum SpendTimeReason { Explore, Effect, SufferingConsequences, PerilPayment }
 
-    public enum AskType { ChallengeBoxValueIsAdjusted, DieValuesCanBeIncreased, DiceCanBeRerolled, PoisonTokenIsRemovedWhenResistingPoison, AmountOfDamageHealed, ChallengeBoxIsArmor, HeroesMustSplitDamageEqually, ChallengeBoxDiceCapacity, AmountOfDamageAdjustments, AmountOfTimeAdjustments }
+    public enum AskType
+    {
+        ChallengeBoxValueIsAdjusted,
+        DieValuesCanBeIncreased,
+        DiceCanBeRerolled,
+        PoisonTokenIsRemovedWhenResistingPoison,
+        AmountOfDamageHealed,
+        ChallengeBoxIsArmor,
+        HeroesMustSplitDamageEqually,
+        ChallengeBoxDiceCapacity,
+        AmountOfDamageAdjustments,
+        AmountOfTimeAdjustments
+    }
 
     public enum Difficulty { Easy, Normal, PointZero, PointOne, PointTwo, PointFearless }
 
-    public enum MoveDieReason { Effect, ResistPoison, ReturningToOutOfGame, AddToCurrentSupply, HeroicFeatStorage, HeroInventoryEquipItem, HeroInventory, EquipItemDieToHero, EquipSidekickDie, ReturnBossDieFromChallengeBox, ShowFateDie, Generate, PlaceOnChallenge, RemoveFromAllPoolsAndSupply, ReturnDieToHero, Discard }
+    public enum MoveDieReason
+    {
+        Effect,
+        ResistPoison,
+        ReturningToOutOfGame,
+        AddToCurrentSupply,
+        HeroicFeatStorage,
+        HeroInventoryEquipItem,
+        HeroInventory,
+        EquipItemDieToHero,
+        EquipSidekickDie,
+        ReturnBossDieFromChallengeBox,
+        ShowFateDie,
+        Generate,
+        PlaceOnChallenge,
+        RemoveFromAllPoolsAndSupply,
+        ReturnDieToHero,
+        Discard
+    }
 
     public enum RollDiceReason { Effect, ResistPoison, Encounter }
 

@@ -7,7 +7,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class AdjustPotionTokensAction : GameAction
     {
-        public AdjustPotionTokensAction(GameController gameController, Game game, BaseController source, int adjustment, HeroicFeatController? heroicFeatController) : base(gameController, game, source)
+        public AdjustPotionTokensAction(
+            GameController gameController,
+            Game game,
+            BaseController source,
+            int adjustment,
+            HeroicFeatController? heroicFeatController)
+            : base(gameController, game, source)
         {
             this.PotionTokensAdjustment = adjustment;
             this.HeroicFeatController = heroicFeatController;

@@ -49,12 +49,16 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public LocationController OutOfGame => FindLocationController(this.GameController.Game.OutOfGame);
 
         public StateController? CurrentStateController => this.GameController.Game.CurrentState == null ? null : FindStateController(this.GameController.Game.CurrentState.StateType);
-        public ChallengeController? CurrentChallengeController => this.GameController.Game.CurrentChallenge == null ? null : (ChallengeController)this.GameController.FindController(this.GameController.Game.CurrentChallenge);
+        public ChallengeController? CurrentChallengeController => this.GameController.Game.CurrentChallenge == null
+            ? null
+            : (ChallengeController)this.GameController.FindController(this.GameController.Game.CurrentChallenge);
         public bool IsCurrentChallengeBoss() => this.CurrentChallengeController?.IsBoss == true;
         public bool IsCurrentChallengePeril() => this.CurrentChallengeController is PerilController;
         public bool IsCurrentChallengeCombat() => this.CurrentChallengeController != null && !IsCurrentChallengePeril();
         public DieType? CurrentPerilOptionDieType => (this.CurrentChallengeController as PerilController)?.CurrentPerilOptionController?.ChallengeBoxController?.DieType;
-        public EncounterCardController? CurrentEncounterCardController => this.GameController.Game.CurrentEncounterCard == null ? null : FindCardController(this.GameController.Game.CurrentEncounterCard).ToEncounter();
+        public EncounterCardController? CurrentEncounterCardController => this.GameController.Game.CurrentEncounterCard == null
+            ? null
+            : FindCardController(this.GameController.Game.CurrentEncounterCard).ToEncounter();
 
         /// <summary>
         /// The boxes of the current challenge; for a peril, the box of the chosen option.
@@ -424,7 +428,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             this.GameController.Activate(new SelectEffectActivation(this.GameController, source, choices, decisionMakers));
         }
 
-        public void ActivateSelectChallengeBox(IEnumerable<ChallengeBoxController> choices, Action<SelectChallengeBoxActivation> response, SelectChallengeBoxReason reason, IEnumerable<HeroCardController> decisionMakers)
+        public void ActivateSelectChallengeBox(
+            IEnumerable<ChallengeBoxController> choices,
+            Action<SelectChallengeBoxActivation> response,
+            SelectChallengeBoxReason reason,
+            IEnumerable<HeroCardController> decisionMakers)
         {
             this.GameController.Activate(new SelectChallengeBoxActivation(this.GameController, this, choices, response, reason, decisionMakers));
         }

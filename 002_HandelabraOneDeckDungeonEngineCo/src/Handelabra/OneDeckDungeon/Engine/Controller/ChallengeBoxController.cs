@@ -18,7 +18,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// <summary>
         /// An adjusted value holds while an effect still adjusts this box.
         /// </summary>
-        public int? BoxValue => this.ChallengeBox.AdjustedBoxValue != null && this.GameController.AskForChallengeBoxValueAdjustments(this) != null ? this.ChallengeBox.AdjustedBoxValue : this.ChallengeBox.BoxValue;
+        public int? BoxValue => this.ChallengeBox.AdjustedBoxValue != null && this.GameController.AskForChallengeBoxValueAdjustments(this) != null
+            ? this.ChallengeBox.AdjustedBoxValue
+            : this.ChallengeBox.BoxValue;
         public DieType? DieType => this.ChallengeBox.DieType;
         public bool IsArmor => this.GameController.AskIfChallengeBoxIsArmor(this) ?? this.ChallengeBox.IsArmor;
         public bool IsMultiBox => this.ChallengeBox.IsMultiBox;

@@ -4,7 +4,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     public class ChangeStateAction : GameAction
     {
-        public ChangeStateAction(GameController gameController, Game game, BaseController source, StateController? fromStateController, StateController toStateController) : base(gameController, game, source)
+        public ChangeStateAction(
+            GameController gameController,
+            Game game,
+            BaseController source,
+            StateController? fromStateController,
+            StateController toStateController)
+            : base(gameController, game, source)
         {
             this.FromStateController = fromStateController;
             this.ToStateController = toStateController;

@@ -18,7 +18,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             if (this.IsStairsCardVisible)
             {
-                this.GameController.Activate(new DescendActivation(this.GameController, this, Then(() => this.GameController.DoAction(new DescendAction(this.GameController, this.GameController.Game, this)))));
+                this.GameController.Activate(new DescendActivation(
+                    this.GameController,
+                    this,
+                    Then(() => this.GameController.DoAction(new DescendAction(this.GameController, this.GameController.Game, this)))));
                 OfferToGoOn(ContinueReason.StayOnFloor);
             }
             else if (this.DoorArea.NumberOfCards < GetMaximumNumberOfDoors())

@@ -7,7 +7,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class ClaimLootActivation : Activation
     {
-        public ClaimLootActivation(GameController gameController, BaseController source, EncounterCardController encounter, Action<ClaimLootActivation> response) : base(gameController, source, gameController.HeroCardControllers, a => response((ClaimLootActivation)a))
+        public ClaimLootActivation(
+            GameController gameController,
+            BaseController source,
+            EncounterCardController encounter,
+            Action<ClaimLootActivation> response)
+            : base(gameController, source, gameController.HeroCardControllers, a => response((ClaimLootActivation)a))
         {
             this.Encounter = encounter;
         }

@@ -7,7 +7,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class ContinueActivation : Activation
     {
-        public ContinueActivation(GameController gameController, BaseController source, ContinueReason reason, Action<Activation> response) : base(gameController, source, gameController.HeroCardControllers, response)
+        public ContinueActivation(GameController gameController, BaseController source, ContinueReason reason, Action<Activation> response)
+            : base(gameController, source, gameController.HeroCardControllers, response)
         {
             this.ContinueReason = reason;
         }

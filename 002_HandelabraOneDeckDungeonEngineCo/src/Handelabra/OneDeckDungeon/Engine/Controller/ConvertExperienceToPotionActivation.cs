@@ -4,7 +4,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     public class ConvertExperienceToPotionActivation : Activation
     {
-        public ConvertExperienceToPotionActivation(GameController gameController, BaseController source, Action<Activation> response) : base(gameController, source, gameController.HeroCardControllers, response)
+        public ConvertExperienceToPotionActivation(GameController gameController, BaseController source, Action<Activation> response)
+            : base(gameController, source, gameController.HeroCardControllers, response)
         {
         }
     }

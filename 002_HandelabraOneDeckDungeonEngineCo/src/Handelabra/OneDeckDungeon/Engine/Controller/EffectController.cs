@@ -130,8 +130,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public virtual bool? AskIfHeroesMustSplitDamageEqually() => null;
         public virtual bool? AskIfPoisonTokenIsRemovedWhenResistingPoison(bool wasSuccessful) => null;
         public virtual int? AskForAmountOfDamageHealed() => null;
-        public virtual int? AskForAmountOfDamageAdjustments(int amountOfIncomingDamage, int amountOfIncomingTime, int amountOfIncomingPoison, int originalIncomingDamage, int originalIncomingTime, int originalIncomingPoison, ref bool isAssumption) => null;
-        public virtual int? AskForAmountOfTimeAdjustments(int amountOfIncomingDamage, int amountOfIncomingTime, int amountOfIncomingPoison, int originalIncomingDamage, int originalIncomingTime, int originalIncomingPoison, ref bool isAssumption) => null;
+        public virtual int? AskForAmountOfDamageAdjustments(
+            int amountOfIncomingDamage, int amountOfIncomingTime, int amountOfIncomingPoison,
+            int originalIncomingDamage, int originalIncomingTime, int originalIncomingPoison,
+            ref bool isAssumption) => null;
+        public virtual int? AskForAmountOfTimeAdjustments(
+            int amountOfIncomingDamage, int amountOfIncomingTime, int amountOfIncomingPoison,
+            int originalIncomingDamage, int originalIncomingTime, int originalIncomingPoison,
+            ref bool isAssumption) => null;
 
         public void AddToAskList(AskType askType) => this.GameController.AddToAskList(askType, this);
         public void StartWatchingActions() => this.GameController.Watchers.Add(this);
@@ -153,7 +159,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// <summary>
         /// Null when no box was stored or the stored box is no longer active.
         /// </summary>
-        public ChallengeBoxController GetPropertyActiveChallengeBoxController(string key) => this.ActiveChallengeBoxesForCurrentChallenge.FirstOrDefault(box => this.Effect.Properties.TryGetValue("Box." + key, out object value) && box.BaseModel == value);
+        public ChallengeBoxController GetPropertyActiveChallengeBoxController(string key)
+            => this.ActiveChallengeBoxesForCurrentChallenge.FirstOrDefault(box => this.Effect.Properties.TryGetValue("Box." + key, out object value)
+                && box.BaseModel == value);
         public void SetPropertyChallengeBoxController(string key, ChallengeBoxController value) => this.Effect.Properties["Box." + key] = value?.BaseModel;
         #endregion PROPERTIES
 
@@ -195,7 +203,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         #region BENEFICIARY AND DICE
         public Beneficiary Beneficiary { get; set; }
-        public HeroCardController? BeneficiaryHero => this.Beneficiary == Beneficiary.Self ? this.OwnerHeroCardController : this.Beneficiary == Beneficiary.Partner ? FindPartner(this.OwnerHeroCardController) : null;
+        public HeroCardController? BeneficiaryHero => this.Beneficiary == Beneficiary.Self ? this.OwnerHeroCardController
+            : this.Beneficiary == Beneficiary.Partner ? FindPartner(this.OwnerHeroCardController)
+            : null;
 
         /// <summary>
         /// The dice paid to use the effect's skill.

@@ -11,7 +11,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public EncounterCardController(GameController gameController, EncounterCard encounterCard) : base(gameController, encounterCard)
         {
             this.SkillController = encounterCard.Skill == null ? null : this.GameController.Add(new SkillController(gameController, encounterCard.Skill));
-            this.ChallengeController = this.GameController.Add<ChallengeController>(encounterCard.EncounterType == EncounterType.Foe ? new FoeController(gameController, encounterCard.Challenge) : new PerilController(gameController, encounterCard.Challenge));
+            this.ChallengeController = this.GameController.Add<ChallengeController>(encounterCard.EncounterType == EncounterType.Foe
+                ? new FoeController(gameController, encounterCard.Challenge)
+                : new PerilController(gameController, encounterCard.Challenge));
         }
 
         private EncounterCard EncounterCard => (EncounterCard)this.Card;

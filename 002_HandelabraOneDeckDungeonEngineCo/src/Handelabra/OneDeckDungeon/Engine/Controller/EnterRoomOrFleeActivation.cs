@@ -4,7 +4,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     public class EnterRoomOrFleeActivation : Activation
     {
-        public EnterRoomOrFleeActivation(GameController gameController, BaseController source, EncounterCardController room, Action<EnterRoomOrFleeActivation> response) : base(gameController, source, gameController.HeroCardControllers, a => response((EnterRoomOrFleeActivation)a))
+        public EnterRoomOrFleeActivation(
+            GameController gameController,
+            BaseController source,
+            EncounterCardController room,
+            Action<EnterRoomOrFleeActivation> response)
+            : base(gameController, source, gameController.HeroCardControllers, a => response((EnterRoomOrFleeActivation)a))
         {
             this.RoomToEnter = room;
         }

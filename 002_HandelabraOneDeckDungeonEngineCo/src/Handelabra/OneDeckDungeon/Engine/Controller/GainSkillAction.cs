@@ -4,7 +4,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     public class GainSkillAction : GameAction
     {
-        public GainSkillAction(GameController gameController, Game game, BaseController source, HeroCardController hero, EncounterCardController encounterCardWithSkill) : base(gameController, game, source)
+        public GainSkillAction(
+            GameController gameController,
+            Game game,
+            BaseController source,
+            HeroCardController hero,
+            EncounterCardController encounterCardWithSkill)
+            : base(gameController, game, source)
         {
             this.Hero = hero;
             this.EncounterCardWithSkill = encounterCardWithSkill;

@@ -74,7 +74,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 yield break;
             }
             yield return source;
-            var causes = source is GameAction action ? new[] { action.Source } : source is EffectController effect ? new BaseController[] { effect.SourceUsePotionAction, effect.OwnerController } : new BaseController[0];
+            var causes = source is GameAction action ? new[] { action.Source }
+                : source is EffectController effect ? new BaseController[] { effect.SourceUsePotionAction, effect.OwnerController }
+                : new BaseController[0];
             foreach (BaseController cause in causes.SelectMany(GetSourcesRecursive))
             {
                 yield return cause;

@@ -178,7 +178,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             HeroCardController hero = FindDieOwner(first);
             Die heroicDie = this.GeneralSupply.FindDieAtLocation(d => d.IsHeroic());
-            if (heroicDie != null && hero != null && hero.DicePool.HasDie(first) && hero.DicePool.HasDie(second) && first.DieType == second.DieType && !first.IsHeroic() && first.HasCurrentValue && second.HasCurrentValue)
+            if (heroicDie != null
+                && hero != null
+                && hero.DicePool.HasDie(first)
+                && hero.DicePool.HasDie(second)
+                && first.DieType == second.DieType
+                && !first.IsHeroic()
+                && first.HasCurrentValue
+                && second.HasCurrentValue)
             {
                 int value = Math.Min(first.CurrentValue.Value, second.CurrentValue.Value);
                 DiscardDice(new[] { first, second });
@@ -192,11 +199,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// <summary>
         /// A hero can never use a skill paid with a type of die they never gather.
         /// </summary>
-        public bool CanHeroEverUseSkill(HeroCardController hero, SkillController skill, ref EffectController? blockingEffect) => skill.IsFree || hero.DiceToGather.GetValueOrDefault(skill.CostDieType.Value) > 0;
+        public bool CanHeroEverUseSkill(HeroCardController hero, SkillController skill, ref EffectController? blockingEffect)
+            => skill.IsFree || hero.DiceToGather.GetValueOrDefault(skill.CostDieType.Value) > 0;
         public int GetTotalAmountOfDamageTakenByHeroesDuringBossFight() => this.Game.DamageTakenDuringBossFight;
         public bool HasEnteredRoomThisGame(Func<EncounterCardController, bool> criteria) => this.Game.RoomsEntered.Select(r => FindCardController(r).ToEncounter()).Any(criteria);
         public bool HaveAllEncounterChallengeBoxesBeenFullyCoveredThisGame() => this.Game.RoomsEntered.Any() && !this.Game.HasLeftAnEncounterBoxUncovered;
-        public IEnumerable<InitialDieRollJournalEntry> GetInitialRollsForCurrentChallenge() => this.Journal.Entries.OfType<InitialDieRollJournalEntry>().Where(e => e.Challenge == this.Game.CurrentChallenge).ToList();
+        public IEnumerable<InitialDieRollJournalEntry> GetInitialRollsForCurrentChallenge() => this.Journal.Entries
+            .OfType<InitialDieRollJournalEntry>()
+            .Where(e => e.Challenge == this.Game.CurrentChallenge)
+            .ToList();
 
         public ConsequencesPreview GetCurrentConsequences(bool includeEffects)
         {
@@ -218,7 +229,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         public bool ShouldSplitDamageEqually() => this.NumberOfHeroes == 2 && AskIfHeroesMustSplitDamageEqually() != false;
 
-        public IEnumerable<T> FindJournalEntriesThisTurnOrRound<T>(Func<T, bool> criteria) where T : JournalEntry => this.Journal.Entries.OfType<T>().Where(e => e.TurnNumber == this.Game.TurnNumber).Where(criteria);
+        public IEnumerable<T> FindJournalEntriesThisTurnOrRound<T>(Func<T, bool> criteria) where T : JournalEntry => this.Journal.Entries
+            .OfType<T>()
+            .Where(e => e.TurnNumber == this.Game.TurnNumber)
+            .Where(criteria);
 
         #region ASKS
         public void AddToAskList(AskType askType, EffectController effect)
@@ -233,7 +247,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// <summary>
         /// The effects in play that answer the ask, in priority order.
         /// </summary>
-        private IEnumerable<EffectController> Ask(AskType askType) => this._askLists.TryGetValue(askType, out var effects) ? effects.Where(e => e.IsInPlay).OrderBy(e => e.EffectPriority).ToList() : Enumerable.Empty<EffectController>();
+        private IEnumerable<EffectController> Ask(AskType askType) => this._askLists.TryGetValue(askType, out var effects)
+            ? effects.Where(e => e.IsInPlay).OrderBy(e => e.EffectPriority).ToList()
+            : Enumerable.Empty<EffectController>();
 
         /// <summary>
         /// The first answer with an opinion; null when no effect has one.
@@ -250,7 +266,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public bool? AskIfChallengeBoxIsArmor(ChallengeBoxController box) => First(AskType.ChallengeBoxIsArmor, e => e.AskIfChallengeBoxIsArmor(box));
         public bool? AskIfDiceCanBeRerolled() => First(AskType.DiceCanBeRerolled, e => e.AskIfDiceCanBeRerolled());
         public bool? AskIfHeroesMustSplitDamageEqually() => First(AskType.HeroesMustSplitDamageEqually, e => e.AskIfHeroesMustSplitDamageEqually());
-        public bool? AskIfPoisonTokenIsRemovedWhenResistingPoison(bool wasSuccessful) => First(AskType.PoisonTokenIsRemovedWhenResistingPoison, e => e.AskIfPoisonTokenIsRemovedWhenResistingPoison(wasSuccessful));
+        public bool? AskIfPoisonTokenIsRemovedWhenResistingPoison(bool wasSuccessful)
+            => First(AskType.PoisonTokenIsRemovedWhenResistingPoison, e => e.AskIfPoisonTokenIsRemovedWhenResistingPoison(wasSuccessful));
 
         #endregion ASKS
 

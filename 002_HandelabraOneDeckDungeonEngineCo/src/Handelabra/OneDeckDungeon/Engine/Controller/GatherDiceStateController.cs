@@ -25,7 +25,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 var unrolled = hero.DicePool.FindDiceAtLocation(d => !d.HasCurrentValue).ToList();
                 if (unrolled.Any())
                 {
-                    ActivateRollDice(unrolled, RollDiceReason.Encounter, hero.ToEnumerable(), a => unrolled.ForEach(d => this.Journal.Entries.Add(new InitialDieRollJournalEntry(this.GameController.Game, d))));
+                    ActivateRollDice(
+                        unrolled,
+                        RollDiceReason.Encounter,
+                        hero.ToEnumerable(),
+                        a => unrolled.ForEach(d => this.Journal.Entries.Add(new InitialDieRollJournalEntry(this.GameController.Game, d))));
                 }
             }
         }

@@ -38,7 +38,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public bool IsDieOwner(Die die) => die.OwnerHeroCard == this.HeroCard;
         public int NumberOfItems => this.ItemLocation.NumberOfCards;
         public int NumberOfGainedSkills => this.SkillLocation.NumberOfCards;
-        public IEnumerable<SkillController> SkillControllers => this.InnateSkillController.ToEnumerable().Concat(this.TalentSkillControllers).Concat(this.BasicSkillController?.ToEnumerable() ?? Enumerable.Empty<SkillController>()).Concat(this.SkillLocation.EncounterCardControllers.Select(e => e.SkillController));
+        public IEnumerable<SkillController> SkillControllers => this.InnateSkillController.ToEnumerable()
+            .Concat(this.TalentSkillControllers)
+            .Concat(this.BasicSkillController?.ToEnumerable() ?? Enumerable.Empty<SkillController>())
+            .Concat(this.SkillLocation.EncounterCardControllers.Select(e => e.SkillController));
 
         /// <summary>
         /// The dice of the hero's side and items, and the level's heroic dice.

@@ -4,7 +4,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     {
         private bool _isPersistent;
 
-        public HeroicFeatActivation(GameController gameController, BaseController source, HeroicFeatController heroicFeat, bool isPersistent) : base(gameController, source, heroicFeat.OwnerHeroCardController.ToEnumerable(), null)
+        public HeroicFeatActivation(GameController gameController, BaseController source, HeroicFeatController heroicFeat, bool isPersistent)
+            : base(gameController, source, heroicFeat.OwnerHeroCardController.ToEnumerable(), null)
         {
             this.HeroicFeatController = heroicFeat;
             this._isPersistent = isPersistent;

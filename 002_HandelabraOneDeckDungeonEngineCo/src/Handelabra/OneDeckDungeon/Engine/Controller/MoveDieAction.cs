@@ -4,7 +4,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     public class MoveDieAction : GameAction
     {
-        public MoveDieAction(GameController gameController, Game game, BaseController source, Die die, LocationController toLocationController, MoveDieReason reason) : base(gameController, game, source)
+        public MoveDieAction(
+            GameController gameController,
+            Game game,
+            BaseController source,
+            Die die,
+            LocationController toLocationController,
+            MoveDieReason reason)
+            : base(gameController, game, source)
         {
             this.DieBeingMoved = die;
             this.FromLocationController = FindLocationController(die.OwnerLocation);

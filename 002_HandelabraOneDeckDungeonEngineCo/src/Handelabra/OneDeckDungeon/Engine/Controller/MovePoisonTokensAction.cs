@@ -8,7 +8,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class MovePoisonTokensAction : GameAction
     {
-        public MovePoisonTokensAction(GameController gameController, Game game, BaseController source, LocationController? from, LocationController? to, int amount, MovePoisonTokensReason reason) : base(gameController, game, source)
+        public MovePoisonTokensAction(
+            GameController gameController,
+            Game game,
+            BaseController source,
+            LocationController? from,
+            LocationController? to,
+            int amount,
+            MovePoisonTokensReason reason)
+            : base(gameController, game, source)
         {
             this.FromLocationController = from;
             this.ToLocationController = to;

@@ -4,7 +4,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     public class PerilOptionsActivation : Activation
     {
-        public PerilOptionsActivation(GameController gameController, BaseController source, PerilController peril, Action<PerilOptionsActivation> response) : base(gameController, source, gameController.HeroCardControllers, a => response((PerilOptionsActivation)a))
+        public PerilOptionsActivation(
+            GameController gameController,
+            BaseController source,
+            PerilController peril,
+            Action<PerilOptionsActivation> response)
+            : base(gameController, source, gameController.HeroCardControllers, a => response((PerilOptionsActivation)a))
         {
             this.PerilController = peril;
         }

@@ -7,7 +7,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     {
         private bool _isPersistent;
 
-        public PotionActivation(GameController gameController, BaseController source, PotionController potion, bool isPersistent) : base(gameController, source, gameController.HeroCardControllers, null)
+        public PotionActivation(GameController gameController, BaseController source, PotionController potion, bool isPersistent)
+            : base(gameController, source, gameController.HeroCardControllers, null)
         {
             this.PotionController = potion;
             this._isPersistent = isPersistent;

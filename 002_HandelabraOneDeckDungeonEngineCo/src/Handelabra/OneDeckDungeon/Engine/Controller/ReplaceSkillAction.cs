@@ -7,7 +7,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class ReplaceSkillAction : GameAction
     {
-        public ReplaceSkillAction(GameController gameController, Game game, BaseController source, HeroCardController hero, EncounterCardController cardBeingReplaced, EncounterCardController newCard) : base(gameController, game, source)
+        public ReplaceSkillAction(
+            GameController gameController,
+            Game game,
+            BaseController source,
+            HeroCardController hero,
+            EncounterCardController cardBeingReplaced,
+            EncounterCardController newCard)
+            : base(gameController, game, source)
         {
             this.Hero = hero;
             this.CardBeingReplaced = cardBeingReplaced;

@@ -7,7 +7,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     public class RollDiceActivation : Activation
     {
-        public RollDiceActivation(GameController gameController, BaseController source, IEnumerable<Die> dice, RollDiceReason reason, IEnumerable<HeroCardController> decisionMakers, Action<Activation>? response) : base(gameController, source, decisionMakers, response)
+        public RollDiceActivation(
+            GameController gameController,
+            BaseController source,
+            IEnumerable<Die> dice,
+            RollDiceReason reason,
+            IEnumerable<HeroCardController> decisionMakers,
+            Action<Activation>? response)
+            : base(gameController, source, decisionMakers, response)
         {
             this.DiceToRoll = dice.ToList();
             this.RollDiceReason = reason;

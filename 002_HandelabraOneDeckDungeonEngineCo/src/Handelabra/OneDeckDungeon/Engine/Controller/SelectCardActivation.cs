@@ -9,7 +9,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class SelectCardActivation : Activation
     {
-        public SelectCardActivation(GameController gameController, BaseController source, IEnumerable<CardController> choices, SelectCardsReason reason, Action<SelectCardActivation> response, bool allowCancel, IEnumerable<HeroCardController> decisionMakers) : base(gameController, source, decisionMakers, a => response((SelectCardActivation)a))
+        public SelectCardActivation(
+            GameController gameController,
+            BaseController source,
+            IEnumerable<CardController> choices,
+            SelectCardsReason reason,
+            Action<SelectCardActivation> response,
+            bool allowCancel,
+            IEnumerable<HeroCardController> decisionMakers)
+            : base(gameController, source, decisionMakers, a => response((SelectCardActivation)a))
         {
             this.CardChoices = choices.ToList();
             this.SelectCardsReason = reason;

@@ -6,7 +6,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 {
     public class SelectChallengeBoxActivation : Activation
     {
-        public SelectChallengeBoxActivation(GameController gameController, BaseController source, IEnumerable<ChallengeBoxController> choices, Action<SelectChallengeBoxActivation> response, SelectChallengeBoxReason reason, IEnumerable<HeroCardController> decisionMakers) : base(gameController, source, decisionMakers, a => response((SelectChallengeBoxActivation)a))
+        public SelectChallengeBoxActivation(
+            GameController gameController,
+            BaseController source,
+            IEnumerable<ChallengeBoxController> choices,
+            Action<SelectChallengeBoxActivation> response,
+            SelectChallengeBoxReason reason,
+            IEnumerable<HeroCardController> decisionMakers)
+            : base(gameController, source, decisionMakers, a => response((SelectChallengeBoxActivation)a))
         {
             this.ChallengeBoxChoices = choices.ToList();
             this.SelectChallengeBoxReason = reason;

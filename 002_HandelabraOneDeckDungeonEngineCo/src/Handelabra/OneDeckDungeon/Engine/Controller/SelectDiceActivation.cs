@@ -10,7 +10,15 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class SelectDiceActivation : Activation
     {
-        public SelectDiceActivation(GameController gameController, BaseController source, IEnumerable<Die> choices, int minimumNumber, int maximumNumber, Action<SelectDiceActivation> response, IEnumerable<HeroCardController> decisionMakers) : base(gameController, source, decisionMakers, a => response((SelectDiceActivation)a))
+        public SelectDiceActivation(
+            GameController gameController,
+            BaseController source,
+            IEnumerable<Die> choices,
+            int minimumNumber,
+            int maximumNumber,
+            Action<SelectDiceActivation> response,
+            IEnumerable<HeroCardController> decisionMakers)
+            : base(gameController, source, decisionMakers, a => response((SelectDiceActivation)a))
         {
             this.DiceChoices = choices.ToList();
             this.MinimumNumber = minimumNumber;

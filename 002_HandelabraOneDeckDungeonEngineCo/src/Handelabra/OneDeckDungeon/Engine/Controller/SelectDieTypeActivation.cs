@@ -8,7 +8,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class SelectDieTypeActivation : Activation
     {
-        public SelectDieTypeActivation(GameController gameController, BaseController source, Action<SelectDieTypeActivation> response) : base(gameController, source, gameController.HeroCardControllers, a => response((SelectDieTypeActivation)a))
+        public SelectDieTypeActivation(GameController gameController, BaseController source, Action<SelectDieTypeActivation> response)
+            : base(gameController, source, gameController.HeroCardControllers, a => response((SelectDieTypeActivation)a))
         {
         }
 

@@ -10,7 +10,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class SelectEffectActivation : Activation
     {
-        public SelectEffectActivation(GameController gameController, BaseController source, IEnumerable<EffectChoice> choices, IEnumerable<HeroCardController> decisionMakers, Action<Activation>? response = null) : base(gameController, source, decisionMakers, response)
+        public SelectEffectActivation(
+            GameController gameController,
+            BaseController source,
+            IEnumerable<EffectChoice> choices,
+            IEnumerable<HeroCardController> decisionMakers,
+            Action<Activation>? response = null)
+            : base(gameController, source, decisionMakers, response)
         {
             this.EffectChoices = choices.ToList();
         }

@@ -7,7 +7,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class SelectNumberActivation : Activation
     {
-        public SelectNumberActivation(GameController gameController, BaseController source, Action<SelectNumberActivation> response) : base(gameController, source, gameController.HeroCardControllers, a => response((SelectNumberActivation)a))
+        public SelectNumberActivation(GameController gameController, BaseController source, Action<SelectNumberActivation> response)
+            : base(gameController, source, gameController.HeroCardControllers, a => response((SelectNumberActivation)a))
         {
         }
 

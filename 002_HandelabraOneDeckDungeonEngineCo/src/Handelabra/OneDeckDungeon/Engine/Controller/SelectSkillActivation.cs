@@ -9,7 +9,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class SelectSkillActivation : SelectEffectActivation
     {
-        public SelectSkillActivation(GameController gameController, BaseController source, IEnumerable<SkillController> choices, SelectSkillReason reason, Action<SelectSkillActivation> response, IEnumerable<HeroCardController> decisionMakers)
+        public SelectSkillActivation(
+            GameController gameController,
+            BaseController source,
+            IEnumerable<SkillController> choices,
+            SelectSkillReason reason,
+            Action<SelectSkillActivation> response,
+            IEnumerable<HeroCardController> decisionMakers)
             : base(gameController, source, choices.Select((skill, i) => new EffectChoice(skill.Title, () => { }, i)), decisionMakers, a => response((SelectSkillActivation)a))
         {
             this.SkillChoices = choices.ToList();

@@ -8,7 +8,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class TakeDamageAction : GameAction
     {
-        public TakeDamageAction(GameController gameController, Game game, BaseController source, HeroCardController? hero, int amountOfDamage, TakeDamageReason reason) : base(gameController, game, source)
+        public TakeDamageAction(
+            GameController gameController,
+            Game game,
+            BaseController source,
+            HeroCardController? hero,
+            int amountOfDamage,
+            TakeDamageReason reason)
+            : base(gameController, game, source)
         {
             this.HeroTakingDamage = hero;
             this.AmountOfDamage = amountOfDamage;

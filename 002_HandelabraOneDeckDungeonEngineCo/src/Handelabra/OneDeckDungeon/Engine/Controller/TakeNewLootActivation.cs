@@ -7,7 +7,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
     /// </summary>
     public class TakeNewLootActivation : Activation
     {
-        public TakeNewLootActivation(GameController gameController, BaseController source, HeroCardController hero, EncounterCardController newLoot, LootType lootType, Action<TakeNewLootActivation> response) : base(gameController, source, hero.ToEnumerable(), a => response((TakeNewLootActivation)a))
+        public TakeNewLootActivation(
+            GameController gameController,
+            BaseController source,
+            HeroCardController hero,
+            EncounterCardController newLoot,
+            LootType lootType,
+            Action<TakeNewLootActivation> response)
+            : base(gameController, source, hero.ToEnumerable(), a => response((TakeNewLootActivation)a))
         {
             this.Hero = hero;
             this.NewLoot = newLoot;

@@ -24,7 +24,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             {
                 this.GameController.Activate(new PotionActivation(this.GameController, this, potion, true));
             }
-            foreach (HeroicFeatController heroicFeat in this.HeroCardControllers.Select(h => h.HeroicFeatController).Where(f => f.CanBeActivatedNow() && (!IsCurrentChallengeBoss() || f.IsUsableInBossFight)).ToList())
+            foreach (HeroicFeatController heroicFeat in this.HeroCardControllers
+                .Select(h => h.HeroicFeatController)
+                .Where(f => f.CanBeActivatedNow() && (!IsCurrentChallengeBoss() || f.IsUsableInBossFight))
+                .ToList())
             {
                 this.GameController.Activate(new HeroicFeatActivation(this.GameController, this, heroicFeat, true));
             }

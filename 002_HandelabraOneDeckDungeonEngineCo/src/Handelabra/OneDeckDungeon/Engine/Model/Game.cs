@@ -18,7 +18,14 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         /// dungeon's. A hero with a checklist takes the skills of its earned talents and, once its
         /// basic-skill talent is earned, its chosen basic skill.
         /// </summary>
-        public Game(string dungeonIdentifier, string[] heroIdentifiers, string? potionIdentifier = null, Campaign? campaign = null, Difficulty difficulty = Difficulty.Normal, Dictionary<string, Checklist>? checklistsByHero = null, DeckType[]? deckTypes = null)
+        public Game(
+            string dungeonIdentifier,
+            string[] heroIdentifiers,
+            string? potionIdentifier = null,
+            Campaign? campaign = null,
+            Difficulty difficulty = Difficulty.Normal,
+            Dictionary<string, Checklist>? checklistsByHero = null,
+            DeckType[]? deckTypes = null)
         {
             Content content = Content.Load();
             this.DungeonCard = content.Dungeons.First(d => d.Identifier == dungeonIdentifier);
@@ -97,7 +104,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         /// </summary>
         public List<Potion> ActivePotions { get; private set; }
         public int PotionTokens { get; set; }
-        public IEnumerable<Card> Cards => this.HeroCards.Concat<Card>(this.EncounterCards).Concat(this.Levels).Concat(this.HeroCards.Select(h => h.BasicSkillCard).Where(b => b != null)).Append(this.DungeonCard).Append(this.StairsCard);
+        public IEnumerable<Card> Cards => this.HeroCards.Concat<Card>(this.EncounterCards)
+            .Concat(this.Levels)
+            .Concat(this.HeroCards.Select(h => h.BasicSkillCard).Where(b => b != null))
+            .Append(this.DungeonCard)
+            .Append(this.StairsCard);
         public Campaign? Campaign { get; private set; }
         public Difficulty Difficulty { get; private set; }
         public bool IsUsingChecklists { get; private set; }
