@@ -72,8 +72,8 @@ public static class Program
         dungeon.ShowFullCard = dungeon.gameObject.AddComponent<ShowFullCard>();
         dungeon.Toggle = dungeon.gameObject.AddComponent<DoubleClickToggle>();
         SetUpCardPrefabs(newGame.FullCardPanel);
-        AddCloseButtons(newGame.FullCardPanel).onClick.AddListener(newGame.UpdateAllHeroProgression);
-        newGame.SwapChecklistsButton.onClick.AddListener(newGame.SwapChecklists);
+        Host.WireListener(AddCloseButtons(newGame.FullCardPanel).onClick, newGame.UpdateAllHeroProgression);
+        Host.WireListener(newGame.SwapChecklistsButton.onClick, newGame.SwapChecklists);
         newGame.CampaignDifficultyWarningLabel.transform.SetParent(newGame.CampaignDifficultyWarningPanel.transform);
         AddButton(newGame.CampaignDifficultyWarningLabel.transform.parent, "ConfirmButton", newGame.ActuallyStartGame);
         AddPointerSounds(newGame);
@@ -207,7 +207,7 @@ public static class Program
     {
         var button = new GameObject(name).AddComponent<Button>();
         button.transform.SetParent(parent.transform);
-        button.onClick.AddListener(clicked);
+        Host.WireListener(button.onClick, clicked);
         return button;
     }
 
