@@ -29,7 +29,7 @@ namespace Handelabra.OneDeckDungeon.View
                 _highlighted.Remove(die);
                 _picked.Remove(die);
             }
-            Label.text = string.Join(", ", _highlighted.Keys.Select((d, i) => $"{i}: {d}{(_picked.Contains(d) ? " (picked)" : "")}"));
+            RefreshLabel();
         }
 
         public void SetPicked(Die die, bool picked)
@@ -42,7 +42,12 @@ namespace Handelabra.OneDeckDungeon.View
             {
                 _picked.Remove(die);
             }
-            HighlightDie(die, true, _highlighted[die]);
+            RefreshLabel();
+        }
+
+        private void RefreshLabel()
+        {
+            Label.text = string.Join(", ", _highlighted.Keys.Select((d, i) => $"{i}: {d}{(_picked.Contains(d) ? " (picked)" : "")}"));
         }
 
         public void ClickDie(int index)

@@ -287,8 +287,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         /// <summary>
+        /// The game waits for the answer to a non-persistent activation or a continue.
+        /// </summary>
+        private static bool IsAwaited(Activation activation) => !activation.IsPersistent || activation is ContinueActivation;
+
+        /// <summary>
         /// Runs the answer to an activation, then lets the game go on. A persistent activation
-        /// other than a continue stays to be used again.
+        /// that is not awaited stays to be used again.
         /// </summary>
         public void Proceed(Activation activation)
         {
@@ -296,7 +301,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             {
                 return;
             }
-            if (!activation.IsPersistent || activation is ContinueActivation)
+            if (IsAwaited(activation))
             {
                 RemoveActivation(activation);
             }
@@ -322,12 +327,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         /// <summary>
-        /// Moves from state to state until the players must decide something (a non-persistent
-        /// activation or a continue is left), there is no next state, or the game is over.
+        /// Moves from state to state until the players must decide something (an awaited
+        /// activation is left), there is no next state, or the game is over.
         /// </summary>
         public void Continue()
         {
-            while (!this.IsGameOver && !this._activations.Any(a => !a.IsPersistent || a is ContinueActivation))
+            while (!this.IsGameOver && !this._activations.Any(IsAwaited))
             {
                 StateController? current = this.CurrentStateController;
                 StateController? next = this.NextStateType.HasValue ? FindStateController(this.NextStateType.Value) : current?.GetNextStateController();
