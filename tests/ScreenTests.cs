@@ -73,10 +73,10 @@ public class ScreenTests
     }
 
     [Fact]
-    public void TheMenuOpensHelpAndQuitsAGameAsLostToTheFirstScreen()
+    public void TheMenuOpensHelpAndQuitsAGameAsLostToTheNewGameScreen()
     {
-        string output = ViewTests.RunProgram(Directory.CreateTempSubdirectory().FullName, "toggle Warrior on\ntoggle DragonsCave on\n"
-            + "call NewGameViewController.StartGame\ncall MenuPanel.HelpClicked\nlist\ncall HelpViewController.CloseClicked\ncall MenuPanel.QuitClicked\nlist\nquit\n");
+        string output = ViewTests.RunProgram(Directory.CreateTempSubdirectory().FullName, "call HelpViewController.CloseClicked\ntoggle Warrior on\ntoggle DragonsCave on\n"
+            + "call NewGameViewController.StartGame\ncall MenuPanel.HelpClicked\nlist\ncall HelpViewController.CloseClicked\ncall MenuPanel.QuitClicked\nlist\nquit\n", "Help");
         Assert.Contains("BodyLabel \"Explore to add doors", output);
         Assert.Contains("stat Losses_Warrior += 1", output);
         Assert.StartsWith("NewGameViewController", output.Substring(output.LastIndexOf("ok\n") + 3));

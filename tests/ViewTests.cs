@@ -63,11 +63,11 @@ public class ViewTests
     }
 
     /// <summary>
-    /// Runs the program as a process, with its home and settings in the folder, on the typed input; returns what it printed.
+    /// Runs the program as a process on a screen, with its home and settings in the folder, on the typed input; returns what it printed.
     /// </summary>
-    internal static string RunProgram(string home, string input)
+    internal static string RunProgram(string home, string input, string screen = "NewGame")
     {
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll") + " NewGame")
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll") + " " + screen)
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,

@@ -4,12 +4,12 @@ using UnityEngine.SceneManagement;
 namespace Handelabra.OneDeckDungeon.View
 {
     /// <summary>
-    /// Moves between the screens: each screen is a scene of its own, and the first one shown is
-    /// the root.
+    /// Moves between the screens: each screen is a scene of its own, and the new-game screen is
+    /// the root, whichever screen was shown first.
     /// </summary>
     public static class MenuController
     {
-        private static List<string> _stack = new List<string>();
+        private static List<string> _stack = new List<string> { "NewGame" };
 
         public static void PushViewController(string name)
         {
