@@ -142,6 +142,6 @@ public class ProgressionScreenTests
         Assert.Equal(new int?[] { 6, 5, 6 }, dice.Select(d => d.CurrentValue));
 
         ViewTests.RunInSetup("{\"Dungeon\": \"DragonsCave\", \"Heroes\": [\"Caliana\"]}");
-        Assert.Null(Find<GameViewController>("Loading").GameController);
+        Assert.Equal("Warrior", Find<GameViewController>("Loading").GameController.OnePlayerHero.Identifier);
     }
 }

@@ -53,19 +53,20 @@ namespace Handelabra.OneDeckDungeon.View
         {
             NewGameDataContainer newgame = NewGameDataContainer.Instance ?? NewGameDataContainer.CreateInstance();
             DebugSettings debug = Resources.Load<DebugSettings>("DebugSettings");
+            if (debug != null && !(debug.Heroes.All(DLCHelper.IsHeroPlayable) && DLCHelper.IsDungeonPlayable(debug.Dungeon)))
+            {
+                Debug.LogWarning("The debug settings name a hero or dungeon that has not been bought");
+                debug = null;
+            }
             if (debug == null)
             {
                 string[] heroes = newgame.Heroes.Any() ? newgame.Heroes.ToArray() : new[] { "Warrior" };
                 Game game = new Game(newgame.Dungeon ?? "DragonsCave", heroes, newgame.Potion, newgame.Campaign, newgame.Difficulty, newgame.Checklists.Any() ? newgame.Checklists : null);
                 StartGame(new GameController(game), newgame.IsTutorial);
             }
-            else if (debug.Heroes.All(DLCHelper.IsHeroPlayable) && DLCHelper.IsDungeonPlayable(debug.Dungeon))
-            {
-                StartGame(DebugGame(debug, newgame.Potion), false);
-            }
             else
             {
-                Debug.LogWarning("The debug settings name a hero or dungeon that has not been bought");
+                StartGame(DebugGame(debug, newgame.Potion), false);
             }
         }
 
