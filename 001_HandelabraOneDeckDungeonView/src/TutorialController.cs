@@ -25,7 +25,7 @@ namespace Handelabra.OneDeckDungeon.View
 
         [NonSerialized] public TutorialDataModel Model;
         private GameController _gameController;
-        private readonly Queue<TutorialPopup> _waitingPopups = new Queue<TutorialPopup>();
+        private readonly Queue<Action> _waitingPopups = new Queue<Action>();
 
         public void Configure(GameController gameController)
         {
@@ -101,7 +101,7 @@ namespace Handelabra.OneDeckDungeon.View
             if (popup != null && PopupPanel.activeSelf)
             {
                 popup.WillBeShown = true;
-                _waitingPopups.Enqueue(popup);
+                _waitingPopups.Enqueue(() => ShowPopup(popup));
             }
             else if (popup != null)
             {
@@ -114,6 +114,11 @@ namespace Handelabra.OneDeckDungeon.View
 
         private void ShowPopup(string text)
         {
+            if (PopupPanel.activeSelf)
+            {
+                _waitingPopups.Enqueue(() => ShowPopup(text));
+                return;
+            }
             PopupLabel.text = text.ReplaceTemplates();
             PopupPanel.SetActive(true);
         }
@@ -121,9 +126,9 @@ namespace Handelabra.OneDeckDungeon.View
         public void ClosePopup()
         {
             PopupPanel.SetActive(false);
-            if (_waitingPopups.TryDequeue(out TutorialPopup next))
+            if (_waitingPopups.TryDequeue(out Action next))
             {
-                ShowPopup(next);
+                next();
             }
         }
     }
