@@ -19,7 +19,8 @@ public static class Program
         Host.RunCommands(Console.In, Console.Out);
     }
 
-    // Shows the screen named first; "campaign" and a number of heroes after it start a campaign for them.
+    // Shows the screen named first; "campaign" and a number of heroes after it start a campaign for them,
+    // "feats" after SkillViewTest shows the heroic feats instead of the skill views.
     public static void Start(params string[] args)
     {
         if (args.ElementAtOrDefault(1) == "campaign")
@@ -38,7 +39,7 @@ public static class Program
         Host.LeaveEmpty(typeof(NewGameDungeonItemView), nameof(NewGameDungeonItemView.ShowFullCard), nameof(NewGameDungeonItemView.Toggle));
         Host.RegisterScene("NewGame", scene => SetUpNewGame(Root<NewGameViewController>(scene)), typeof(NewGameViewController));
         Host.RegisterScene("Loading", scene => SetUpGame(Root<GameViewController>(scene)), typeof(GameViewController));
-        Host.RegisterScene("SkillViewTest", scene => Root<SkillViewTestViewController>(scene).ShowHeroicFeats = true, typeof(SkillViewTestViewController));
+        Host.RegisterScene("SkillViewTest", scene => Root<SkillViewTestViewController>(scene).ShowHeroicFeats = args.ElementAtOrDefault(1) == "feats", typeof(SkillViewTestViewController));
         Host.RegisterScene("Help", typeof(HelpViewController));
         Host.RegisterScene("ExploreAnimation", typeof(ExploreAnimationController));
         Host.RegisterScene("OpenDoorFoeAnimation", typeof(EncounterAnimationController));

@@ -106,7 +106,9 @@ public class ProgressionScreenTests
     [Fact]
     public void TheSkillViewTestScreenDrawsEveryHeroicFeat()
     {
-        string screen = ViewTests.Run("SkillViewTest", "list");
+        ViewTests.Fresh();
+        Program.Start("SkillViewTest", "feats");
+        string screen = ViewTests.Commands("list");
         Assert.All(new[] { "Valiant", "Momentum", "ManaCharge", "OpeningShot", "Knowledge", "Transformation", "Whimsicality", "Mix" }, id => Assert.Contains($"\n    {id}\n", screen));
     }
 
