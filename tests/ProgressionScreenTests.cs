@@ -56,6 +56,16 @@ public class ProgressionScreenTests
     }
 
     [Fact]
+    public void AGameStartedAfterTheProgressionToggleIsTurnedOffUsesNoChecklists()
+    {
+        string[] start = { "toggle Warrior on", "toggle DragonsCave on", "call NewGameViewController.StartGame" };
+        NewGameScreen(start.Prepend("toggle HeroProgressionToggle on").ToArray());
+        Assert.True(Find<GameViewController>("Loading").GameController.Game.IsUsingChecklists);
+        ViewTests.Commands(start.Prepend("call MenuPanel.QuitClicked").ToArray());
+        Assert.False(Find<GameViewController>("Loading").GameController.Game.IsUsingChecklists);
+    }
+
+    [Fact]
     public void TheHeroChecklistIsMarkedAndItsFocusAndBasicSkillChosenByClicksAndSaved()
     {
         var clicks = Enumerable.Repeat("click Training/MarkCheckboxButton", 3).Concat(Enumerable.Repeat("click PowerStrike/MarkCheckboxButton", 3))

@@ -438,6 +438,7 @@ namespace Handelabra.OneDeckDungeon.View
                 PlayerPrefsX.SetInt("DifficultyLevel", (int)newgame.Difficulty);
                 PlayerPrefsX.Save();
 
+                newgame.Checklists.Clear();
                 if (HeroProgressionToggle.isOn || newgame.Campaign != null)
                 {
                     foreach (string hero in chosenHeroes)
