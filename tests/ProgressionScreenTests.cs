@@ -44,8 +44,10 @@ public class ProgressionScreenTests
         Program.Start("NewGame", "campaign", "2");
         Campaign campaign = NewGameDataContainer.Instance.Campaign;
         string[] choose = { "toggle Rogue on", "toggle Archer on", "toggle DragonsCave on" };
-        ViewTests.Commands(choose.Append("click SwapChecklistsButton").Append("call NewGameViewController.StartGame").ToArray());
+        ViewTests.Commands(choose.Concat(new[] { "click SwapChecklistsButton", "call Rogue:DoubleClickToggle.DoubleClick", "click Hardy/MarkCheckboxButton",
+            "click Hardy/MarkCheckboxButton", "click FullCardPanel/CloseButton", "call NewGameViewController.StartGame" }).ToArray());
         Assert.Same(campaign.Checklists[1], NewGameDataContainer.Instance.Checklists["Rogue"]);
+        Assert.Equal(new[] { 0, 1 }, campaign.Checklists.Select(c => c.ActiveTalents.Count()));
         GameController gc = Find<GameViewController>("Loading").GameController;
         campaign.WonDungeons.AddRange(GameConstants.CoreGameDungeons.Where(d => d != "DragonsCave"));
         gc.DoAction(new GameOverAction(gc, gc.Game, gc, EndingResult.WonGame));

@@ -49,7 +49,8 @@ namespace Handelabra.OneDeckDungeon.View
             FullCardView.DisableControls();
             ItemsButton.gameObject.SetActive(card.IsHero);
             SkillsButton.gameObject.SetActive(card.IsHero);
-            if (_checklist != null && card.IsHero && card.Identifier == _checklist.HeroIdentifier)
+            // A campaign's checklist has no hero; a hero's card brings the one that the campaign links to that hero.
+            if (_checklist != null && card.IsHero && (card.Identifier == _checklist.HeroIdentifier || _checklist.Campaign != null))
             {
                 foreach (var focus in _checklist.Checklist.Focuses)
                 {

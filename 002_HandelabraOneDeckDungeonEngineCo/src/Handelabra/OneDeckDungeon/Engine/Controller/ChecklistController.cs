@@ -38,9 +38,9 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         }
 
         /// <summary>
-        /// A box can be marked on any talent not yet earned of a known hero's checklist.
+        /// A box can be marked on any talent not yet earned of a known hero's checklist or a campaign's.
         /// </summary>
-        public bool CanMarkCheckbox(Talent talent) => this.HeroIdentifier != null && !talent.IsEarned;
+        public bool CanMarkCheckbox(Talent talent) => (this.HeroIdentifier != null || this.Campaign != null) && !talent.IsEarned;
 
         /// <summary>
         /// A box that can't be marked (the talent is earned) is refused.
