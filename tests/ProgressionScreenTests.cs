@@ -44,8 +44,10 @@ public class ProgressionScreenTests
         Program.Start("NewGame", "campaign", "2");
         Campaign campaign = NewGameDataContainer.Instance.Campaign;
         string[] choose = { "toggle Rogue on", "toggle Archer on", "toggle DragonsCave on" };
-        ViewTests.Commands(choose.Append("click SwapChecklistsButton").Append("call NewGameViewController.StartGame").ToArray());
+        ViewTests.Commands(choose.Concat(new[] { "click SwapChecklistsButton", "call Rogue:DoubleClickToggle.DoubleClick", "click Hardy/MarkCheckboxButton",
+            "click Hardy/MarkCheckboxButton", "click FullCardPanel/CloseButton", "call NewGameViewController.StartGame" }).ToArray());
         Assert.Same(campaign.Checklists[1], NewGameDataContainer.Instance.Checklists["Rogue"]);
+        Assert.Equal(new[] { 0, 1 }, campaign.Checklists.Select(c => c.ActiveTalents.Count()));
         GameController gc = Find<GameViewController>("Loading").GameController;
         campaign.WonDungeons.AddRange(GameConstants.CoreGameDungeons.Where(d => d != "DragonsCave"));
         gc.DoAction(new GameOverAction(gc, gc.Game, gc, EndingResult.WonGame));
@@ -53,6 +55,16 @@ public class ProgressionScreenTests
         NewGameDataContainer.Instance.Difficulty = Difficulty.Easy;
         string screen = ViewTests.Start("NewGame", choose.Append("call NewGameViewController.StartGame").Append("list").ToArray());
         Assert.Contains("reduce your gauntlet run's scoring level from Normal", screen);
+    }
+
+    [Fact]
+    public void AGameStartedAfterTheProgressionToggleIsTurnedOffUsesNoChecklists()
+    {
+        string[] start = { "toggle Warrior on", "toggle DragonsCave on", "call NewGameViewController.StartGame" };
+        NewGameScreen(start.Prepend("toggle HeroProgressionToggle on").ToArray());
+        Assert.True(Find<GameViewController>("Loading").GameController.Game.IsUsingChecklists);
+        ViewTests.Commands(start.Prepend("call MenuPanel.QuitClicked").ToArray());
+        Assert.False(Find<GameViewController>("Loading").GameController.Game.IsUsingChecklists);
     }
 
     [Fact]
