@@ -454,6 +454,24 @@ public class EffectTests
     }
 
     [Fact]
+    public void ASkillOrFeatIsOffWhileTheChoiceItsEffectRaisedWaits()
+    {
+        var gc = NewGame("DragonsCave", "Archer");
+        Fight(gc, "Goblin");
+        var (aim, feat) = (Pending<SkillActivation>(gc), Pending<HeroicFeatActivation>(gc));
+        Use(gc, "Aim", Give(gc, gc.OnePlayerHero, DieType.Agility, 1));
+        feat.Proceed();
+        Assert.Equal((false, false), (aim.IsEnabled, feat.IsEnabled));
+        feat.Proceed();
+        Assert.Single(gc.Activations.OfType<SelectEffectActivation>());
+        Choose(gc, 0);
+        var select = Pending<SelectChallengeBoxActivation>(gc);
+        select.GiveInfo(select.ChallengeBoxChoices.Last());
+        select.Proceed();
+        Assert.True(aim.IsEnabled);
+    }
+
+    [Fact]
     public void OpeningShotSpendsTimeToPlaceAHeroicDie()
     {
         var gc = NewGame("DragonsCave", "Archer");

@@ -14,7 +14,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         public HeroicFeatController HeroicFeatController { get; private set; }
         public override bool IsPersistent => this._isPersistent;
 
-        public override bool CanBeEnabledNow() => this.HeroicFeatController.CanBeActivatedNow() && this.HeroicFeatController.CanBeEnabledNow();
+        public override bool CanBeEnabledNow() => this.HeroicFeatController.CanBeActivatedNow() && this.HeroicFeatController.CanBeEnabledNow()
+            && !this.HeroicFeatController.IsActivated<Activation>(a => a.Source == this.HeroicFeatController);
 
         public override void Complete()
         {

@@ -21,6 +21,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             var effect = this.SkillController.EffectController;
             return effect.CanBeActivatedNow() && effect.CanBeEnabledNow() && !effect.IsEffectLimitedByPeril()
+                && !effect.IsActivated<Activation>(a => a.Source == effect)
                 && (this.SkillController.IsFree || this.SkillController.OwnerHeroCardController.DicePool.Dice.Any(d => d.HasCurrentValue && d.DieType == this.SkillController.CostDieType));
         }
 
