@@ -228,6 +228,26 @@ public class EffectTests
     }
 
     [Fact]
+    public void AGainOfOneOfSeveralGainsTheLoneDieThatCanBeHadAndAWoundsDieOnce()
+    {
+        var gc = NewGame("DragonsCave", "Warrior");
+        var warrior = gc.OnePlayerHero;
+        Learn(gc, warrior, "Bandit");
+        Fight(gc, "Goblin");
+        var payment = Give(gc, warrior, DieType.Agility, 1);
+        gc.MoveDice(gc.GeneralSupply.Dice.ToList(), gc.OutOfGame, MoveDieReason.Effect);
+        Use(gc, "Ambush", payment);
+        Assert.Equal(4, payment.CurrentValue);
+        Assert.Contains(payment, warrior.DicePool.Dice);
+
+        gc = NewGame("PhoenixsDen", "Fanatic");
+        Fight(gc, "Wolf");
+        gc.TakeDamage(gc.OnePlayerHero, 2, TakeDamageReason.Poison);
+        Use(gc, "Zeal", Give(gc, gc.OnePlayerHero, DieType.Strength, 1));
+        Assert.Single(gc.OnePlayerHero.DicePool.FindHeroicDice());
+    }
+
+    [Fact]
     public void ZealGainsADieShowingTheWoundsOrRollsItsChildUnwounded()
     {
         var gc = NewGame("PhoenixsDen", "Fanatic");

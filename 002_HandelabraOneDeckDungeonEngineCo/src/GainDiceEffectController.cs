@@ -180,6 +180,11 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                         return;
                     }
                 }
+                // A lone die is gained at once, unless the wounds above have gained it
+                else if (diceThatCanBeGained.Count() == 1 && !diceThatCanBeGained.Keys.Single().WoundsValue)
+                {
+                    this.GainDice(diceThatCanBeGained.Keys);
+                }
             }
             else
             {
