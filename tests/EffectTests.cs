@@ -228,6 +228,26 @@ public class EffectTests
     }
 
     [Fact]
+    public void AGainOfOneOfSeveralGainsTheLoneDieThatCanBeHadAndAWoundsDieOnce()
+    {
+        var gc = NewGame("DragonsCave", "Warrior");
+        var warrior = gc.OnePlayerHero;
+        Learn(gc, warrior, "Bandit");
+        Fight(gc, "Goblin");
+        var payment = Give(gc, warrior, DieType.Agility, 1);
+        gc.MoveDice(gc.GeneralSupply.Dice.ToList(), gc.OutOfGame, MoveDieReason.Effect);
+        Use(gc, "Ambush", payment);
+        Assert.Equal(4, payment.CurrentValue);
+        Assert.Contains(payment, warrior.DicePool.Dice);
+
+        gc = NewGame("PhoenixsDen", "Fanatic");
+        Fight(gc, "Wolf");
+        gc.TakeDamage(gc.OnePlayerHero, 2, TakeDamageReason.Poison);
+        Use(gc, "Zeal", Give(gc, gc.OnePlayerHero, DieType.Strength, 1));
+        Assert.Single(gc.OnePlayerHero.DicePool.FindHeroicDice());
+    }
+
+    [Fact]
     public void ZealGainsADieShowingTheWoundsOrRollsItsChildUnwounded()
     {
         var gc = NewGame("PhoenixsDen", "Fanatic");
@@ -451,6 +471,24 @@ public class EffectTests
         Assert.Equal((true, false), (potions["Healing"].IsEnabled, potions["Elixir"].IsEnabled));
         potions["Healing"].Proceed();
         Assert.Equal(1, gc.OnePlayerHero.Wounds);
+    }
+
+    [Fact]
+    public void ASkillOrFeatIsOffWhileTheChoiceItsEffectRaisedWaits()
+    {
+        var gc = NewGame("DragonsCave", "Archer");
+        Fight(gc, "Goblin");
+        var (aim, feat) = (Pending<SkillActivation>(gc), Pending<HeroicFeatActivation>(gc));
+        Use(gc, "Aim", Give(gc, gc.OnePlayerHero, DieType.Agility, 1));
+        feat.Proceed();
+        Assert.Equal((false, false), (aim.IsEnabled, feat.IsEnabled));
+        feat.Proceed();
+        Assert.Single(gc.Activations.OfType<SelectEffectActivation>());
+        Choose(gc, 0);
+        var select = Pending<SelectChallengeBoxActivation>(gc);
+        select.GiveInfo(select.ChallengeBoxChoices.Last());
+        select.Proceed();
+        Assert.True(aim.IsEnabled);
     }
 
     [Fact]
