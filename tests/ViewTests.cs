@@ -137,6 +137,24 @@ public class ViewTests
     }
 
     [Fact]
+    public void APoisonDiePutOutOfTheGameAfterAResistLeavesTheHerosDice()
+    {
+        Platform.Store.SetPurchased("PhoenixsDen");
+        try
+        {
+            string screen = RunInSetup(
+                "{\"Dungeon\": \"PhoenixsDen\", \"Heroes\": [\"Warrior\"], \"InitialEncounters\": [\"Goblin\"], \"InitialPoison\": [1], "
+                + "\"FixDice\": true, \"FixedPoisonDice\": [6]}",
+                "click ContinueButton", "call ExplorationPanel.DoorClicked Goblin", "call EncounterPanel.FleeClicked", "click RollButton", "list");
+            Assert.Contains("Warrior Dice\n    Label \"Warrior: \"\n  GameOverLabel", screen);
+        }
+        finally
+        {
+            Platform.Store.ClearPurchases();
+        }
+    }
+
+    [Fact]
     public void TheTutorialModelFindsPopupsAndKeepsItsProgress()
     {
         const string json = "{\"goals\":[{\"identifier\":\"Explore\",\"title\":\"Explore\"},{\"identifier\":\"OpenDoor\",\"title\":\"Open a door\"}],\"initialGoals\":[\"Explore\"],"

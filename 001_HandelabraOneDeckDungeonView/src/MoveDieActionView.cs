@@ -285,6 +285,7 @@ namespace Handelabra.OneDeckDungeon.View
 
                         break;
                     case LocationType.GeneralSupply:
+                    case LocationType.OutOfGame:
                         RectTransform rosRT = DiceSupplyPanel.GetComponent<RectTransform>();
                         dest = diceBox.GetDieLocalPosition(rosRT);
                         // Dice returning to supply shrink and are removed instead of staying
