@@ -118,6 +118,7 @@ namespace Handelabra.OneDeckDungeon.View
         {
             this.ContinueButton.gameObject.SetActive(false);
             this.ContinueButton.onClick.RemoveAllListeners();
+            this.EndEncounterWarning.SetActive(false);
             return true;
         }
 
