@@ -165,6 +165,8 @@ public static class Program
         }
         Host.WireListener(game.EncounterPanel.EnterRoomButton.onClick, game.EncounterPanel.EnterRoomClicked);
         Host.WireListener(game.EncounterPanel.FleeButton.onClick, game.EncounterPanel.FleeClicked);
+        Host.WireListener(game.EncounterPanel.ReturnDiceButton.onClick, game.EncounterPanel.ReturnDiceClicked);
+        Host.WireListener(game.BossFightPanel.ReturnDiceButton.onClick, game.BossFightPanel.ReturnDiceClicked);
         Host.WireListener(exploration.HourglassView.DescendButton.onClick, exploration.HourglassView.DescendClicked);
         Host.WireListener(game.LevelPanel.ConvertButton.onClick, game.LevelPanel.ConvertClicked);
         var roll = activationViews.GetComponent<RollDiceActivationView>();

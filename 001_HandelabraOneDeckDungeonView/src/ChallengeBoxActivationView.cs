@@ -33,7 +33,7 @@ namespace Handelabra.OneDeckDungeon.View
                     this.ProceedWithActivation(cba);
                 });
 
-                // The return-dice button is shown here but not hidden on Deactivate.
+                // The return-dice button is shown here and hidden again on Deactivate.
                 Button returnDiceButton = this.GameViewController.FindReturnDiceButton();
                 if (returnDiceButton != null)
                 {
@@ -53,6 +53,7 @@ namespace Handelabra.OneDeckDungeon.View
             if (boxView != null)
             {
                 boxView.StopObservingDiceBoxes(this.GameViewController.ActiveDiceBoxes.Values);
+                this.GameViewController.FindReturnDiceButton().gameObject.SetActive(false);
             }
 
             return true;

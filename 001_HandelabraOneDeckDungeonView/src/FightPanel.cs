@@ -51,6 +51,21 @@ namespace Handelabra.OneDeckDungeon.View
         }
 
         /// <summary>
+        /// Takes every die placed in this panel's challenge boxes back to its pool, one removal of
+        /// its box at a time.
+        /// </summary>
+        public void ReturnDiceClicked()
+        {
+            foreach (ChallengeBoxView boxView in GetComponentsInChildren<ChallengeBoxView>())
+            {
+                for (int count = boxView.Box.NumberOfDice; count > 0; count--)
+                {
+                    boxView.RemoveDie();
+                }
+            }
+        }
+
+        /// <summary>
         /// The return-dice button is hidden whenever the panel is disabled, so it never shows when
         /// the panel reappears.
         /// </summary>
