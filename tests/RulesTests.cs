@@ -23,6 +23,33 @@ public class RulesTests
     }
 
     [Fact]
+    public void ABoxGivesBackOnlyTheDiceThatItsOwnActivationPlaced()
+    {
+        var gc = EffectTests.NewGame("DragonsCave", "Archer");
+        EffectTests.Fight(gc, "Ogre");
+        EffectTests.Pending<HeroicFeatActivation>(gc).Proceed();
+        EffectTests.Choose(gc, 1);
+        var select = EffectTests.Pending<SelectChallengeBoxActivation>(gc);
+        select.GiveInfo(select.ChallengeBoxChoices.Last());
+        select.Proceed();
+        var (multi, single) = (gc.ActiveChallengeBoxesForCurrentChallenge.First(), gc.ActiveChallengeBoxesForCurrentChallenge.Last());
+        ChallengeBoxActivation Box(ChallengeBoxController box) => gc.Activations.OfType<ChallengeBoxActivation>().First(a => a.ChallengeBoxController == box);
+        void Place(ChallengeBoxController box, Die die) { Box(box).PlaceDie(die); Box(box).Proceed(); }
+        void Remove(ChallengeBoxController box, Die die) { Box(box).RemoveDie(die); Box(box).Proceed(); }
+        var shot = single.Dice.Single();
+        Remove(single, shot);
+        Assert.Contains(shot, single.Dice);
+        var die = EffectTests.Give(gc, gc.OnePlayerHero, DieType.Strength, 6);
+        Place(multi, die);
+        Remove(multi, die);
+        Assert.Contains(die, gc.OnePlayerHero.DicePool.Dice);
+        Place(multi, die);
+        EngineCoreTests.RunFrom(gc, StateType.UseSkillsPlaceDice); // as in a boss fight's next round
+        Remove(multi, die);
+        Assert.Contains(die, multi.Dice);
+    }
+
+    [Fact]
     public void TwoDiceOfATypeBecomeAHeroicDieShowingTheLowerValue()
     {
         var gc = EffectTests.NewGame("DragonsCave", "Warrior");

@@ -20,6 +20,7 @@ namespace Handelabra.OneDeckDungeon.View
         private Action<Die> _diePlaced;
         private Action<Die> _dieRemoved;
         private Action _selected;
+        private ChallengeBoxActivation _activation;
         private List<DiceBox> _observedDiceBoxes = new List<DiceBox>();
 
         public ChallengeBoxController Box { get; private set; }
@@ -33,6 +34,7 @@ namespace Handelabra.OneDeckDungeon.View
         public void ConfigureWithActivation(ChallengeBoxActivation activation, Action<Die> diePlaced, Action<Die> dieRemoved)
         {
             Configure(activation.ChallengeBoxController);
+            _activation = activation;
             _diePlaced = diePlaced;
             _dieRemoved = dieRemoved;
         }
@@ -58,9 +60,12 @@ namespace Handelabra.OneDeckDungeon.View
             }
         }
 
+        /// <summary>
+        /// Takes back the last die that the activation placed in this box.
+        /// </summary>
         public void RemoveDie()
         {
-            Die die = Box.Dice.LastOrDefault();
+            Die die = Box.Dice.LastOrDefault(d => _activation != null && _activation.CanDieBeRemoved(d));
             if (die != null)
             {
                 _dieRemoved?.Invoke(die);
