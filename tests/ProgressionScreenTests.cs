@@ -132,7 +132,9 @@ public class ProgressionScreenTests
         Assert.Contains("GoalBoxes0\n      TitleLabel \"Cover a box\"\n    GoalBoxes1\n      TitleLabel \"Open a door\"", screen);
         Assert.Contains("PopupLabel \"New doors lie face down in the door area.\"", screen);
         Assert.Contains("PopupLabel \"Choose a door to open.\"", screen);
-        screen = ViewTests.Start("Loading", "list");
+        Assert.DoesNotContain("GoalBoxes0", ViewTests.Start("Loading", "list"));
+        PlayerPrefsX.SetBool("ShowNewGameHint", true);
+        screen = ViewTests.Start("NewGame", "toggle Warrior on", "call NewGameViewController.StartGame", "list");
         Assert.Contains("GoalBoxes0\n      TitleLabel \"Open a door\"\n    GoalBoxes1\n      TitleLabel \"Cover a box\"", screen);
         Assert.DoesNotContain("PopupPanel", screen);
     }

@@ -68,6 +68,8 @@ namespace Handelabra.OneDeckDungeon.View
             {
                 StartGame(DebugGame(debug, newgame.Potion), false);
             }
+            // Only the game that the new-game hint started is the tutorial.
+            newgame.IsTutorial = false;
         }
 
         private GameController DebugGame(DebugSettings debug, string potion)
