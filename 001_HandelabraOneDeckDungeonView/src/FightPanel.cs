@@ -51,8 +51,8 @@ namespace Handelabra.OneDeckDungeon.View
         }
 
         /// <summary>
-        /// Takes every die placed in this panel's challenge boxes back to its pool, one removal of
-        /// its box at a time.
+        /// Takes every die that the player placed in this panel's challenge boxes, in this encounter
+        /// or boss round, back to its pool, one removal of its box at a time.
         /// </summary>
         public void ReturnDiceClicked()
         {
