@@ -385,15 +385,23 @@ public class EffectTests
     }
 
     [Fact]
-    public void SmashIsLimitedInAPerilOfAnotherType()
+    public void SmashAndTheGiantPotionAreLimitedInAPerilOfAnotherType()
     {
         var gc = NewGame("DragonsCave", "Warrior");
         Learn(gc, gc.OnePlayerHero, "Ogre");
+        gc.AdjustPotionTokens(1);
+        gc.Game.ActivePotions.Add(gc.Game.Potions.First(p => p.Identifier == "Giant"));
         LeapOverThePitTrap(gc);
         Assert.DoesNotContain(gc.DiceInDicePools, d => d.IsStrength());
         Give(gc, gc.OnePlayerHero, DieType.Strength, 1);
         gc.UpdateActivations();
         Assert.False(gc.Activations.OfType<SkillActivation>().First(a => a.SkillController.Identifier == "Smash").IsEnabled);
+
+        gc.MoveDice(gc.GeneralSupply.FindStrengthDice().Skip(1).ToList(), gc.OutOfGame, MoveDieReason.Effect);
+        gc.Activations.OfType<PotionActivation>().First(p => p.PotionController.Identifier == "Giant").Proceed();
+        Pending<SelectDiceActivation>(gc).Proceed();
+        RollAll(gc);
+        Assert.Single(gc.DiceInDicePools, d => d.IsStrength());
     }
 
     [Fact]

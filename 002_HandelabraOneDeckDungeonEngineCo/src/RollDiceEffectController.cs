@@ -265,8 +265,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         {
             DiscardDice(discardTheseFirst);
             // Union removes duplicates, so a die that is both discarded and already found is
-            // rolled once.
+            // rolled once. During a peril the same dice are dropped as in FinishRollingDice.
             var finalDice = discardTheseFirst.Union(alreadyAvailable);
+            var perilDieType = IsCurrentChallengePeril() ? CurrentPerilOptionDieType : null;
+            if (perilDieType is not null)
+            {
+                finalDice = finalDice.Where(d => d.DieType == DieType.Heroic || d.DieType == perilDieType);
+            }
             MoveAndRollDice(finalDice, RollDiceReason.Effect, hero.DicePool, hero);
         }
 
