@@ -25,7 +25,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                     RollDiceReason.ResistPoison,
                     HeroCardControllers,
                     AfterDieRollResponse,
-                    fromSavedGame: true
+                    fromSavedGame: false
                 );
             }
         }
