@@ -76,8 +76,8 @@ namespace Handelabra.OneDeckDungeon.View
 		public const string Leaderboard_Campaign_Prefix = "Campaign_";
 
 		/// <summary>
-		/// Static so it survives between action callbacks; it is never reset at game end, so a
-		/// pending flag can carry into the next game.
+		/// Static so it survives between action callbacks; a game that ends or is abandoned
+		/// before the next threat is confirmed clears it, so it never carries into the next game.
 		/// </summary>
 		private static bool _SuperSwarmEarned;
 
@@ -276,6 +276,8 @@ namespace Handelabra.OneDeckDungeon.View
 
 		public static void RecordAbandonedGame (Game game)
 		{
+			_SuperSwarmEarned = false;
+
 			// Uses the literal 1 rather than InitialAchievementSupportVersion; both must stay
 			// equal for abandoned and finished games to share the same cutoff.
 			if( game.SavedAchievementSupportVersion < 1 )
@@ -375,6 +377,8 @@ namespace Handelabra.OneDeckDungeon.View
 
 		public static void CheckGameOverAction(GameOverAction action)
 		{
+			_SuperSwarmEarned = false;
+
 			if (action.GameController.Game.SavedAchievementSupportVersion < InitialAchievementSupportVersion)
 				return;
 			
