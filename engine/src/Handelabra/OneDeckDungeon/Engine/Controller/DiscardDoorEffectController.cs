@@ -51,7 +51,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             }
             else
             {
-                ActivateSelectCard(doors.Select((EncounterCardController ecc) => ecc), SelectCardsReason.DiscardingDoor, (SelectCardActivation a) => DiscardDoorResponse(a.SelectedCard.ToEncounter()), allowCancel: true);
+                ActivateSelectCard(doors, SelectCardsReason.DiscardingDoor, (SelectCardActivation a) => DiscardDoorResponse(a.SelectedCard.ToEncounter()), allowCancel: true);
             }
         }
 

@@ -130,8 +130,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 // something like "Gain the die associated with the number of Wounds on [your Hero]"
                 if (gainer != null)
                 {
-                    IEnumerable<DieCombo> dieCombosWhichMatchCalamity = this._dieCombosToGain.Where(dc => dc.WoundsValue);
-                    if (dieCombosWhichMatchCalamity.Count() > 0)
+                    IEnumerable<DieCombo> dieCombosWithWoundsValue = this._dieCombosToGain.Where(dc => dc.WoundsValue);
+                    if (dieCombosWithWoundsValue.Count() > 0)
                     {
                         // Wounds are clamped into 1..6, so 8 wounds give a 6. With zero wounds
                         // nothing is gained and a parent-called child effect runs instead.
@@ -140,13 +140,13 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                         {
                             dieValueToUseHere = Math.Max(1, dieValueToUseHere);
                             dieValueToUseHere = Math.Min(6, dieValueToUseHere);
-                            foreach (DieCombo dieCombo in dieCombosWhichMatchCalamity)
+                            foreach (DieCombo dieCombo in dieCombosWithWoundsValue)
                             {
                                 dieCombo.SetDieValue(dieValueToUseHere);
                             }
                             // This gain happens straight away, before and apart from any player
                             // choice made below.
-                            this.GainDice(dieCombosWhichMatchCalamity);
+                            this.GainDice(dieCombosWithWoundsValue);
                         }
                         else if (this.ChildEffectPolicy == ChildEffectPolicy.ParentCallsChild && this.ChildEffectController != null)
                         {
@@ -197,11 +197,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
         /// </summary>
         public override void DoEffect(int choiceIndex)
         {
-            DieCombo[] diceToGain = new[] { this._gainableDieCombos.ElementAt(choiceIndex) };
-            this.GainDice(diceToGain);
+            this.GainDice(new[] { this._gainableDieCombos.ElementAt(choiceIndex) });
         }
 
-        private void GainDice(IEnumerable<DieCombo> diceToGain)
+        private void GainDice(IEnumerable<DieCombo> dieCombos)
         {
             HeroCardController gainer = this.OwnerHeroCardController;
 
@@ -212,7 +211,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
             List<Die> diceGained = new List<Die>();
             // The callback stores the gained dice in EffectDice once the gain is done.
-            this.GainDice(gainer, diceToGain, 0, diceGained, this.MustCoverArmorBox, d => this.EffectDice = diceGained);
+            this.GainDice(gainer, dieCombos, 0, diceGained, this.MustCoverArmorBox, d => this.EffectDice = diceGained);
         }
 
         /// <summary>

@@ -173,9 +173,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         public override void AfterAction(GameAction action)
         {
-            int? dynamicValue = null;
-
-            if (DoesGameActionMeetCondition(action, ActionTiming.After, out dynamicValue))
+            if (DoesGameActionMeetCondition(action, ActionTiming.After, out _))
             {
 
                 //let's not have PotionController start another usePotionAction when it is already doing one

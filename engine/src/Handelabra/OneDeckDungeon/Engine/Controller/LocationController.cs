@@ -402,7 +402,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 {
                     return this.CardControllers.ElementAt(index);
                 }
-                Log.Warning("GetCardSlot() was called with slot number " + index + " which is outside the range of cards in this SlotLocation: " + this.TotalNumberOfCardSlots);
+                Log.Warning("GetCardByIndex() was called with slot number " + index + " which is outside the range of cards in this location: " + this.TotalNumberOfCardSlots);
             }
             else
             {

@@ -28,8 +28,8 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
             if (QuantityOfDice == null)
             {
                 // if neither min nor max number of dice has been specified, we'll roll the number of dice we are given.
-                var num = DieTypesToRoll.Count();
-                QuantityOfDice = new Quantity(NumberType.Exactly, num, num);
+                var numberOfDieTypes = DieTypesToRoll.Count();
+                QuantityOfDice = new Quantity(NumberType.Exactly, numberOfDieTypes, numberOfDieTypes);
             }
 
             // Only logged, so an effect with no die types still constructs and simply rolls
@@ -206,7 +206,7 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
 
         private void FinishRollingDice(HeroCardController hero)
         {
-            var die = new List<Die>();
+            var diceToRoll = new List<Die>();
             // A null maximum counts as unlimited; only an explicit maximum of zero or less skips
             // rolling.
             if (!QuantityOfDice.MaximumNumber.HasValue || QuantityOfDice.MaximumNumber.HasValueGreaterThan(0))
@@ -217,10 +217,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 {
                     foreach (var dieType in DieTypesToRoll)
                     {
-                        var d = GeneralSupply.FindDieAtLocation(d => !die.Contains(d) && d.IsDieType(dieType));
-                        if (d != null)
+                        var supplyDie = GeneralSupply.FindDieAtLocation(d => !diceToRoll.Contains(d) && d.IsDieType(dieType));
+                        if (supplyDie != null)
                         {
-                            die.Add(d); 
+                            diceToRoll.Add(supplyDie); 
                         }
                     }
                 }
@@ -228,12 +228,12 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                 // When the supply is short, the player discards enough matching dice to cover the
                 // gap, for example 3 types with 1 found means 2 discards; the roll then happens in
                 // the discard callback.
-                if (die.Count() < DieTypesToRoll.Count())
+                if (diceToRoll.Count() < DieTypesToRoll.Count())
                 {
                     //there aren't enough dice currently available - so they need to discard something
                     var discardableDice = FindDiscardableDice(d => DieTypesToRoll.Any(dt => d.IsDieType(dt)));
-                    int numberToDiscard = DieTypesToRoll.Count() - die.Count();
-                    DiscardDieThenDoAction(discardableDice, a => DiscardAndRollDice(hero, a.SelectedDice, die), 0, numberToDiscard);
+                    int numberToDiscard = DieTypesToRoll.Count() - diceToRoll.Count();
+                    DiscardDieThenDoAction(discardableDice, a => DiscardAndRollDice(hero, a.SelectedDice, diceToRoll), 0, numberToDiscard);
                     // none of the following rolling will be performed
                 }
                 else
@@ -245,20 +245,20 @@ namespace Handelabra.OneDeckDungeon.Engine.Controller
                         {
                             // During a peril only Heroic dice and the peril option's die type are
                             // rolled; the rest are dropped.
-                            die = die.Where(d => d.DieType == DieType.Heroic || d.DieType == perilDieType).ToList();
+                            diceToRoll = diceToRoll.Where(d => d.DieType == DieType.Heroic || d.DieType == perilDieType).ToList();
                         }
                     }
 
-                    if (die.Count() > 0)
+                    if (diceToRoll.Count() > 0)
                     {
-                        MoveAndRollDice(die, RollDiceReason.Effect, hero.DicePool, hero);
+                        MoveAndRollDice(diceToRoll, RollDiceReason.Effect, hero.DicePool, hero);
                     }
 
                 }
             }
             else
             {
-                Log.Warning("RollDiceEffectController's QuantityOfDice.MaximumValue is less than or equal to 0, so no dice are rolled.");
+                Log.Warning("RollDiceEffectController's QuantityOfDice.MaximumNumber is less than or equal to 0, so no dice are rolled.");
             }
         }
         protected void DiscardAndRollDice(HeroCardController hero, IEnumerable<Die> discardTheseFirst, IEnumerable<Die> alreadyAvailable)

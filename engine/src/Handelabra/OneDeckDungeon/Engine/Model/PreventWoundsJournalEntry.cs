@@ -15,10 +15,10 @@ namespace Handelabra.OneDeckDungeon.Engine.Model
         /// </summary>
         public BaseModel Source { get; private set; }
 
-        public PreventWoundsJournalEntry(Game game, int numberOfWoundsPrevented, BaseModel sourcePreveningDamage) : base(game)
+        public PreventWoundsJournalEntry(Game game, int numberOfWoundsPrevented, BaseModel source) : base(game)
         {
             this.NumberOfWoundsPrevented = numberOfWoundsPrevented;
-            this.Source = sourcePreveningDamage;
+            this.Source = source;
         }
     }
 }
