@@ -16,7 +16,7 @@ namespace Handelabra.OneDeckDungeon.View
         {
             base.Configure(controller, frontSide);
 
-            BasicSkillCardController barSkillCardController = controller as BasicSkillCardController;
+            BasicSkillCardController basicSkillCardController = controller as BasicSkillCardController;
 
             if (SkillParent != null && SkillViewPrefab != null)
             {
@@ -27,9 +27,9 @@ namespace Handelabra.OneDeckDungeon.View
 
                 // The skill view is still created and sized when the card has no skill, but it is
                 // left unconfigured.
-                if (barSkillCardController.SkillController != null)
+                if (basicSkillCardController.SkillController != null)
                 {
-                    skillView.Configure(barSkillCardController.SkillController, ShowSkillAvailability);
+                    skillView.Configure(basicSkillCardController.SkillController, ShowSkillAvailability);
                 }
 
                 if (this.ShowFullCard != null && skillView.ShowFullCard != null)

@@ -35,8 +35,7 @@ namespace Handelabra.OneDeckDungeon.View
 
 		public ChallengeBoxView FindChallengeBoxView(ChallengeBoxController box)
 		{
-			ChallengeBoxView view = DungeonCardView.ChallengeView.FindChallengeBoxView(box);
-			return view;
+			return DungeonCardView.ChallengeView.FindChallengeBoxView(box);
 		}
 	}
 }

@@ -82,8 +82,8 @@ namespace Handelabra.OneDeckDungeon.View
 				// The whole card set is passed as context so the full card panel can step through
 				// the grid's cards.
 				view.ShowFullCard.ContextCards = cards;
-				var advImageButton = view.gameObject.AddComponent<MultiImageButton>();
-				advImageButton.onClick.AddListener(view.ShowFullCard.Show);
+				var multiImageButton = view.gameObject.AddComponent<MultiImageButton>();
+				multiImageButton.onClick.AddListener(view.ShowFullCard.Show);
 
 				// disable controls, since this is just a grid view
 				view.DisableControls();

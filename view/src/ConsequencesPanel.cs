@@ -59,8 +59,8 @@ namespace Handelabra.OneDeckDungeon.View
 				// effects with the boss title; others keep the effect's own title.
 				if (entry.SourceEffectController.OwnerController is DungeonFloorController)
 				{
-					DungeonFloorController unit = entry.SourceEffectController.OwnerController as DungeonFloorController;
-					title = unit.OwnerDungeonCardController.Title;
+					DungeonFloorController floor = entry.SourceEffectController.OwnerController as DungeonFloorController;
+					title = floor.OwnerDungeonCardController.Title;
 				}
 				else if (entry.SourceEffectController.OwnerController is BossController)
 				{
@@ -107,8 +107,7 @@ namespace Handelabra.OneDeckDungeon.View
 				}
 			}
 
-			string fullConsequencesText = fullText.ToString();
-			FullConsequencesLabel.text = fullConsequencesText;
+			FullConsequencesLabel.text = fullText.ToString();
 		}
 
 		/// <summary>

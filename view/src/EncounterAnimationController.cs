@@ -21,8 +21,8 @@ namespace Handelabra.OneDeckDungeon.View
 
             // The material is found by expansion and challenge identifier under a Resources
             // folder. A missing asset gives a null material.
-            string texturePath = string.Format("EncounterMaterials/{0}/{1}", encounterController.ExpansionIdentifier, encounterController.ChallengeController.Identifier);
-            Material material = Resources.Load<Material>(texturePath);
+            string materialPath = string.Format("EncounterMaterials/{0}/{1}", encounterController.ExpansionIdentifier, encounterController.ChallengeController.Identifier);
+            Material material = Resources.Load<Material>(materialPath);
             MonsterMeshRenderer.material = material;
             _material = material;
 

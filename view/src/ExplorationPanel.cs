@@ -259,9 +259,9 @@ namespace Handelabra.OneDeckDungeon.View
             _exploreCompletionHandler = null;
             ExploreButton.interactable = false;
 
-            foreach (var box in ExploreButtonIndicators)
+            foreach (var indicator in ExploreButtonIndicators)
             {
-                box.SetActive(false);
+                indicator.SetActive(false);
             }
         }
 

@@ -52,11 +52,11 @@ namespace Handelabra.OneDeckDungeon.View
 
 				// HERO CANNOT USE SKILL
 				EffectController effect = null;
-				// Despite the name, this holds heroes who can never use the skill; the shared
+				// This holds heroes who can never use the skill; the shared
 				// effect ref is overwritten per hero and not read here.
-				var goodSkillHeroes = gc.HeroCardControllers.Where((h) => !gc.CanHeroEverUseSkill(h, card.SkillController, ref effect));
+				var heroesWhoCannotUseSkill = gc.HeroCardControllers.Where((h) => !gc.CanHeroEverUseSkill(h, card.SkillController, ref effect));
 				// make sure we're not duplicating heroes already in the bad skill list above
-				foreach (var h in goodSkillHeroes)
+				foreach (var h in heroesWhoCannotUseSkill)
 				{
 					// A hero who already knows the skill gets only that warning, not a second one.
 					if (!badSkillHeroes.Contains(h))

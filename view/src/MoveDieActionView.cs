@@ -54,8 +54,7 @@ namespace Handelabra.OneDeckDungeon.View
 
         public override void DidPerformAction(GameAction action)
         {
-            MoveDieAction mddaction = action as MoveDieAction;
-            StartCoroutine(AnimateThenFinishProcessing(AnimateMoveDie(mddaction), action));
+            StartCoroutine(AnimateThenFinishProcessing(AnimateMoveDie(action as MoveDieAction), action));
         }
 
         private IEnumerator AnimateMoveDie(MoveDieAction move)
@@ -94,16 +93,16 @@ namespace Handelabra.OneDeckDungeon.View
             // spawn our die in if needed
             if (dieView == null && move.ToLocationController.LocationType != LocationType.GeneralSupply)
             {
-                RectTransform rt = null;
+                RectTransform origin = null;
                 List<Dice> listToFill = null;
 
                 switch (move.MoveDieReason)
                 {
                     case MoveDieReason.AddToCurrentSupply:
-                        rt = DiceSupplyPanel.GetComponent<RectTransform>();
+                        origin = DiceSupplyPanel.GetComponent<RectTransform>();
                         break;
                     case MoveDieReason.HeroicFeatStorage:
-                        rt = HeroicDieConverter.GetComponent<RectTransform>();
+                        origin = HeroicDieConverter.GetComponent<RectTransform>();
                         listToFill = diceBox.ReadyToRollDice;
                         break;
                     case MoveDieReason.HeroInventoryEquipItem:
@@ -111,11 +110,11 @@ namespace Handelabra.OneDeckDungeon.View
                         {
                             if (move.Source is HeroicFeatController)
                             {
-                                HeroicFeatController ga1HFController = move.Source as HeroicFeatController;
-                                SkillView skView1 = HeroesPanel.FindHeroicFeatView(ga1HFController);
-                                if (skView1 != null)
+                                HeroicFeatController heroicFeat = move.Source as HeroicFeatController;
+                                SkillView skillView = HeroesPanel.FindHeroicFeatView(heroicFeat);
+                                if (skillView != null)
                                 {
-                                    rt = skView1.GetComponent<RectTransform>();
+                                    origin = skillView.GetComponent<RectTransform>();
                                 }
                             }
                             else if (move.Source is EffectController)
@@ -123,10 +122,10 @@ namespace Handelabra.OneDeckDungeon.View
                                 EffectController effect = move.Source as EffectController;
                                 if (effect.OwnerSkillController != null)
                                 {
-                                    SkillView skView1 = HeroesPanel.FindSkillView(effect.OwnerSkillController);
-                                    if (skView1 != null)
+                                    SkillView skillView = HeroesPanel.FindSkillView(effect.OwnerSkillController);
+                                    if (skillView != null)
                                     {
-                                        rt = skView1.GetComponent<RectTransform>();
+                                        origin = skillView.GetComponent<RectTransform>();
                                     }
                                 }
                             }
@@ -140,7 +139,7 @@ namespace Handelabra.OneDeckDungeon.View
                     case MoveDieReason.EquipItemDieToHero:
                         if (die.DieType == DieType.Level)
                         {
-                            rt = LevelPanel.GetComponent<RectTransform>();
+                            origin = LevelPanel.GetComponent<RectTransform>();
                         }
                         else
                         {
@@ -148,49 +147,49 @@ namespace Handelabra.OneDeckDungeon.View
                             ItemView itemView = HeroesPanel.FindItemView(move.DieOwnerHeroCardController, item);
                             if (itemView != null)
                             {
-                                rt = itemView.GetComponent<RectTransform>();
+                                origin = itemView.GetComponent<RectTransform>();
                             }
                         }
                         listToFill = diceBox.ReadyToRollDice;
                         break;
                     case MoveDieReason.EquipSidekickDie:
-                        rt = DiceSupplyPanel.GetComponent<RectTransform>();
+                        origin = DiceSupplyPanel.GetComponent<RectTransform>();
                         HeroCardController hero = move.ToLocationController.OwnerHeroCardController;
                         HeroicFeatController hfController = hero.HeroicFeatController;
-                        SkillView sidekickSkView = HeroesPanel.FindHeroicFeatView(hfController);
+                        SkillView heroicFeatView = HeroesPanel.FindHeroicFeatView(hfController);
                         // Sidekick dice start at the stored size of that hero's heroic feat view;
                         // this assumes the view exists, unlike the null-checked lookups above.
-                        dieScale = sidekickSkView.StoredDieScale;
+                        dieScale = heroicFeatView.StoredDieScale;
                         break;
                     case MoveDieReason.ReturnBossDieFromChallengeBox:
-                        rt = DiceSupplyPanel.GetComponent<RectTransform>();
+                        origin = DiceSupplyPanel.GetComponent<RectTransform>();
                         break;
                     case MoveDieReason.ShowFateDie:
                         if (move.Source is HeroicFeatController)
                         {
-                            HeroicFeatController ga1HFController = move.Source as HeroicFeatController;
-                            SkillView skView1 = HeroesPanel.FindHeroicFeatView(ga1HFController);
-                            if (skView1 != null)
+                            HeroicFeatController heroicFeat = move.Source as HeroicFeatController;
+                            SkillView skillView = HeroesPanel.FindHeroicFeatView(heroicFeat);
+                            if (skillView != null)
                             {
-                                rt = skView1.GetComponent<RectTransform>();
+                                origin = skillView.GetComponent<RectTransform>();
                             }
                         }
                         break;
                     case MoveDieReason.Generate:
-                        rt = DiceSupplyPanel.GetComponent<RectTransform>();
+                        origin = DiceSupplyPanel.GetComponent<RectTransform>();
                         dieScale = diceBox.DieScale * 2;
                         break;
                     case MoveDieReason.PlaceOnChallenge:
-                        rt = DiceSupplyPanel.GetComponent<RectTransform>();
+                        origin = DiceSupplyPanel.GetComponent<RectTransform>();
                         break;
                     default:
                         Debug.LogWarning("Unhandled MoveDieReason: " + move.MoveDieReason);
-                        // Pauses the editor so an unhandled reason is noticed; rt stays null and
+                        // Pauses the editor so an unhandled reason is noticed; origin stays null and
                         // the die spawns at whatever SpawnDieAt does with null.
                         Debug.Break();
                         break;
                 }
-                dieView = diceBox.SpawnDieAt(die, rt);
+                dieView = diceBox.SpawnDieAt(die, origin);
                 // Starts nearly invisible and grows to dieScale, so a spawned die appears to pop
                 // in.
                 dieView.transform.localScale = Vector3.one * InitialDieScale;
@@ -212,12 +211,12 @@ namespace Handelabra.OneDeckDungeon.View
                 switch (move.ToLocationController.LocationType)
                 {
                     case LocationType.ChallengeBox:
-                        ChallengeBoxController ccc = move.ToLocationController as ChallengeBoxController;
-                        ChallengeBoxView cbv = GameViewController.FindChallengeBoxView(ccc);
+                        ChallengeBoxController challengeBox = move.ToLocationController as ChallengeBoxController;
+                        ChallengeBoxView challengeBoxView = GameViewController.FindChallengeBoxView(challengeBox);
                         if (move.MoveDieReason == MoveDieReason.PlaceOnChallenge)
                         {
-                            dest = cbv.GetPlacedDieLocation(die, diceBox);
-                            dieScale = cbv.PlacedDieScale;
+                            dest = challengeBoxView.GetPlacedDieLocation(die, diceBox);
+                            dieScale = challengeBoxView.PlacedDieScale;
                         }
                         else
                         {
@@ -225,20 +224,20 @@ namespace Handelabra.OneDeckDungeon.View
                             // tweened here.
                             play = false;
                         }
-                        if (ccc.IsFullyCovered)
+                        if (challengeBox.IsFullyCovered)
                         {
                             // The box's own type wins; a level die type is replaced by the current
                             // peril option's box type when one is set, so the damage animation
                             // matches that challenge.
-                            DieType dt = ccc.DieType ?? die.DieType;
-                            if (dt == DieType.Level)
+                            DieType damageDieType = challengeBox.DieType ?? die.DieType;
+                            if (damageDieType == DieType.Level)
                             {
-                                PerilOptionController pr = move.GameController.CurrentPerilOptionController;
-                                if (pr != null && pr.ChallengeBoxController != null)
+                                PerilOptionController perilOption = move.GameController.CurrentPerilOptionController;
+                                if (perilOption != null && perilOption.ChallengeBoxController != null)
                                 {
-                                    if (pr.ChallengeBoxController.DieType != null)
+                                    if (perilOption.ChallengeBoxController.DieType != null)
                                     {
-                                        dt = pr.ChallengeBoxController.DieType.Value;
+                                        damageDieType = perilOption.ChallengeBoxController.DieType.Value;
                                     }
                                 }
                             }
@@ -254,11 +253,11 @@ namespace Handelabra.OneDeckDungeon.View
                                 currentAdversaryCardView = EncounterPanel.CardView;
                             }
 
-                            StartCoroutine(currentAdversaryCardView.ShowDamageAnimation(dt));
+                            StartCoroutine(currentAdversaryCardView.ShowDamageAnimation(damageDieType));
                         }
-                        if (ccc.IsMultiBox)
+                        if (challengeBox.IsMultiBox)
                         {
-                            cbv.UpdateNumberLabel();
+                            challengeBoxView.UpdateNumberLabel();
                         }
                         break;
                     case LocationType.DicePool:
@@ -286,8 +285,7 @@ namespace Handelabra.OneDeckDungeon.View
                         break;
                     case LocationType.GeneralSupply:
                     case LocationType.OutOfGame:
-                        RectTransform rosRT = DiceSupplyPanel.GetComponent<RectTransform>();
-                        dest = diceBox.GetDieLocalPosition(rosRT);
+                        dest = diceBox.GetDieLocalPosition(DiceSupplyPanel.GetComponent<RectTransform>());
                         // Dice returning to supply shrink and are removed instead of staying
                         // visible at the supply panel.
                         shrink = true;
@@ -315,11 +313,11 @@ namespace Handelabra.OneDeckDungeon.View
                         play = false;
                         break;
                     case LocationType.HeroInventory:
-                        HeroCardController hctrl = move.ToLocationController.OwnerHeroCardController;
-                        HeroicFeatController hfController = hctrl.HeroicFeatController;
-                        SkillView skView = HeroesPanel.FindHeroicFeatView(hfController);
-                        dest = skView.GetStoredDieLocation(die, diceBox);
-                        dieScale = skView.StoredDieScale;
+                        HeroCardController hero = move.ToLocationController.OwnerHeroCardController;
+                        HeroicFeatController hfController = hero.HeroicFeatController;
+                        SkillView heroicFeatView = HeroesPanel.FindHeroicFeatView(hfController);
+                        dest = heroicFeatView.GetStoredDieLocation(die, diceBox);
+                        dieScale = heroicFeatView.StoredDieScale;
                         break;
                     case LocationType.BossDie:
                         if (move.MoveDieReason == MoveDieReason.ReturnBossDieFromChallengeBox)
@@ -331,8 +329,7 @@ namespace Handelabra.OneDeckDungeon.View
                         }
                         else
                         {
-                            RectTransform lmaotodayrt = DiceSupplyPanel.GetComponent<RectTransform>();
-                            dest = diceBox.GetDieLocalPosition(lmaotodayrt);
+                            dest = diceBox.GetDieLocalPosition(DiceSupplyPanel.GetComponent<RectTransform>());
                             shrink = true;
                         }
                         break;

@@ -26,8 +26,7 @@ namespace Handelabra.OneDeckDungeon.View
 
         public override void DidPerformAction(GameAction action)
         {
-            MovePoisonTokensAction mptaction = action as MovePoisonTokensAction;
-            StartCoroutine(AnimateThenFinishProcessing(AnimateAction(mptaction), action));
+            StartCoroutine(AnimateThenFinishProcessing(AnimateAction(action as MovePoisonTokensAction), action));
         }
 
         private IEnumerator AnimateAction(MovePoisonTokensAction move)
@@ -91,8 +90,8 @@ namespace Handelabra.OneDeckDungeon.View
 
                     // The new tokens are the last N children; with 5 children and 2 moved, tokens
                     // go to indices 3 and 4.
-                    int position = cardView.PoisonTokenParent.childCount - move.PoisonTokensActuallyMoved + i;
-                    Transform destToken = cardView.PoisonTokenParent.GetChild(position);
+                    int tokenIndex = cardView.PoisonTokenParent.childCount - move.PoisonTokensActuallyMoved + i;
+                    Transform destToken = cardView.PoisonTokenParent.GetChild(tokenIndex);
 
                     DG.Tweening.Tweener tw = dummyToken.transform.DOMove(destToken.transform.position, duration).SetDelay(delay);
                     tw.OnStart(() => {

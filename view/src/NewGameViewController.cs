@@ -108,7 +108,7 @@ namespace Handelabra.OneDeckDungeon.View
             }
             foreach (HeroCardController cc in doubleSided)
             { 
-                NewGameHeroItemView v = GameObject.Instantiate(HeroItemPrefab, HeroGrid.transform) as NewGameHeroItemView;
+                NewGameHeroItemView v = GameObject.Instantiate(HeroItemPrefab, HeroGrid.transform);
 				v.name = cc.Identifier;
 				v.gameObject.SetActive(true);
                 v.ShowFullCard.FullCardPanel = this.FullCardPanel;
@@ -206,7 +206,7 @@ namespace Handelabra.OneDeckDungeon.View
             }
             foreach (DungeonCardController dc in dungeons)
 			{
-                NewGameDungeonItemView view = GameObject.Instantiate(DungeonItemPrefab, DungeonGrid.transform) as NewGameDungeonItemView;
+                NewGameDungeonItemView view = GameObject.Instantiate(DungeonItemPrefab, DungeonGrid.transform);
 				view.name = dc.Identifier;
 				view.gameObject.SetActive(true);
                 view.ShowFullCard.FullCardPanel = this.FullCardPanel;
@@ -367,12 +367,12 @@ namespace Handelabra.OneDeckDungeon.View
         // Ensure we don't have 2 of the same hero in multiplayer
         private void ConfigureAllHeroes(bool multiplayer)
         {
-            int numSides = multiplayer ? 2 : 1;
+            int cardSide = multiplayer ? 2 : 1;
             NewGameHeroItemView[] heroViews = HeroGrid.transform.GetComponentsInChildren<NewGameHeroItemView>();
             foreach (NewGameHeroItemView v in heroViews)
             {
                 HeroCardController cc = v.Card.ToHero();
-                if (cc.CardSide != numSides)
+                if (cc.CardSide != cardSide)
                 {
                     string[] identifiers;
                     if (multiplayer)
@@ -406,7 +406,7 @@ namespace Handelabra.OneDeckDungeon.View
             NewGameDataContainer newgame = NewGameDataContainer.Instance;
             newgame.Potion = "Healing";
 
-            bool makeSound = true;
+            bool selectionIsValid = true;
 
             Toggle[] heroToggles = HeroGrid.GetComponentsInChildren<Toggle>();
             IEnumerable<string> chosenHeroes = heroToggles.Where(t => t.isOn).Select(t => t.name);
@@ -419,17 +419,17 @@ namespace Handelabra.OneDeckDungeon.View
             // checks run so both headings can bounce at once.
             if (numHeroes == 0 || numHeroes > 2 || (newgame.Campaign != null && numHeroes != newgame.Campaign.NumberOfHeroes))
             {
-                makeSound = false;
+                selectionIsValid = false;
                 BounceHeading(HeroSelectHeading);
             }
 
             if (chosenDungeon.Count() != 1)
             {
-                makeSound = false;
+                selectionIsValid = false;
                 BounceHeading(DungeonSelectHeading);
             }
 
-            if (makeSound)
+            if (selectionIsValid)
             {
                 newgame.Heroes.Clear();
                 newgame.Heroes.AddRange(chosenHeroes);
@@ -485,8 +485,8 @@ namespace Handelabra.OneDeckDungeon.View
             if (_heroToCampaignChecklists.Count == 1)
             {
                 KeyValuePair<string, ChecklistController> kvp = _heroToCampaignChecklists.First();
-                ChecklistController otherCc = _campaignChecklists.First(c => c != kvp.Value);
-                _heroToCampaignChecklists[kvp.Key] = otherCc;
+                ChecklistController otherChecklist = _campaignChecklists.First(c => c != kvp.Value);
+                _heroToCampaignChecklists[kvp.Key] = otherChecklist;
             }
             else if (_heroToCampaignChecklists.Count == 2)
             {

@@ -118,15 +118,13 @@ namespace Handelabra.OneDeckDungeon.View
 				{
 					foreach( HeroCardController h in game.HeroCardControllers )
 					{
-						string heroIdentifier = Achievement_Win_Prefix + h.Identifier;
-						achievementsToAward.Add( heroIdentifier );
+						achievementsToAward.Add( Achievement_Win_Prefix + h.Identifier );
 
 						string statIdentifier = Stat_Wins_Prefix + h.Identifier;
 						statsToIncrement.Add( statIdentifier );
 					}
 
-					string bossIdentifier = Achievement_Defeat_Prefix + game.DungeonCardController.Identifier;
-					achievementsToAward.Add (bossIdentifier);
+					achievementsToAward.Add (Achievement_Defeat_Prefix + game.DungeonCardController.Identifier);
 
 					string bossStatIdentifier = Stat_Wins_Prefix + game.DungeonCardController.Identifier;
 					statsToIncrement.Add (bossStatIdentifier);
@@ -160,17 +158,15 @@ namespace Handelabra.OneDeckDungeon.View
 					// Difficulty comparisons depend on the enum ordering, with PointFearless
 					// ranked above PointTwo; winning on Fearless also grants the PointTwo award.
 					if (game.Game.Difficulty >= Difficulty.PointTwo) {
-						string difficultyIdentifier1 = Achievement_Difficulty_Prefix + Difficulty.PointTwo;
-						achievementsToAward.Add (difficultyIdentifier1);
+						achievementsToAward.Add (Achievement_Difficulty_Prefix + Difficulty.PointTwo);
 					}
 
 					if (game.Game.Difficulty >= Difficulty.PointFearless) {
-						string difficultyIdentifier2 = Achievement_Difficulty_Prefix + Difficulty.PointFearless;
-						achievementsToAward.Add (difficultyIdentifier2);
+						achievementsToAward.Add (Achievement_Difficulty_Prefix + Difficulty.PointFearless);
 
 						// Requires a dungeon of difficulty rating at least 2, no checklists and a
 						// casual game.
-						if ((int)game.DungeonCardController.DungeonDifficulty >= 2 && !game.Game.IsUsingChecklists && campaign == null) {
+						if (game.DungeonCardController.DungeonDifficulty >= 2 && !game.Game.IsUsingChecklists && campaign == null) {
 							achievementsToAward.Add (Achievement_ThreeDotFearless);
 						}
 					}
@@ -213,14 +209,14 @@ namespace Handelabra.OneDeckDungeon.View
 							if (game.HeroCardControllers.All ((HeroCardController h) => h.SkillLocation.CardControllers.All((CardController c) => { if (c.IsEncounter) { return (int?)c.ToEncounter().SkillController.CostDieType == (int)i; } else { return true; }}))) {
 								// Any skill use paid with a different die type disqualifies this
 								// item type.
-								var jumpDowns = game.Journal.FindUseSkillEntries (e => e.SkillUsed.CostDieType.HasValue && (int?)e.SkillUsed.CostDieType != (int)i);
+								var otherDieTypeSkillUses = game.Journal.FindUseSkillEntries (e => e.SkillUsed.CostDieType.HasValue && (int?)e.SkillUsed.CostDieType != (int)i);
 
-								if (jumpDowns.Count () == 0) {
+								if (otherDieTypeSkillUses.Count () == 0) {
 									// At least one skill of this die type must have been used,
 									// which keeps a game with no skill use from earning every
 									// specialist award at once.
-									var jumpUps = game.Journal.FindUseSkillEntries (e => e.SkillUsed.CostDieType.HasValue && (int?)e.SkillUsed.CostDieType == (int)i);
-									if (jumpUps.Count () > 0) {
+									var matchingDieTypeSkillUses = game.Journal.FindUseSkillEntries (e => e.SkillUsed.CostDieType.HasValue && (int?)e.SkillUsed.CostDieType == (int)i);
+									if (matchingDieTypeSkillUses.Count () > 0) {
 										string key = Achievement_Specialist_Prefix + i;
 										achievementsToAward.Add (key);
 									}
@@ -278,9 +274,7 @@ namespace Handelabra.OneDeckDungeon.View
 		{
 			_SuperSwarmEarned = false;
 
-			// Uses the literal 1 rather than InitialAchievementSupportVersion; both must stay
-			// equal for abandoned and finished games to share the same cutoff.
-			if( game.SavedAchievementSupportVersion < 1 )
+			if( game.SavedAchievementSupportVersion < InitialAchievementSupportVersion )
 			{
 				UnityEngine.Debug.LogWarning ("Game version is too old for stats and achievements.");
 				return;

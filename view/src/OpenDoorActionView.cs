@@ -24,8 +24,7 @@ namespace Handelabra.OneDeckDungeon.View
 
         public override void DidPerformAction(GameAction action)
         {
-            OpenDoorAction ssaction = action as OpenDoorAction;
-            StartCoroutine(AnimateThenFinishProcessing(AnimateAction(ssaction), action));
+            StartCoroutine(AnimateThenFinishProcessing(AnimateAction(action as OpenDoorAction), action));
         }
 
         private IEnumerator AnimateAction(OpenDoorAction action)

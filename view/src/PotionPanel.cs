@@ -76,8 +76,7 @@ namespace Handelabra.OneDeckDungeon.View
 
 		public SkillView FindPotionView(PotionController potion)
 		{
-			var view = _potionViews.Where((v) => v.Controller == potion).FirstOrDefault();
-			return view;
+			return _potionViews.Where((v) => v.Controller == potion).FirstOrDefault();
 		}
 
 		public void RefreshPotionText()

@@ -23,8 +23,7 @@ namespace Handelabra.OneDeckDungeon.View
         public GameObject ParticlePrefab;
         public override void WillPerformAction(GameAction action)
         {
-            ReplaceSkillAction ssaction = action as ReplaceSkillAction;
-            SkillView old = HeroesPanel.FindSkillView(ssaction.SkillControllerBeingReplaced);
+            SkillView old = HeroesPanel.FindSkillView((action as ReplaceSkillAction).SkillControllerBeingReplaced);
             
             // we disable refreshing just because setting the loc to zero ends up refreshing the view
             // and we don't want that since we fade it out and then update it.
@@ -36,8 +35,7 @@ namespace Handelabra.OneDeckDungeon.View
 
         public override void DidPerformAction(GameAction action)
         {
-            ReplaceSkillAction ssaction = action as ReplaceSkillAction;
-            StartCoroutine(AnimateThenFinishProcessing(AnimateAction(ssaction), action));
+            StartCoroutine(AnimateThenFinishProcessing(AnimateAction(action as ReplaceSkillAction), action));
         }
 
         private IEnumerator AnimateAction(ReplaceSkillAction replace)
@@ -48,7 +46,7 @@ namespace Handelabra.OneDeckDungeon.View
             if (view != null)
             {
                 Debug.Log("ReplaceSkillActionView refreshing skill", view);
-                GameObject particles = DiceView.Instantiate(ParticlePrefab) as GameObject;
+                GameObject particles = Instantiate(ParticlePrefab);
                 RectTransform rt = view.GetComponent<RectTransform>();
                 Vector3[] worldCorners = new Vector3[4];
                 rt.GetWorldCorners(worldCorners);
@@ -64,11 +62,11 @@ namespace Handelabra.OneDeckDungeon.View
                 float fadeDuration = duration / 3;
 
                 Graphic[] fadeGraphics = new Graphic[] {
-                    view.TitleLabel as Graphic,
-                    view.BodyLabel as Graphic,
-                    view.SquiggleImage as Graphic,
-                    view.MagicCostImage as Graphic,
-                    view.MagicCostLabel as Graphic
+                    view.TitleLabel,
+                    view.BodyLabel,
+                    view.SquiggleImage,
+                    view.MagicCostImage,
+                    view.MagicCostLabel
                 };
 
                 foreach(Graphic graphic in fadeGraphics)

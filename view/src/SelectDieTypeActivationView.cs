@@ -16,8 +16,7 @@ namespace Handelabra.OneDeckDungeon.View
         {
             // currently, anyone can use du-ray6
             // since du-algat himself is Du-Ray, we can skip checking the target here
-            IEnumerable<Die> dice = selectDieType.GameController.DiceInDicePools;
-            return dice;
+            return selectDieType.GameController.DiceInDicePools;
         }
 
         public override void Activate(Activation activation)

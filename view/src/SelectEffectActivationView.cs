@@ -47,28 +47,28 @@ namespace Handelabra.OneDeckDungeon.View
             var sources = selectEffect.GetSourcesRecursive();
 
             // skills
-            Engine.Controller.BaseController location = sources.FirstOrDefault(s => s is Engine.Controller.SkillController);
-            if (location != null)
+            Engine.Controller.BaseController source = sources.FirstOrDefault(s => s is Engine.Controller.SkillController);
+            if (source != null)
             {
-                view = HeroesPanel.FindSkillView(location as Engine.Controller.SkillController);
+                view = HeroesPanel.FindSkillView(source as Engine.Controller.SkillController);
             }
             else
             {
                 // heroic feats
-                location = sources.FirstOrDefault(s => s is Engine.Controller.HeroicFeatController);
-                if (location != null)
+                source = sources.FirstOrDefault(s => s is Engine.Controller.HeroicFeatController);
+                if (source != null)
                 {
-                    view = HeroesPanel.FindHeroicFeatView(location as Engine.Controller.HeroicFeatController);
+                    view = HeroesPanel.FindHeroicFeatView(source as Engine.Controller.HeroicFeatController);
                 }
                 else
                 {
                     // potions
-                    location = sources.FirstOrDefault(s => s is Engine.Controller.PotionController);
-                    if (location != null)
+                    source = sources.FirstOrDefault(s => s is Engine.Controller.PotionController);
+                    if (source != null)
                     {
                         // Potion views are looked up as SkillView, so potions reuse the skill
                         // selection behaviour.
-                        view = PotionPanel.FindPotionView(location as Engine.Controller.PotionController);
+                        view = PotionPanel.FindPotionView(source as Engine.Controller.PotionController);
                     }
                 }
             }

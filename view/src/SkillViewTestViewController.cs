@@ -74,17 +74,17 @@ namespace Handelabra.OneDeckDungeon.View
 			this.Grid.transform.DestroyAllChildren();
 			this.Grid.cellSize = size;
 
-			var encounter = new Game("DragonsCave", new string[]{"Mage"}, "Healing", null, Difficulty.Normal, null, new DeckType[]{this.DeckType});
-			var controller = new GameController(encounter);
+			var game = new Game("DragonsCave", new string[]{"Mage"}, "Healing", null, Difficulty.Normal, null, new DeckType[]{this.DeckType});
+			var controller = new GameController(game);
 
 			// Shared across every section below, so a card seen as a skill is not drawn again as a
 			// potion or talent.
-			var fakeSkillIdentifiers = new HashSet<string>();
+			var shownIdentifiers = new HashSet<string>();
 			foreach (var skillController in controller.SkillControllers.OrderBy(s => s.Identifier))
 			{
-				if (!fakeSkillIdentifiers.Contains(skillController.Identifier))
+				if (!shownIdentifiers.Contains(skillController.Identifier))
 				{
-					fakeSkillIdentifiers.Add(skillController.Identifier);
+					shownIdentifiers.Add(skillController.Identifier);
 					var view = this.CreateView(prefab);
 					view.Configure(skillController);
 					view.name = skillController.Identifier;
@@ -95,9 +95,9 @@ namespace Handelabra.OneDeckDungeon.View
 			// appear in both, hence the identifier check.
 			foreach (var potion in controller.EncounterCardControllers.Where(e => e.HasPotionReward).Select(e => e.PotionController).Concat(controller.InitialPotionControllers).OrderBy(p => p.Identifier))
 			{
-				if (!fakeSkillIdentifiers.Contains(potion.Identifier))
+				if (!shownIdentifiers.Contains(potion.Identifier))
 				{
-					fakeSkillIdentifiers.Add(potion.Identifier);
+					shownIdentifiers.Add(potion.Identifier);
 					var view = this.CreateView(prefab);
 					view.Configure(potion);
 					view.name = potion.Identifier;
@@ -108,15 +108,15 @@ namespace Handelabra.OneDeckDungeon.View
 			// even if the identifier was seen.
 			foreach (var heroIdentifier in Constants.CanonicalHeroIdentifiers)
 			{
-				encounter = new Game("DragonsCave", new string[]{heroIdentifier}, "Healing");
-				controller = new GameController(encounter);
+				game = new Game("DragonsCave", new string[]{heroIdentifier}, "Healing");
+				controller = new GameController(game);
 
 				var view = this.CreateView(prefab);
 				var skillController = controller.HeroCardControllers.First().InnateSkillController;
 				view.Configure(skillController);
 				view.name = skillController.Identifier;
 
-				fakeSkillIdentifiers.Add(skillController.Identifier);
+				shownIdentifiers.Add(skillController.Identifier);
 			}
 
 			// Second pass pairs each hero with a partner (Archer, or Mage when the hero is Archer)
@@ -129,15 +129,15 @@ namespace Handelabra.OneDeckDungeon.View
 					identifier = "Mage";
 				}
 
-				encounter = new Game("DragonsCave", new string[]{heroIdentifier, identifier}, "Healing");
-				controller = new GameController(encounter);
+				game = new Game("DragonsCave", new string[]{heroIdentifier, identifier}, "Healing");
+				controller = new GameController(game);
 
 				var view = this.CreateView(prefab);
 				var skillController = controller.HeroCardControllers.First().InnateSkillController;
 				view.Configure(skillController);
 				view.name = skillController.Identifier;
 
-				fakeSkillIdentifiers.Add(skillController.Identifier);
+				shownIdentifiers.Add(skillController.Identifier);
 			}
 
 			var checklist = new Checklist("BaseGameChecklist");
@@ -159,18 +159,18 @@ namespace Handelabra.OneDeckDungeon.View
 
 					// The checklist is passed by reference, so this game sees the focus just
 					// chosen.
-					encounter = new Game("DragonsCave", new string[]{"Archer"}, "Healing", null, Difficulty.Normal, checklistDictionary);
-					controller = new GameController(encounter);
+					game = new Game("DragonsCave", new string[]{"Archer"}, "Healing", null, Difficulty.Normal, checklistDictionary);
+					controller = new GameController(game);
 
 					foreach (var talentSkillController in controller.HeroCardControllers.First().TalentSkillControllers)
 					{
-						if (!fakeSkillIdentifiers.Contains(talentSkillController.Identifier))
+						if (!shownIdentifiers.Contains(talentSkillController.Identifier))
 						{
 							var view = this.CreateView(prefab);
 							view.Configure(talentSkillController);
 							view.name = talentSkillController.Identifier;
 
-							fakeSkillIdentifiers.Add(talentSkillController.Identifier);
+							shownIdentifiers.Add(talentSkillController.Identifier);
 						}
 					}
 				}
@@ -184,15 +184,15 @@ namespace Handelabra.OneDeckDungeon.View
 			{
 				checklist.SetChosenBasicSkill(basicSkillDefinition.Identifier);
 
-				encounter = new Game("DragonsCave", new string[]{"Archer"}, "Healing", null, Difficulty.Normal, checklistDictionary);
-				controller = new GameController(encounter);
+				game = new Game("DragonsCave", new string[]{"Archer"}, "Healing", null, Difficulty.Normal, checklistDictionary);
+				controller = new GameController(game);
 
 				var view = this.CreateView(prefab);
 				var skillController = controller.HeroCardControllers.First().BasicSkillController;
 				view.Configure(skillController);
 				view.name = skillController.Identifier;
 
-				fakeSkillIdentifiers.Add(skillController.Identifier);
+				shownIdentifiers.Add(skillController.Identifier);
 			}
 		}
 
@@ -206,8 +206,8 @@ namespace Handelabra.OneDeckDungeon.View
 
 			foreach (var heroIdentifier in Constants.CanonicalHeroIdentifiers)
 			{
-				var encounter = new Game("DragonsCave", new string[]{heroIdentifier}, "Healing");
-				var controller = new GameController(encounter);
+				var game = new Game("DragonsCave", new string[]{heroIdentifier}, "Healing");
+				var controller = new GameController(game);
 
 				var view = this.CreateView(prefab);
 				var feat = controller.HeroCardControllers.First().HeroicFeatController;

@@ -149,7 +149,7 @@ namespace Handelabra.OneDeckDungeon.View
 		/// </summary>
 		public string GetSaveState()
 		{
-			var briefVariables = new List<object>();
+			var saveStateEntries = new List<object>();
 			// Indices depend on popup order in the JSON, so reordering popups shifts restored
 			// state.
 			for (var popupIndex = 0; popupIndex < this._popups.Count; popupIndex++)
@@ -157,27 +157,27 @@ namespace Handelabra.OneDeckDungeon.View
 				var popup = this._popups.ElementAt(popupIndex);
 				if (popup.HasBeenShown)
 				{
-					briefVariables.Add(popupIndex);
+					saveStateEntries.Add(popupIndex);
 				}
 			}
 
 			foreach (var goal in this._allGoals.Where(g => g.Accomplished))
 			{
-				briefVariables.Add(goal.Identifier.ToString());
+				saveStateEntries.Add(goal.Identifier.ToString());
 			}
 
-			return briefVariables.ToRecursiveString(",");
+			return saveStateEntries.ToRecursiveString(",");
 		}
 
 		public void LoadSaveState(string state)
 		{
 			// Numbers restore popups, anything else is read as a goal name; empty entries are
 			// skipped, and an unknown name throws from Enum.Parse.
-			var briefVariables = state.Split(',', StringSplitOptions.RemoveEmptyEntries);
-			foreach (var briefVariable in briefVariables)
+			var saveStateEntries = state.Split(',', StringSplitOptions.RemoveEmptyEntries);
+			foreach (var entry in saveStateEntries)
 			{
 				var index = 0;
-				if (int.TryParse(briefVariable, out index))
+				if (int.TryParse(entry, out index))
 				{
 					// Out-of-range indices are ignored.
 					var popup = this._popups.ElementAtOrDefault(index);
@@ -188,7 +188,7 @@ namespace Handelabra.OneDeckDungeon.View
 				}
 				else
 				{
-					var identifier = (Goal) Enum.Parse(typeof(Goal), briefVariable);
+					var identifier = (Goal) Enum.Parse(typeof(Goal), entry);
 					if (this._goals.ContainsKey(identifier))
 					{
 						var goal = this._goals[identifier];
