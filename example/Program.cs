@@ -25,11 +25,11 @@ public static class Program
     {
         if (args.ElementAtOrDefault(1) == "campaign")
         {
-            int heroes = int.Parse(args[2]);
+            int numberOfHeroes = int.Parse(args[2]);
             NewGameDataContainer.CreateInstance().Campaign = new Campaign
             {
-                NumberOfHeroes = heroes,
-                Checklists = Enumerable.Range(0, heroes).Select(i => new Checklist("BaseGameChecklist")).ToList(),
+                NumberOfHeroes = numberOfHeroes,
+                Checklists = Enumerable.Range(0, numberOfHeroes).Select(i => new Checklist("BaseGameChecklist")).ToList(),
             };
         }
         Host.LeaveEmpty(typeof(DoorView), nameof(DoorView.CardView));

@@ -182,9 +182,9 @@ public class EffectTests
     {
         var gc = NewGame("DragonsCave", "Warrior", "Paladin");
         var (warrior, paladin) = (gc.OnePlayerHero, gc.HeroCardControllers.Last());
-        foreach (var skill in new[] { "Goblin", "Bandit", "RunicDoor", "PitTrap", "Skeleton" })
+        foreach (var encounter in new[] { "Goblin", "Bandit", "RunicDoor", "PitTrap", "Skeleton" })
         {
-            Learn(gc, warrior, skill);
+            Learn(gc, warrior, encounter);
         }
         Fight(gc, "Skeleton");
         Use(gc, "Bolster", Give(gc, warrior, DieType.Magic, 1));

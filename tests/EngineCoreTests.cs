@@ -9,8 +9,7 @@ public class EngineCoreTests
 {
     internal static GameController NewGame(string dungeon = "DragonsCave", params string[] heroes)
     {
-        var game = new Game(dungeon, heroes.Length == 0 ? new[] { "Warrior" } : heroes, "Healing") { Seed = 7 };
-        return new GameController(game);
+        return new GameController(new Game(dungeon, heroes.Length == 0 ? new[] { "Warrior" } : heroes, "Healing") { Seed = 7 });
     }
 
     internal static List<StateType> Track(GameController gc)

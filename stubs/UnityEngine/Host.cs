@@ -155,8 +155,8 @@ namespace UnityEngine
         // art is a blank placeholder; anything else is a new child object.
         static Object Make(Type type, string name, Component owner, bool prefab, bool arrayElement, Dictionary<Type, Object> shared, int depth)
         {
-            var view = !arrayElement && !prefab && !type.Name.EndsWith("View") && NearestStandIn(type) == typeof(MonoBehaviour) && type != typeof(MonoBehaviour);
-            if (view && shared.TryGetValue(type, out var found))
+            var panel = !arrayElement && !prefab && !type.Name.EndsWith("View") && NearestStandIn(type) == typeof(MonoBehaviour) && type != typeof(MonoBehaviour);
+            if (panel && shared.TryGetValue(type, out var found))
             {
                 return found;
             }
@@ -168,13 +168,13 @@ namespace UnityEngine
             }
             var go = new GameObject(name) { active = !prefab, template = prefab };
             // A shared panel is a child of the scene's root object, like the panels of a scene file.
-            go.transform.SetParent(view && shared == sceneShared ? Top(owner.transform) : owner.transform, false);
+            go.transform.SetParent(panel && shared == sceneShared ? Top(owner.transform) : owner.transform, false);
             if (type == typeof(GameObject))
             {
                 return go;
             }
             var component = Add(go, type);
-            if (view)
+            if (panel)
             {
                 shared[type] = component;
             }
@@ -339,7 +339,7 @@ namespace UnityEngine
                         Send(b, "Update");
                     }
                 }
-                coroutines.Where(c => c.frame < frame).ToList().ForEach(c => c.Advance());
+                coroutines.Where(c => c.startFrame < frame).ToList().ForEach(c => c.Advance());
                 coroutines.RemoveAll(c => c.done);
                 foreach (var t in tweens.ToList())
                 {

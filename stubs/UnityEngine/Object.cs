@@ -60,10 +60,10 @@ namespace UnityEngine
             map[from.transform] = to.transform;
             foreach (var c in from.components.Where(c => c is not Transform))
             {
-                var n = (Component)Activator.CreateInstance(c.GetType(), true);
-                n.go = to;
-                to.components.Add(n);
-                map[c] = n;
+                var componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+                componentCopy.go = to;
+                to.components.Add(componentCopy);
+                map[c] = componentCopy;
             }
             foreach (var child in from.transform.children.Where(c => !c.destroyed))
             {
@@ -95,10 +95,10 @@ namespace UnityEngine
                     return map.GetValueOrDefault(o, o);
                 case UnityEventBase e:
                     // The copy keeps the listeners wired as in a scene file, a listener on the copied hierarchy calling the copy.
-                    var events = (UnityEventBase)Activator.CreateInstance(e.GetType());
-                    e.persistent.ForEach(d => events.AddPersistent(
+                    var eventCopy = (UnityEventBase)Activator.CreateInstance(e.GetType());
+                    e.persistent.ForEach(d => eventCopy.AddPersistent(
                         d.Target is Object t ? Delegate.CreateDelegate(d.GetType(), map.GetValueOrDefault(t, t), d.Method) : d));
-                    return events;
+                    return eventCopy;
                 case Array a when typeof(Object).IsAssignableFrom(a.GetType().GetElementType()):
                     var copy = (Array)a.Clone();
                     for (var i = 0; i < a.Length; i++)
@@ -206,7 +206,7 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new();
-        internal readonly int frame = Host.frame;
+        internal readonly int startFrame = Host.frame;
         internal double wakeAt;
         internal Coroutine waitFor;
         internal bool done;

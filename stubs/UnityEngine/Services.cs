@@ -78,7 +78,7 @@ namespace UnityEngine
     // Reads the folder Resources/ next to the entry assembly.
     public static class Resources
     {
-        static readonly JsonSerializerOptions Json = new() { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
+        static readonly JsonSerializerOptions JsonOptions = new() { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
 
         // A TextAsset gets <path>.json or <path>.txt; a ScriptableObject a new instance whose public fields come from <path>.json;
         // art (Material, Sprite, …) a blank placeholder; anything else null.
@@ -100,7 +100,7 @@ namespace UnityEngine
                     {
                         if (type.GetField(p.Name) is { } f)
                         {
-                            f.SetValue(asset, p.Value.Deserialize(f.FieldType, Json));
+                            f.SetValue(asset, p.Value.Deserialize(f.FieldType, JsonOptions));
                         }
                     }
                 }
